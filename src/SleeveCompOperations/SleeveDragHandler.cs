@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Data;
 using PART;
-using ZALVALIX.BuildModeOperate.DiffPressureValveOperate;
+using static ZALVALIX.BuildModeOperate.DiffPressureValveOperate;
 using ZALVALIX.BuildModeOperate;
 using ZALVALIX.ClassLibrary;
 using ZALVALIX.DataSetOperate;

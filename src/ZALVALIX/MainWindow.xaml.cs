@@ -360,7 +360,7 @@ namespace ZALVALIX
                     double tempCapacity = intVersion / 1000.0;
                     if ((tempCapacity > thisVersion) && (strIsNeedCheck == CommandMessage.strAffirm))
                     {
-                        UpDataWindow upDataWindow = new UpDataWindow(strFilePath, strNarrative);
+                        UpDataWindow upDataWindow = new UpDataWindow(strNarrative, strFilePath);
                         upDataWindow.UpDataWindowPassValues += DetectionUpData;
                         upDataWindow.ShowDialog();
                     }

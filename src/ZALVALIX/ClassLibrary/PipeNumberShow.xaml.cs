@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ZALVALIX.DataGridOperate;
-using MoveObjectOperate;
 
 namespace ZALVALIX.ClassLibrary
 {

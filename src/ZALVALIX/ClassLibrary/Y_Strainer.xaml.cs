@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using MoveObjectOperate;
 
 namespace ZALVALIX.ClassLibrary
 {

@@ -11,25 +11,6 @@ using ZALVALIX.ClassLibrary;
 namespace ZALVALIX.views
 {
 	/// <summary>
-	/// OKButton_Click fills the eleventh and twelfth arguments with the density and viscosity
-	/// looked up from the database.
-	/// </summary>
-	public delegate void SetParametersWindowPassValuesEventHandler(
-	String projectName,
-	double supplyWaterTemp,
-	double returnWaterTemp,
-	String pipeStyleText,
-	int pipeStyleIndex,
-	double pipeRoughness,
-	double smallEconomicSpecificFrictionalHeadLoss,
-	double largeEconomicSpecificFrictionalHeadLoss,
-	double maxSpecificFrictionalHeadLoss,
-	double maxCoeNotBalance,
-	double maxSpeed,
-	double minSpeed,
-	bool isApplyExistingPipe
-	);
-	/// <summary>
 	/// SetParamertsWindow.xaml 的交互逻辑
 	/// </summary>
 	public partial class SetParamertsWindow : Window

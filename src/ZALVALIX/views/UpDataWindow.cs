@@ -6,7 +6,6 @@ using System.Windows.Markup;
 
 namespace ZALVALIX.views
 {
-    public delegate void UpDataWindowPassValuesEventHandler(Boolean isEnd);
     /// <summary>
     /// UpDataWindow.xaml 的交互逻辑
     /// </summary>
