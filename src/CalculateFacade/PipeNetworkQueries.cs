@@ -244,7 +244,7 @@ namespace CalculateFacade {
                     PipeTemp = PipeIn;
                 }
             }
-            result = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, PipeTemp.ForeNodeNumber);
+            result = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, PipeTemp.ForeNodeNumber);
             return result;
         }
         /// <summary>
@@ -271,7 +271,7 @@ namespace CalculateFacade {
                     PipeTemp = PipeIn;
                 }
             }
-            result = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, PipeTemp.BackNodeNumber);
+            result = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, PipeTemp.BackNodeNumber);
             return result;
         }
         /// <summary>
@@ -283,10 +283,10 @@ namespace CalculateFacade {
         {
             Pipe result = new Pipe();
             Canvas Parent = pipe.Parent as Canvas;
-            Node node = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, pipe.ForeNodeNumber);
+            Node node = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, pipe.ForeNodeNumber);
             if (node.EnterHouseNumber == 1 && node.ExitPipeNumber == 1) {
                 House h = HeatingLayout.HouseLayout.FindHouseByBackNode(TabControlSystems, node.NodeNumber);
-                node = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, h.ForeNodeNumber);
+                node = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, h.ForeNodeNumber);
                 result = ZALVALIX.BuildModeOperate.PipeOperate.GetPipeByHisBackNodeNumber(Parent, node.NodeNumber);
             }
             else {
@@ -302,10 +302,10 @@ namespace CalculateFacade {
         {
             Pipe result = new Pipe();
             Canvas Parent = pipe.Parent as Canvas;
-            Node node = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, pipe.BackNodeNumber);
+            Node node = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, pipe.BackNodeNumber);
             if (node.EnterPipeNumber == 1 && node.ExitHouseNumber == 1) {
                 House h = HeatingLayout.HouseLayout.FindHouseByForeNode(TabControlSystems, node.NodeNumber);
-                node = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, h.BackNodeNumber);
+                node = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, h.BackNodeNumber);
                 result = ZALVALIX.BuildModeOperate.PipeOperate.GetPipeByHisForeNodeNumber(Parent, node.NodeNumber);
             }
             else {
@@ -326,7 +326,7 @@ namespace CalculateFacade {
             Pipe p = ZALVALIX.BuildModeOperate.PipeOperate.FindFatherPipeOfDiffPressureValve(Parent, diffPressureValve);
             bool bl = IsOnReturnLine(diffPressureValve);
             if (bl) {
-                result = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, p.BackNodeNumber);  
+                result = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, p.BackNodeNumber);  
             }
             else {
                 foreach (UIElement UI in Parent.Children)
@@ -337,7 +337,7 @@ namespace CalculateFacade {
                         if (per.IsGavePressureToDiffPressureValve == true &&
                             per.GavePressureValvePipeNumber == p.PipeNumber)
                         {
-                            result = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, per.BackNodeNumber);
+                            result = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, per.BackNodeNumber);
                         }
                     }
                 }
@@ -365,13 +365,13 @@ namespace CalculateFacade {
                         if (per.IsGavePressureToDiffPressureValve == true &&
                             per.GavePressureValvePipeNumber == p.PipeNumber)
                         {
-                            result = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, per.ForeNodeNumber);
+                            result = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, per.ForeNodeNumber);
                         }
                     }
                 }
             }
             else {
-                result = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, p.ForeNodeNumber);
+                result = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, p.ForeNodeNumber);
             }
             return result;
         }
@@ -386,7 +386,7 @@ namespace CalculateFacade {
             Boolean result = true;
             Canvas Parent = diffPressureValve.Parent as Canvas;
             Pipe p = ZALVALIX.BuildModeOperate.PipeOperate.FindFatherPipeOfDiffPressureValve(Parent, diffPressureValve);
-            Node node = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, p.ForeNodeNumber);
+            Node node = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, p.ForeNodeNumber);
             while (p != null) {
                 if (node.EnterHouseNumber == 1) {
                     result = true;
@@ -402,8 +402,9 @@ namespace CalculateFacade {
                 }
 
                 p = ZALVALIX.BuildModeOperate.PipeOperate.GetPipeByHisBackNodeNumber(Parent, node.NodeNumber);
-                if (p != null) {
-                    node = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, p.ForeNodeNumber);
+                // The lookup returns an empty Pipe (no PipeNumber), never null, when no pipe ends here.
+                if (p.PipeNumber != null) {
+                    node = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, p.ForeNodeNumber);
                 }
                 else {
                     result = false;
@@ -432,7 +433,7 @@ namespace CalculateFacade {
                     PipeTemp = PipeIn;
                 }
             }
-            result = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, PipeTemp.ForeNodeNumber);
+            result = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, PipeTemp.ForeNodeNumber);
             return result;
         }
         public static Node FindDiffPressureValveDownstreamNode(TabControl TabControlSystems, DiffPressureValve diffPressureValve)
@@ -455,7 +456,7 @@ namespace CalculateFacade {
                     PipeTemp = PipeIn;
                 }
             }
-            result = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, PipeTemp.BackNodeNumber);
+            result = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, PipeTemp.BackNodeNumber);
             return result;
         }
         public static List<Pipe> GetPipesBetweenNodes(TabControl TabControlSystems, List<Pipe> pipes, Node startNode, Node endNode)
@@ -472,14 +473,14 @@ namespace CalculateFacade {
                         result.Add(p);
 
                         Canvas Parent = p.Parent as Canvas;
-                        currentNode = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, p.BackNodeNumber);
+                        currentNode = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, p.BackNodeNumber);
 
                         // A house between supply and return is stepped over by jumping to the
                         // house's back node. The path therefore continues on the return side.
                         if (currentNode.ExitHouseNumber == 1)
                         {
                             House h = HeatingLayout.HouseLayout.FindHouseByForeNode(TabControlSystems, currentNode.NodeNumber);
-                            currentNode = ZALVALIX.BuildModeOperate.NodeOperate.Irem6ry14m(Parent, h.BackNodeNumber);
+                            currentNode = ZALVALIX.BuildModeOperate.NodeOperate.FindNode(Parent, h.BackNodeNumber);
                         }
                         break;
                     }

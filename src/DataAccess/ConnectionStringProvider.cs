@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Text;
 using System.Windows;
 using ZALVALIX;
@@ -57,6 +58,14 @@ namespace DataAccess
             }
             s = Encoding.ASCII.GetString(dd);
             return s;
+        }
+
+        /// <summary>
+        /// 工程数据库(SQL Server)的连接字符串，取自程序配置文件 connectionStrings 中的 Fendafen 项。
+        /// </summary>
+        public static string GetFendafenConnectionString()
+        {
+            return ConfigurationManager.ConnectionStrings["Fendafen"].ConnectionString;
         }
     }
 }

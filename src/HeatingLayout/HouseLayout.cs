@@ -786,12 +786,12 @@ namespace HeatingLayout
             Canvas senderCanvas = senderHouse.Parent as Canvas;
             string foreNodeNumber = senderHouse.ForeNodeNumber;
             Node foreNode = new Node();
-            foreNode = NodeOperate.Irem6ry14m(senderCanvas, foreNodeNumber);
+            foreNode = NodeOperate.FindNode(senderCanvas, foreNodeNumber);
             foreNode.ExitHouseNumber = foreNode.ExitHouseNumber - 1;
             foreNode.ExitNumber = foreNode.ExitNumber - 1;
             string backNodeNumber = senderHouse.BackNodeNumber;
             Node backNode = new Node();
-            backNode = NodeOperate.Irem6ry14m(senderCanvas, backNodeNumber);
+            backNode = NodeOperate.FindNode(senderCanvas, backNodeNumber);
             backNode.EnterHouseNumber = backNode.EnterHouseNumber - 1;
             backNode.EnterNumber = backNode.EnterNumber - 1;
 
@@ -885,8 +885,8 @@ namespace HeatingLayout
             newHouse.PipeSize = Convert.ToString(item[StringResources.StringTable.x6auxyJ34o(1124)]);
             newHouse.PipeSizeIndex = Convert.ToInt32(item[StringResources.StringTable.x6auxyJ34o(8340)]);
 
-            Node theForeNode = NodeOperate.Irem6ry14m(senderCanvas, newHouse.ForeNodeNumber);
-            Node theBackNode = NodeOperate.Irem6ry14m(senderCanvas, newHouse.BackNodeNumber);
+            Node theForeNode = NodeOperate.FindNode(senderCanvas, newHouse.ForeNodeNumber);
+            Node theBackNode = NodeOperate.FindNode(senderCanvas, newHouse.BackNodeNumber);
             // This redraws the house with the same layout rules as placement and rebinds the back
             // node. The node counters are not changed here; they are expected to be loaded with
             // the nodes.

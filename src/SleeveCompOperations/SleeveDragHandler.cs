@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Data;
-using PART;
 using static ZALVALIX.BuildModeOperate.DiffPressureValveOperate;
 using ZALVALIX.BuildModeOperate;
 using ZALVALIX.ClassLibrary;
@@ -85,7 +84,7 @@ namespace SleeveCompOperations
 
             Binding dellaX_TimesInSecond = new Binding();
             dellaX_TimesInSecond.Source = sleeve;
-            dellaX_TimesInSecond.Path = new PropertyPath("(0)", new object[] { SleeveCompTable.DeltaX_TimesProperty });
+            dellaX_TimesInSecond.Path = new PropertyPath("(0)", new object[] { SleeveComp.DeltaX_TimesProperty });
 
             // Canvas.Left is worked out again whenever the pipe's Width or Height or the sleeve's
             // DeltaX_Times changes, so the sleeve follows the pipe when the pipe is resized. The
@@ -129,7 +128,7 @@ namespace SleeveCompOperations
             //设置angleBinding
             Binding angleBinding = new Binding();
             angleBinding.Source = pipe;
-            angleBinding.Path = new PropertyPath("(0)", new object[] { PART.ExtendedProperties.AngleProperty });
+            angleBinding.Path = new PropertyPath("(0)", new object[] { Pipe.AngleProperty });
 
             BindingOperations.SetBinding(angleTransform, RotateTransform.AngleProperty, angleBinding);
 
@@ -141,7 +140,7 @@ namespace SleeveCompOperations
             //设置镜像变化
             Binding scaleTransformBinding = new Binding();
             scaleTransformBinding.Source = pipe;
-            scaleTransformBinding.Path = new PropertyPath("(0)", new object[] { PART.ExtendedProperties.AngleProperty });
+            scaleTransformBinding.Path = new PropertyPath("(0)", new object[] { Pipe.AngleProperty });
             scaleTransformBinding.Converter = new PipeNumberBinder.AngleDirectionConverter();
 
             // One converted angle drives both ScaleX and ScaleY, so the sleeve flips on both axes
@@ -565,7 +564,7 @@ namespace SleeveCompOperations
 
             Binding dellaX_TimesInSecond = new Binding();
             dellaX_TimesInSecond.Source = sleeve;
-            dellaX_TimesInSecond.Path = new PropertyPath("(0)", new object[] { SleeveCompTable.DeltaX_TimesProperty });
+            dellaX_TimesInSecond.Path = new PropertyPath("(0)", new object[] { SleeveComp.DeltaX_TimesProperty });
 
             MultiBinding multiBingdingCanvasLeft = new MultiBinding();
             multiBingdingCanvasLeft.Bindings.Add(widthBindingInFirst);
@@ -601,7 +600,7 @@ namespace SleeveCompOperations
             //设置angleBinding
             Binding angleBinding = new Binding();
             angleBinding.Source = pipe;
-            angleBinding.Path = new PropertyPath("(0)", new object[] { PART.ExtendedProperties.AngleProperty });
+            angleBinding.Path = new PropertyPath("(0)", new object[] { Pipe.AngleProperty });
 
             BindingOperations.SetBinding(angleTransform, RotateTransform.AngleProperty, angleBinding);
 
@@ -613,7 +612,7 @@ namespace SleeveCompOperations
             //设置镜像变化
             Binding scaleTransformBinding = new Binding();
             scaleTransformBinding.Source = pipe;
-            scaleTransformBinding.Path = new PropertyPath("(0)", new object[] { PART.ExtendedProperties.AngleProperty });
+            scaleTransformBinding.Path = new PropertyPath("(0)", new object[] { Pipe.AngleProperty });
             scaleTransformBinding.Converter = new PipeNumberBinder.AngleDirectionConverter();
 
             BindingOperations.SetBinding(scaleTransform, ScaleTransform.ScaleYProperty, scaleTransformBinding);

@@ -646,7 +646,7 @@ namespace ZALVALIX
                     }
 
                     // The first move after a house is placed moves on to the second stage. The
-                    // next left click is then handled by TryPlaceHouseSecond rather than by
+                    // next left click is then handled by TryConnectBackNode rather than by
                     // TryPlaceHouse.
                     operaterMode = OperateMode.InsertHouse_Self_Two;
                 }
@@ -744,11 +744,11 @@ namespace ZALVALIX
                     operaterMode = OperateMode.InsertHouse_Self;
                 }
             }
-            // The second stage reads the combo box text directly, not houseTakeOverStyle. The
-            // styles chosen from the Insert House menu only reach the first stage.
+            // The second stage is passed the combo box text, but TryConnectBackNode uses the
+            // style the first stage stored on the pending house.
             if (operaterMode == OperateMode.InsertHouse_Self_Two)
             {
-                bool isHousePlaced = HouseLayout.TryPlaceHouseSecond(tabControl, canvasPoint, ComboBox_HouseTakeOver.Text);
+                bool isHousePlaced = HouseLayout.TryConnectBackNode(tabControl, canvasPoint, ComboBox_HouseTakeOver.Text);
                 if (isHousePlaced == true)
                 {
                     // After the second stage the mode goes back to InsertHouse, so houses can be
@@ -771,7 +771,7 @@ namespace ZALVALIX
             }
             if (operaterMode == OperateMode.InsertHouse_Self || operaterMode == OperateMode.InsertHouse_Self_Two)
             {
-                HouseLayout.CancelHousePlacement(tabControl);
+                HouseLayout.RemovePendingHouse(tabControl);
             }
             Canvas middleCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             NodeOperate.EnableNodeHitTest(tabControl);
@@ -1348,13 +1348,13 @@ namespace ZALVALIX
                 //删除聚焦的平衡阀
                 BalanceValveManager.RemoveFocusedValve(tabControl);
                 //删除聚焦的热量表
-                HeatMeterDragHelper.DeleteFocusedHeatMeter(tabControl);
+                HeatMeterDragHelper.RemoveFocusedHeatMeter(tabControl);
                 //删除聚焦的Y形过滤器
                 StrainerDragController.DeleteFocusedStrainer(tabControl);
                 //删除聚焦的波纹补偿器
                 BellowsCompLayout.DeleteFocusedBellowsComp(tabControl);
                 //删除聚焦的套管补偿器
-                SleeveDragHandler.DeleteFocusedSleeve(tabControl);
+                SleeveDragHandler.DeleteSleeveCompByIsFocused(tabControl);
                 //删除管路
                 PipeOperate.FindFocusPipeToDelete(tabControl);
                 //删除结点
@@ -1880,7 +1880,7 @@ namespace ZALVALIX
             {
                 return false;
             }
-            CanvasTabHelper.LoadCanvasParameters(tabControl, openDataSet);
+            CanvasTabHelper.AddLabel(tabControl, openDataSet);
             //提取保存的基本参数
             ForOpenBaseParameterOperate.OpenBuildBaseParameter(openDataSet, ref thisVersion, ref projectName, ref supplyWaterTemp, ref returnWaterTemp, ref pipeStyle,
               ref pipeStyleIndex, ref pipeRoughtness, ref smallEconomicSpecificFrictionalHeadLoss, ref largeEconomicSpecificFrictionalHeadLoss,
@@ -1896,7 +1896,7 @@ namespace ZALVALIX
             FlowControlValveOperate.BuildFlowControlValveBySaveDataSet(tabControl, openDataSet);
             StrainerDragController.LoadStrainers(tabControl, openDataSet);
             BellowsCompLayout.LoadBellowsComps(tabControl, openDataSet);
-            SleeveDragHandler.LoadSleevesFromDataSet(tabControl, openDataSet);
+            SleeveDragHandler.CreateSleeveCompByInfo(tabControl, openDataSet);
             HouseLayout.LoadHouses(tabControl, openDataSet);
             //---------------遍历数据集单元格构建管网模型结束                     
 
@@ -1923,8 +1923,8 @@ namespace ZALVALIX
         {
             Canvas middleCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             Pipe pipe = PipeOperate.FindFocusPipe(tabControl);
-            ClsLib.Node forenode = NodeOperate.GetNodeByNumber(middleCanvas, pipe.ForeNodeNumber);
-            ClsLib.Node backnode = NodeOperate.GetNodeByNumber(middleCanvas, pipe.BackNodeNumber);
+            ClsLib.Node forenode = NodeOperate.FindNode(middleCanvas, pipe.ForeNodeNumber);
+            ClsLib.Node backnode = NodeOperate.FindNode(middleCanvas, pipe.BackNodeNumber);
             // A pipe is only reversed when none of its end nodes has an entry or exit house number
             // of 1. Pipes that connect to a consumer keep their direction.
             if ((pipe.PipeNumber != null) && (forenode.ExitHouseNumber != 1) && (forenode.EnterHouseNumber != 1)
@@ -2003,7 +2003,7 @@ namespace ZALVALIX
                 FlowControlValveOperate.BuildFlowControlValveBySaveDataSet(tabControl, saveDataSet);
                 StrainerDragController.LoadStrainers(tabControl, saveDataSet);
                 BellowsCompLayout.LoadBellowsComps(tabControl, saveDataSet);
-                SleeveDragHandler.LoadSleevesFromDataSet(tabControl, saveDataSet);
+                SleeveDragHandler.CreateSleeveCompByInfo(tabControl, saveDataSet);
             }
         }
 
@@ -2019,7 +2019,7 @@ namespace ZALVALIX
                 if (item.GetType() == typeof(ClsLib.Pipe))
                 {
                     Pipe pipe = item as ClsLib.Pipe;
-                    ClsLib.Node tempNode = NodeOperate.GetNodeByNumber(middleCanvas, pipe.ForeNodeNumber);
+                    ClsLib.Node tempNode = NodeOperate.FindNode(middleCanvas, pipe.ForeNodeNumber);
                     // Pipes whose start node has an entry house number of 1 receive a differential
                     // pressure valve. Pipes that already have one are skipped below, so running
                     // this twice adds nothing.
@@ -2071,7 +2071,7 @@ namespace ZALVALIX
                 {
                     DiffPressureValve tempDiffPressureValve = item as DiffPressureValve;
                     Pipe pipe = PipeOperate.FindFatherPipeOfDiffPressureValve(middleCanvas, tempDiffPressureValve);
-                    ClsLib.Node tempNode = NodeOperate.GetNodeByNumber(middleCanvas, pipe.ForeNodeNumber);
+                    ClsLib.Node tempNode = NodeOperate.FindNode(middleCanvas, pipe.ForeNodeNumber);
                     // Only valves on a pipe whose start node is a house entry get a control line.
                     // The line goes to the pipe that ends at the house's front node.
                     if (tempNode.EnterHouseNumber == 1)
@@ -2106,7 +2106,7 @@ namespace ZALVALIX
                 if (item.GetType() == typeof(ClsLib.Pipe))
                 {
                     Pipe pipe = item as ClsLib.Pipe;
-                    ClsLib.Node tempNode = NodeOperate.GetNodeByNumber(middleCanvas, pipe.BackNodeNumber);
+                    ClsLib.Node tempNode = NodeOperate.FindNode(middleCanvas, pipe.BackNodeNumber);
                     // Pipes whose end node has an exit house number of 1 receive a balance valve.
                     if (tempNode.ExitHouseNumber == 1)
                     {
@@ -2148,8 +2148,8 @@ namespace ZALVALIX
                 if (item.GetType() == typeof(ClsLib.Pipe))
                 {
                     Pipe pipe = item as ClsLib.Pipe;
-                    ClsLib.Node tempForeNode = NodeOperate.GetNodeByNumber(middleCanvas, pipe.ForeNodeNumber);
-                    ClsLib.Node tempBackNode = NodeOperate.GetNodeByNumber(middleCanvas, pipe.BackNodeNumber);
+                    ClsLib.Node tempForeNode = NodeOperate.FindNode(middleCanvas, pipe.ForeNodeNumber);
+                    ClsLib.Node tempBackNode = NodeOperate.FindNode(middleCanvas, pipe.BackNodeNumber);
                     // This is an else-if, so a pipe that is both a house entry pipe and a house
                     // exit pipe is handled only as an entry pipe.
                     if (tempForeNode.EnterHouseNumber == 1)
@@ -2721,7 +2721,7 @@ namespace ZALVALIX
                             for (int i = 0; i < lstDiffPressureValve.Count; i++)
                             {
                                 lstDiffPressureValve[i].ControlLoopList = CalculateFacade.PipeNetworkQueries.GetDiffPressureValveControlLoops(tabControl, lstDiffPressureValve[i], wholeSystemLoopCount);
-                                lstDiffPressureValve[i].InLoopList = CalculateFacade.PipeNetworkQueries.GetDiffPressureValveInUserLoops(tabControl, lstDiffPressureValve[i], wholeSystemLoopCount);
+                                lstDiffPressureValve[i].InLoopList = CalculateFacade.PipeNetworkQueries.GetDiffPressureValveSpanLoops(tabControl, lstDiffPressureValve[i], wholeSystemLoopCount);
                             }
                             for (int i = 0; i < lstDiffPressureValve.Count; i++)
                             {
@@ -2844,8 +2844,8 @@ namespace ZALVALIX
             ContentControl contentControl = CanvasTabHelper.GetSelectedTabContentControl(tabControl);
             Canvas middlecanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
 
-            // The white background is set only for the rendered image. The background and the zoom
-            // are changed back after the file is written.
+            // The white background is set only for the rendered image. The background, the view
+            // style and the zoom are changed back after the file is written.
             middlecanvas.Background = new SolidColorBrush( System.Windows.Media.Colors.White);
             double leftMax, rightMax, topMax, bottomMax, mxMax, mcMax;
             try
@@ -2906,6 +2906,8 @@ namespace ZALVALIX
             {
                 middlecanvas.Background = new SolidColorBrush(System.Windows.Media.Colors.Black);
             }
+            // 恢复画布视图的样式（平移用的MoveThumb），与CanvasTabHelper.AddCanvasTab相同
+            contentControl.Style = (Style)(System.Windows.Application.Current.MainWindow.TryFindResource("ResizingDecorator"));
             CanvasTabHelper.ZoomFit(tabControl);
         }
 

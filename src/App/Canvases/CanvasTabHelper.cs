@@ -647,17 +647,17 @@ namespace App.Canvases
 
         }
         /// <summary>
-        /// Reads the graph name from the first "basic" row and the view geometry from the first
-        /// "GraphBasicAttribute" row, then opens the tab. A missing table, column or row is shown
-        /// as a message.
+        /// Reads the graph name (the project name) from the first "basForm" row and the view
+        /// geometry from the first "GraphBasicAttribute" row, then opens the tab. A missing table,
+        /// column or row is shown as a message.
         /// </summary>
         public static void AddLabel(TabControl tab, DataSet ds)
         {
             try
             {
-                DataTable dt = ds.Tables["basic"];
+                DataTable dt = ds.Tables["basForm"];
                 DataRow dr=dt.Rows[0];
-                string gName =Convert.ToString(dr["GraphName"]);
+                string gName =Convert.ToString(dr["ProjectName"]);
 
                 DataTable dtLabel = ds.Tables["GraphBasicAttribute"];
                 DataRow drLabel = dtLabel.Rows[0];

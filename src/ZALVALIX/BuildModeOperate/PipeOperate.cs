@@ -191,13 +191,13 @@ namespace ZALVALIX.BuildModeOperate
             Binding binding = new Binding
             {
                 Source = node,
-                Path = new PropertyPath("NodeNumber", new object[0]),
+                Path = new PropertyPath("(Canvas.Left)", new object[0]),
                 Converter = Application.Current.FindResource("GetCanvasLeft") as IValueConverter
             };
             Binding binding2 = new Binding
             {
                 Source = node,
-                Path = new PropertyPath("NodeNumber", new object[0]),
+                Path = new PropertyPath("(Canvas.Top)", new object[0]),
                 Converter = Application.Current.FindResource("GetCanvasTop") as IValueConverter
             };
             pipe.SetBinding(Canvas.LeftProperty, binding);
@@ -246,22 +246,22 @@ namespace ZALVALIX.BuildModeOperate
             Binding binding = new Binding
             {
                 Source = foreNode,
-                Path = new PropertyPath("NodeNumber", new object[0])
+                Path = new PropertyPath("(Canvas.Left)", new object[0])
             };
             Binding binding2 = new Binding
             {
                 Source = foreNode,
-                Path = new PropertyPath("NodeNumber", new object[0])
+                Path = new PropertyPath("(Canvas.Top)", new object[0])
             };
             Binding binding3 = new Binding
             {
                 Source = backNode,
-                Path = new PropertyPath("NodeNumber", new object[0])
+                Path = new PropertyPath("(Canvas.Left)", new object[0])
             };
             Binding binding4 = new Binding
             {
                 Source = backNode,
-                Path = new PropertyPath("NodeNumber", new object[0])
+                Path = new PropertyPath("(Canvas.Top)", new object[0])
             };
             MultiBinding multiBinding = new MultiBinding();
             multiBinding.Bindings.Add(binding);
@@ -591,7 +591,7 @@ namespace ZALVALIX.BuildModeOperate
             }
             // In pointer mode the property window opens modally, and the click handler waits until
             // the window closes.
-            if (content.OperateMode == MainWindow.OperateMode.PointToPipeWindow)
+            if (content.OperateMode == MainWindow.OperateMode.None)
             {
                 views.PipePropertyWindow window = new views.PipePropertyWindow(content);
                 window.ShowDialog();
@@ -1374,12 +1374,12 @@ namespace ZALVALIX.BuildModeOperate
             Node foreNode = new Node();
             // This assumes both end nodes still exist on this canvas. The counters must mirror the
             // increments made in SetPipe.
-            foreNode = NodeOperate.GetNodeByNodeNumber(parent, foreNodeNumber);
+            foreNode = NodeOperate.FindNode(parent, foreNodeNumber);
             foreNode.ExitPipeNumber--;
             foreNode.ExitNumber--;
             string backNodeNumber = removePipe.BackNodeNumber;
             Node backNode = new Node();
-            backNode = NodeOperate.GetNodeByNodeNumber(parent, backNodeNumber);
+            backNode = NodeOperate.FindNode(parent, backNodeNumber);
             backNode.EnterPipeNumber--;
             backNode.EnterNumber--;
             PipeNumberShow existPipeNumberShow = FindPipeNumberShow(parent, removePipe);
@@ -1534,7 +1534,7 @@ namespace ZALVALIX.BuildModeOperate
                 pipe.IntBackAndForthElbowNumber = Convert.ToInt32(row["IntBackAndForthElbowNumber"]);
                 pipe.IntStopValveNumber = Convert.ToInt32(row["IntStopValveNumber"]);
                 pipe.IntGateValveNumber = Convert.ToInt32(row["IntGateValveNumber"]);
-                pipe.IntButterflyValveNumber = Convert.ToInt32(row["IntButterflyValveNumber"]);
+                pipe.IntButterflyValveNumber = Convert.ToInt32(row["IntBallValveNumber"]);
                 pipe.IsSetPipeSize = Convert.ToBoolean(row["IsSetPipeSize"]);
                 pipe.SetPipeSize = Convert.ToString(row["SetPipeSize"]);
                 pipe.SetPipeSizeIndex = Convert.ToInt32(row["SetPipeSizeIndex"]);
@@ -1562,43 +1562,43 @@ namespace ZALVALIX.BuildModeOperate
                 item.CenterY = initPipeHeight / 2.0;
                 pipe.RenderTransform = group;
                 Node foreNode = new Node();
-                foreNode = NodeOperate.GetNodeByNodeNumber(canvas, pipe.ForeNodeNumber);
+                foreNode = NodeOperate.FindNode(canvas, pipe.ForeNodeNumber);
                 Binding binding = new Binding
                 {
                     Source = foreNode,
-                    Path = new PropertyPath("NodeNumber", new object[0]),
+                    Path = new PropertyPath("(Canvas.Left)", new object[0]),
                     Converter = Application.Current.FindResource("GetCanvasLeft") as IValueConverter
                 };
                 Binding binding2 = new Binding
                 {
                     Source = foreNode,
-                    Path = new PropertyPath("NodeNumber", new object[0]),
+                    Path = new PropertyPath("(Canvas.Top)", new object[0]),
                     Converter = Application.Current.FindResource("GetCanvasTop") as IValueConverter
                 };
                 pipe.SetBinding(Canvas.LeftProperty, binding);
                 pipe.SetBinding(Canvas.TopProperty, binding2);
                 pipe.Width = initPipeHeight;
                 Node backNode = new Node();
-                backNode = NodeOperate.GetNodeByNodeNumber(canvas, pipe.BackNodeNumber);
+                backNode = NodeOperate.FindNode(canvas, pipe.BackNodeNumber);
                 Binding binding3 = new Binding
                 {
                     Source = foreNode,
-                    Path = new PropertyPath("NodeNumber", new object[0])
+                    Path = new PropertyPath("(Canvas.Left)", new object[0])
                 };
                 Binding binding4 = new Binding
                 {
                     Source = foreNode,
-                    Path = new PropertyPath("NodeNumber", new object[0])
+                    Path = new PropertyPath("(Canvas.Top)", new object[0])
                 };
                 Binding binding5 = new Binding
                 {
                     Source = backNode,
-                    Path = new PropertyPath("NodeNumber", new object[0])
+                    Path = new PropertyPath("(Canvas.Left)", new object[0])
                 };
                 Binding binding6 = new Binding
                 {
                     Source = backNode,
-                    Path = new PropertyPath("NodeNumber", new object[0])
+                    Path = new PropertyPath("(Canvas.Top)", new object[0])
                 };
                 MultiBinding binding7 = new MultiBinding();
                 binding7.Bindings.Add(binding3);
@@ -1691,7 +1691,7 @@ namespace ZALVALIX.BuildModeOperate
             pipe.IntBackAndForthElbowNumber = Convert.ToInt32(row["IntBackAndForthElbowNumber"]);
             pipe.IntStopValveNumber = Convert.ToInt32(row["IntStopValveNumber"]);
             pipe.IntGateValveNumber = Convert.ToInt32(row["IntGateValveNumber"]);
-            pipe.IntButterflyValveNumber = Convert.ToInt32(row["IntButterflyValveNumber"]);
+            pipe.IntButterflyValveNumber = Convert.ToInt32(row["IntBallValveNumber"]);
             pipe.IsSetPipeSize = Convert.ToBoolean(row["IsSetPipeSize"]);
             pipe.SetPipeSize = Convert.ToString(row["SetPipeSize"]);
             pipe.SetPipeSizeIndex = Convert.ToInt32(row["SetPipeSizeIndex"]);
@@ -1713,24 +1713,24 @@ namespace ZALVALIX.BuildModeOperate
             pipe.DiffPressureValveMinControlPressAmplificationFactor = Convert.ToDouble(row["DiffPressureValveMinControlPressAmplificationFactor"]);
             pipe.DiffPressureValveMinWorkPressAmplificationFactor = Convert.ToDouble(row["DiffPressureValveMinWorkPressAmplificationFactor"]);
             Node foreNode = new Node();
-            foreNode = NodeOperate.GetNodeByNodeNumber(canvas, pipe.ForeNodeNumber);
+            foreNode = NodeOperate.FindNode(canvas, pipe.ForeNodeNumber);
             Binding binding = new Binding
             {
                 Source = foreNode,
-                Path = new PropertyPath("NodeNumber", new object[0]),
+                Path = new PropertyPath("(Canvas.Left)", new object[0]),
                 Converter = Application.Current.FindResource("GetCanvasLeft") as IValueConverter
             };
             Binding binding2 = new Binding
             {
                 Source = foreNode,
-                Path = new PropertyPath("NodeNumber", new object[0]),
+                Path = new PropertyPath("(Canvas.Top)", new object[0]),
                 Converter = Application.Current.FindResource("GetCanvasTop") as IValueConverter
             };
             pipe.SetBinding(Canvas.LeftProperty, binding);
             pipe.SetBinding(Canvas.TopProperty, binding2);
             pipe.Width = initPipeHeight;
             Node backNode = new Node();
-            backNode = NodeOperate.GetNodeByNodeNumber(canvas, pipe.BackNodeNumber);
+            backNode = NodeOperate.FindNode(canvas, pipe.BackNodeNumber);
             TransformGroup group = new TransformGroup();
             RotateTransform item = new RotateTransform();
             group.Children.Add(item);
@@ -1744,22 +1744,22 @@ namespace ZALVALIX.BuildModeOperate
             Binding binding3 = new Binding
             {
                 Source = foreNode,
-                Path = new PropertyPath("NodeNumber", new object[0])
+                Path = new PropertyPath("(Canvas.Left)", new object[0])
             };
             Binding binding4 = new Binding
             {
                 Source = foreNode,
-                Path = new PropertyPath("NodeNumber", new object[0])
+                Path = new PropertyPath("(Canvas.Top)", new object[0])
             };
             Binding binding5 = new Binding
             {
                 Source = backNode,
-                Path = new PropertyPath("NodeNumber", new object[0])
+                Path = new PropertyPath("(Canvas.Left)", new object[0])
             };
             Binding binding6 = new Binding
             {
                 Source = backNode,
-                Path = new PropertyPath("NodeNumber", new object[0])
+                Path = new PropertyPath("(Canvas.Top)", new object[0])
             };
             MultiBinding binding7 = new MultiBinding();
             binding7.Bindings.Add(binding3);

@@ -540,4 +540,44 @@ namespace ZALVALIX.BuildModeOperate
         }
 
     }
+
+    /// <summary>
+    /// 线路Canvas.Left转换类：线路起点的X，与AngleConvert的起点相同
+    /// </summary>
+    public class CanvasLeftConvert : IMultiValueConverter
+    {
+        object IMultiValueConverter.Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            double x4 = Convert.ToDouble(values[0]);
+            double x2 = Convert.ToDouble(values[2]);
+            double y2 = Convert.ToDouble(values[3]);
+            double sod = Convert.ToDouble(values[4]);
+            return x4 + (sod * y2 + DiffPressureValveOperate.diffPressureValveWidth / 2) * Math.Cos(x2 * Math.PI / 180);
+        }
+
+        object[] IMultiValueConverter.ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+
+    /// <summary>
+    /// 线路Canvas.Top转换类：线路起点的Y，与AngleConvert的起点相同
+    /// </summary>
+    public class CanvasTopConvert : IMultiValueConverter
+    {
+        object IMultiValueConverter.Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            double y4 = Convert.ToDouble(values[1]);
+            double x2 = Convert.ToDouble(values[2]);
+            double y2 = Convert.ToDouble(values[3]);
+            double sod = Convert.ToDouble(values[4]);
+            return y4 + DiffPressureValveOperate.diffPressureValveWidth / 4 + (sod * y2 + DiffPressureValveOperate.diffPressureValveWidth / 2) * Math.Sin(x2 * Math.PI / 180) - 2;
+        }
+
+        object[] IMultiValueConverter.ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
 }

@@ -101,7 +101,7 @@ namespace ZALVALIX.CalculateOperate
         {
             double loopResistance = 0;
             Canvas modelCanvas = pp.Parent as Canvas;
-            Node pipeBackNode = NodeOperate.GetNodeByNodeNumber(modelCanvas, pp.BackNodeNumber);
+            Node pipeBackNode = NodeOperate.FindNode(modelCanvas, pp.BackNodeNumber);
             // When the pipe leads into a house, that house's pressure drop counts as part of this
             // pipe's resistance.
             if (pipeBackNode.ExitHouseNumber == 1)
@@ -570,7 +570,7 @@ namespace ZALVALIX.CalculateOperate
             Canvas modelCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (Pipe pp in MaxResistanceLoop)
             {
-                Node node = NodeOperate.GetNodeByNodeNumber(modelCanvas, pp.BackNodeNumber);
+                Node node = NodeOperate.FindNode(modelCanvas, pp.BackNodeNumber);
                 // A start branch node has one pipe entering and two leaving. That is where a
                 // parallel loop splits off the reference path.
                 if (node.EnterPipeNumber == 1 && node.ExitPipeNumber == 2)
@@ -590,7 +590,7 @@ namespace ZALVALIX.CalculateOperate
             Canvas modelCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (Pipe pp in MaxResistanceLoop)
             {
-                Node node = NodeOperate.GetNodeByNodeNumber(modelCanvas, pp.ForeNodeNumber);
+                Node node = NodeOperate.FindNode(modelCanvas, pp.ForeNodeNumber);
                 // An end branch node has two pipes entering and one leaving. That is where
                 // parallel loops rejoin.
                 if (node.EnterPipeNumber == 2 && node.ExitPipeNumber == 1)
@@ -619,11 +619,11 @@ namespace ZALVALIX.CalculateOperate
                     if (p.ForeNodeNumber == tempNode.NodeNumber)
                     {
                         maxLoopResistance = maxLoopResistance + CalculateOnePipeMaxResistance(tabControl, p);
-                        tempNode = NodeOperate.GetNodeByNodeNumber(curCanvas, p.BackNodeNumber);
+                        tempNode = NodeOperate.FindNode(curCanvas, p.BackNodeNumber);
                         if (tempNode.ExitHouseNumber == 1)
                         {
                             House hh = HouseLayout.FindHouseByForeNode(tabControl, tempNode.NodeNumber);
-                            tempNode = NodeOperate.GetNodeByNodeNumber(curCanvas, hh.BackNodeNumber);
+                            tempNode = NodeOperate.FindNode(curCanvas, hh.BackNodeNumber);
                         }
                         break;
                     }

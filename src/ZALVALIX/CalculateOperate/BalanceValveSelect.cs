@@ -261,7 +261,7 @@ namespace ZALVALIX.CalculateOperate
             double resistance = 0;
 
             Canvas drawingCanvas = pipe.Parent as Canvas;
-            Node node = NodeOperate.FindNodeControlByNumber(drawingCanvas, pipe.BackNodeNumber);
+            Node node = NodeOperate.FindNode(drawingCanvas, pipe.BackNodeNumber);
             // A pipe adds its own forecast drop, plus the house drop when its back node leaves to
             // exactly one house.
             resistance += pipe.ForeCastTotalResistance;
@@ -293,7 +293,7 @@ namespace ZALVALIX.CalculateOperate
             double resistance = 0;
 
             Canvas drawingCanvas = pipe.Parent as Canvas;
-            Node node = NodeOperate.FindNodeControlByNumber(drawingCanvas, pipe.BackNodeNumber);
+            Node node = NodeOperate.FindNode(drawingCanvas, pipe.BackNodeNumber);
             resistance += pipe.ForeCastTotalResistance;
             if (node.ExitHouseNumber == 1)
             {

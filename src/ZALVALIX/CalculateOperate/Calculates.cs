@@ -567,7 +567,7 @@ namespace ZALVALIX.CalculateOperate
             // outgoing pipe, with no branch.
             pipe.NodeToElbowNumber = 0;
             Canvas parentCanvas = pipe.Parent as Canvas;
-            Node foreNode = NodeOperate.GetNodeByNodeNumber(parentCanvas, pipe.ForeNodeNumber);
+            Node foreNode = NodeOperate.FindNode(parentCanvas, pipe.ForeNodeNumber);
             if (foreNode.EnterNumber == 1 && foreNode.ExitNumber == 1 && foreNode.ExitPipeNumber == 1 && foreNode.EnterPipeNumber == 1)
             {
                 pipe.NodeToElbowNumber = 1;
@@ -595,7 +595,7 @@ namespace ZALVALIX.CalculateOperate
             CalculatePipeTeeNumber(pipe);
             Canvas parentCanvas = pipe.Parent as Canvas;
             Node foreNode = new Node();
-            foreNode = NodeOperate.GetNodeByNodeNumber(parentCanvas, pipe.ForeNodeNumber);
+            foreNode = NodeOperate.FindNode(parentCanvas, pipe.ForeNodeNumber);
             // A fore node with two outgoing pipes and one incoming pipe makes this pipe a branch
             // of a dividing tee. Exactly one of the three kinds is counted: head-on tee, straight
             // run or side run.
@@ -619,7 +619,7 @@ namespace ZALVALIX.CalculateOperate
                 }
             }
             Node backNode = new Node();
-            backNode = NodeOperate.GetNodeByNodeNumber(parentCanvas, pipe.BackNodeNumber);
+            backNode = NodeOperate.FindNode(parentCanvas, pipe.BackNodeNumber);
             // A back node with two incoming pipes and one outgoing pipe makes this pipe a branch
             // of a combining tee. The same three kinds are tested, with the pipe leaving the node
             // as the reference.
@@ -722,7 +722,7 @@ namespace ZALVALIX.CalculateOperate
             if (parentCanvas != null)
             {
                 Node foreNode = new Node();
-                foreNode = NodeOperate.GetNodeByNodeNumber(parentCanvas, pipe.ForeNodeNumber);
+                foreNode = NodeOperate.FindNode(parentCanvas, pipe.ForeNodeNumber);
                 // This uses EnterNumber and ExitNumber, while the tee count uses EnterPipeNumber
                 // and ExitPipeNumber. One reducer is counted when this pipe is the head-on or
                 // straight branch; a side branch gets none. Both nodes can apply, but the count
@@ -739,7 +739,7 @@ namespace ZALVALIX.CalculateOperate
                     }
                 }
                 Node backNode = new Node();
-                backNode = NodeOperate.GetNodeByNodeNumber(parentCanvas, pipe.BackNodeNumber);
+                backNode = NodeOperate.FindNode(parentCanvas, pipe.BackNodeNumber);
                 if (backNode.EnterNumber == 2 && backNode.ExitNumber == 1)
                 {
                     Pipe himEnterPipe = new Pipe();
@@ -1395,7 +1395,7 @@ namespace ZALVALIX.CalculateOperate
                 new SqlParameter("@pipeStyle", pipe.PipeStyle),
                 new SqlParameter("@sizeIndex", sizeIndex)
             };
-            double internalDiameter = Convert.ToDouble(DataAccess2.SqlRunner.ExecuteScalar(commandText, CommandType.Text, parameters));
+            double internalDiameter = Convert.ToDouble(DataAccess3.SqlRunner.ExecuteScalarQuery(commandText, CommandType.Text, parameters));
             double velocity = Velocity(pipe.Flow, internalDiameter, mediumDensity);
             double reynoldsNumber = ReynoldsNumber(velocity, internalDiameter, mediumViscosity);
             double relativeRoughtness = RelativeRoughtness(pipe.Roughtness, internalDiameter);
@@ -1418,7 +1418,7 @@ namespace ZALVALIX.CalculateOperate
             double result;
             string conditionString = string.Format("select equalLength from equal_length where {0}=@sizeIndex", "Reducer");
             SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@sizeIndex", sizeIndex) };
-            double equalLenght = Convert.ToDouble(DataAccess2.SqlRunner.ExecuteScalar(conditionString, CommandType.Text, parameters));
+            double equalLenght = Convert.ToDouble(DataAccess3.SqlRunner.ExecuteScalarQuery(conditionString, CommandType.Text, parameters));
             double resistance = IntReducerResistance(pipe, sizeIndex, mediumDensity, mediumViscosity);
             // Reducer loss = reducer equal length × specific loss at that size. Example: 0.8 m ×
             // 74 Pa/m = 59.2 Pa.

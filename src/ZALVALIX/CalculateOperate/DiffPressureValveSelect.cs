@@ -43,15 +43,15 @@ namespace ZALVALIX.CalculateOperate
             diffPressureValve.SizeIndex = i;
             diffPressureValve.Size = Convert.ToString(drs[i]["尺寸"]);
 
-            // Working and control pressures start from the table's minimum values scaled up by the
-            // valve's amplification factors, while the two maxima below are scaled down by the
+            // Working and control pressures start from the table's minimum values (kPa, taken to Pa
+            // like every loop resistance) scaled up by the valve's amplification factors, while the two maxima below are scaled down by the
             // flow reduction factor. Later steps only ever raise ControlPressure towards the loop
             // resistance.
-            diffPressureValve.WorkPressure = Convert.ToDouble(drs[i]["OFFLow工作压差[KPa]"]) * diffPressureValve.MinWorkPressAmplificationFactor;
-            diffPressureValve.ControlPressure = Convert.ToDouble(drs[i]["OFFLow控制压差[KPa]"]) * diffPressureValve.MinControlPressAmplificationFactor;
+            diffPressureValve.WorkPressure = Convert.ToDouble(drs[i]["OFFLow工作压差[KPa]"]) * 1000 * diffPressureValve.MinWorkPressAmplificationFactor;
+            diffPressureValve.ControlPressure = Convert.ToDouble(drs[i]["OFFLow控制压差[KPa]"]) * 1000 * diffPressureValve.MinControlPressAmplificationFactor;
 
-            diffPressureValve.MaxWorkPressure = Convert.ToDouble(drs[i]["最大工作压差[KPa]"]) * diffPressureValve.MaxFlowReductionFactor;
-            diffPressureValve.MaxControlPressure = Convert.ToDouble(drs[i]["最大控制压差[KPa]"]) * diffPressureValve.MaxFlowReductionFactor;
+            diffPressureValve.MaxWorkPressure = Convert.ToDouble(drs[i]["最大工作压差[KPa]"]) * 1000 * diffPressureValve.MaxFlowReductionFactor;
+            diffPressureValve.MaxControlPressure = Convert.ToDouble(drs[i]["最大控制压差[KPa]"]) * 1000 * diffPressureValve.MaxFlowReductionFactor;
 
             Pipe pipe = PipeOperate.FindFatherPipeOfDiffPressureValve(canvas, diffPressureValve);
 
@@ -366,7 +366,7 @@ namespace ZALVALIX.CalculateOperate
         {
             double pipeAndNodeResistance = 0;
             Canvas canvasForeCast = pipe.Parent as Canvas;
-            Node enterNode = NodeOperate.GetNodeByNodeNumber(canvasForeCast, pipe.BackNodeNumber);
+            Node enterNode = NodeOperate.FindNode(canvasForeCast, pipe.BackNodeNumber);
 
             pipeAndNodeResistance += pipe.ForeCastTotalResistance;
 
@@ -467,7 +467,7 @@ namespace ZALVALIX.CalculateOperate
                 foreach (var pipe in flowAdjustPipeList)
                 {
                     Canvas canvas = pipe.Parent as Canvas;
-                    Node node = NodeOperate.GetNodeByNodeNumber(canvas, pipe.ForeNodeNumber);
+                    Node node = NodeOperate.FindNode(canvas, pipe.ForeNodeNumber);
 
                     // The chain starts from a pipe leaving a split node (one in, two out) or the
                     // loop's source node (none in, one out).
@@ -509,7 +509,7 @@ namespace ZALVALIX.CalculateOperate
                     foreach (var pipe in flowAdjustPipeList)
                     {
                         Canvas canvas = pipe.Parent as Canvas;
-                        Node node = NodeOperate.GetNodeByNodeNumber(canvas, pipe.ForeNodeNumber);
+                        Node node = NodeOperate.FindNode(canvas, pipe.ForeNodeNumber);
 
                         if (node.EnterHouseNumber == 1 && node.ExitPipeNumber == 1)
                         {
@@ -526,7 +526,7 @@ namespace ZALVALIX.CalculateOperate
                         foreach (var pipe in flowAdjustPipeList)
                         {
                             Canvas canvas = pipe.Parent as Canvas;
-                            Node node = NodeOperate.GetNodeByNodeNumber(canvas, pipe.ForeNodeNumber);
+                            Node node = NodeOperate.FindNode(canvas, pipe.ForeNodeNumber);
 
                             if (node.EnterPipeNumber == 2 && node.ExitPipeNumber == 1)
                             {

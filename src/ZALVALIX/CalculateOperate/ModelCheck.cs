@@ -891,7 +891,7 @@ namespace ZALVALIX.CalculateOperate
             foreach (Pipe _p in _loop)
             {
                 Canvas _canvas = _p.Parent as Canvas;
-                Node _backNode = NodeOperate.FindBackNode(_canvas,_p.BackNodeNumber);
+                Node _backNode = NodeOperate.FindNode(_canvas,_p.BackNodeNumber);
                 // A back node with ExitHouseNumber 2 or more does not count as a house here.
                 if (_backNode.ExitHouseNumber == 1)
                 {

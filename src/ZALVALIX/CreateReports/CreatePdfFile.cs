@@ -60,8 +60,8 @@ namespace ZALVALIX.CreateReports
             try
             {
                 //创建字体
-                BaseFont baseFont = BaseFont.createFont("simsun.ttc,1", BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
-                // simsun.ttc,1 selects the second face in the TrueType collection. IDENTITY_H is
+                BaseFont baseFont = BaseFont.CreateFont(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Fonts), "simsun.ttc") + ",1", BaseFont.IDENTITY_H, BaseFont.NOT_EMBEDDED);
+                // The font is taken from the Windows font folder. simsun.ttc,1 selects the second face in the TrueType collection. IDENTITY_H is
                 // needed for Chinese glyphs. Because the font is NOT_EMBEDDED, the viewer must
                 // have the font installed to show the text.
                 iTextSharp.text.Font chFont = new iTextSharp.text.Font(baseFont, 10, iTextSharp.text.Font.NORMAL);//有这个字体的变量就可以出来中文了
@@ -71,7 +71,7 @@ namespace ZALVALIX.CreateReports
                 iTextSharp.text.Font enFont2 = new iTextSharp.text.Font(iTextSharp.text.Font.TIMES_ROMAN, 8, iTextSharp.text.Font.NORMAL);
                 
                 //创建文档
-                PdfWriter.getInstance(document, new FileStream(fileName, FileMode.Create));
+                PdfWriter.GetInstance(document, new FileStream(fileName, FileMode.Create));
                 // Passing true numbers the pages, so each footer shows only the page number after
                 // the empty phrase.
                 HeaderFooter footer = new HeaderFooter(new Phrase("", chFont2), true);
@@ -82,9 +82,9 @@ namespace ZALVALIX.CreateReports
 
 
                 string strTitle1 = projectName + "  管道流量计算数据";
-                // Each table begins on a fresh page. newPage on a page that is still empty does
+                // Each table begins on a fresh page. NewPage on a page that is still empty does
                 // not add a blank page.
-                document.newPage();
+                document.NewPage();
                 //创建表格(1inch == 25.4mm == 72pt)
                 Table aTable1 = new Table(4);                               //创建表格
                 aTable1.Padding = 4;                                        //设置表格单元四侧的间距
@@ -93,7 +93,7 @@ namespace ZALVALIX.CreateReports
                 // 13% of the page width.
                 float[] Width1 = { 4, 6, 10, 10 };                         //设置表格每一列的宽度
                 aTable1.Widths = Width1;     
-                aTable1.WidthPercentage = 100;                               //表格占页面宽度的百分比
+                aTable1.Width = 100;                               //表格占页面宽度的百分比
 
                 #region 向表格中添加数据；
                 //添加表格的标题和表头
@@ -106,18 +106,18 @@ namespace ZALVALIX.CreateReports
                 // the row.
                 cell.Colspan = 4;                                           //同一行的单元格合并数
                 cell.Border = iTextSharp.text.Rectangle.NO_BORDER;
-                cell.BackgroundColor = new Color(192, 192, 192);
-                aTable1.addCell(cell);                          //将标题加入表格
+                cell.BackgroundColor = new BaseColor(192, 192, 192);
+                aTable1.AddCell(cell);                          //将标题加入表格
 
                 // Defaults set after the title cell apply only to cells added from here on, so the
                 // title keeps its own settings.
                 aTable1.DefaultColspan = 1;                                 //设置同一行的单元格合并数
                 aTable1.DefaultHorizontalAlignment = Element.ALIGN_CENTER;  //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                 aTable1.DefaultVerticalAlignment = Element.ALIGN_CENTER;    //设置单元格的竖向排列方式
-                aTable1.addCell(new Phrase("序号", chFont2));
-                aTable1.addCell(new Phrase("节点号", chFont2));
-                aTable1.addCell(new Phrase("热负荷(w)", chFont2));
-                aTable1.addCell(new Phrase("阻力(Pa)", chFont2));
+                aTable1.AddCell(new Phrase("序号", chFont2));
+                aTable1.AddCell(new Phrase("节点号", chFont2));
+                aTable1.AddCell(new Phrase("热负荷(w)", chFont2));
+                aTable1.AddCell(new Phrase("阻力(Pa)", chFont2));
 
                 //向表格中批量添加数据
                 Canvas cav0 = new Canvas();
@@ -136,21 +136,21 @@ namespace ZALVALIX.CreateReports
                         string strk = k.ToString();
                         string strHeatingLoad = cc.HeatingLoad.ToString();
                         string strPressureDrop = cc.PressureDrop.ToString();
-                        aTable1.addCell(new Phrase(strk, enFont2));
-                        aTable1.addCell(new Phrase(cc.HouseNumber, enFont2));
-                        aTable1.addCell(new Phrase(strHeatingLoad, enFont2));
-                        aTable1.addCell(new Phrase(strPressureDrop, enFont2));
+                        aTable1.AddCell(new Phrase(strk, enFont2));
+                        aTable1.AddCell(new Phrase(cc.HouseNumber, enFont2));
+                        aTable1.AddCell(new Phrase(strHeatingLoad, enFont2));
+                        aTable1.AddCell(new Phrase(strPressureDrop, enFont2));
                     }
                 }
 
-                // This table has no endHeaders call, so its header row is not repeated if the list
+                // This table has no EndHeaders call, so its header row is not repeated if the list
                 // runs onto another page.
                 document.Add(aTable1);
                 #endregion
                 #region 向表格中添加数据
                 //添加表格的标题和表头
                 string strTitle2 = projectName + "  管道阻力计算数据";
-                document.newPage();
+                document.NewPage();
                 //创建表格(1inch == 25.4mm == 72pt)
                 Table aTable2 = new Table(12);                               //创建表格
                 aTable2.Padding = 4;                                        //设置表格单元四侧的间距
@@ -159,7 +159,7 @@ namespace ZALVALIX.CreateReports
                 // width.
                 float[] Width2 = { 4, 6, 10, 10, 9, 6, 7, 8, 10, 10, 10, 10 };                         //设置表格每一列的宽度
                 aTable2.Widths = Width2;     
-                aTable2.WidthPercentage = 100;                               //表格占页面宽度的百分比
+                aTable2.Width = 100;                               //表格占页面宽度的百分比
 
                 #region 向表格中添加数据；
                 //添加表格的标题和表头
@@ -168,28 +168,28 @@ namespace ZALVALIX.CreateReports
                 cell2.Leading = 15;                                          //设置单元格的高度
                 cell2.Colspan = 12;                                           //同一行的单元格合并数
                 cell2.Border = iTextSharp.text.Rectangle.NO_BORDER;
-                cell2.BackgroundColor = new Color(192, 192, 192);
-                aTable2.addCell(cell2);                          //将标题加入表格
+                cell2.BackgroundColor = new BaseColor(192, 192, 192);
+                aTable2.AddCell(cell2);                          //将标题加入表格
 
                 aTable2.DefaultColspan = 1;                                 //设置同一行的单元格合并数
                 aTable2.DefaultHorizontalAlignment = Element.ALIGN_CENTER;  //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                 aTable2.DefaultVerticalAlignment = Element.ALIGN_CENTER;    //设置单元格的竖向排列方式
-                aTable2.addCell(new Phrase("序号", chFont2));
-                aTable2.addCell(new Phrase("节点号", chFont2));
-                aTable2.addCell(new Phrase("管径选择", chFont2));
-                aTable2.addCell(new Phrase("管径计算", chFont2));
-                aTable2.addCell(new Phrase("热负荷W", chFont2));
-                aTable2.addCell(new Phrase("流量Kg/s", chFont2));
-                aTable2.addCell(new Phrase("流速:m/s", chFont2));
-                aTable2.addCell(new Phrase("比摩阻Pa/m", chFont2));
-                aTable2.addCell(new Phrase("管长(m)", chFont2));
-                aTable2.addCell(new Phrase("局部阻力", chFont2));
-                aTable2.addCell(new Phrase("沿线阻力", chFont2));
-                aTable2.addCell(new Phrase("总阻力", chFont2));
+                aTable2.AddCell(new Phrase("序号", chFont2));
+                aTable2.AddCell(new Phrase("节点号", chFont2));
+                aTable2.AddCell(new Phrase("管径选择", chFont2));
+                aTable2.AddCell(new Phrase("管径计算", chFont2));
+                aTable2.AddCell(new Phrase("热负荷W", chFont2));
+                aTable2.AddCell(new Phrase("流量Kg/s", chFont2));
+                aTable2.AddCell(new Phrase("流速:m/s", chFont2));
+                aTable2.AddCell(new Phrase("比摩阻Pa/m", chFont2));
+                aTable2.AddCell(new Phrase("管长(m)", chFont2));
+                aTable2.AddCell(new Phrase("局部阻力", chFont2));
+                aTable2.AddCell(new Phrase("沿线阻力", chFont2));
+                aTable2.AddCell(new Phrase("总阻力", chFont2));
 
                 // The title and the header rows above this call repeat at the top of every page
                 // the table spans.
-                aTable2.endHeaders();
+                aTable2.EndHeaders();
                 //向表格中批量添加数据
                 int l = 0;
                 foreach (var t in cav0.Children)
@@ -218,18 +218,18 @@ namespace ZALVALIX.CreateReports
                         string TotalEqualLenght = cc.TotalEqualLenght.ToString("F");
                         string TotalFittingResistance = cc.TotalFittingResistance.ToString("F");
                         string TotalResistance = cc.TotalResistance.ToString("F");
-                        aTable2.addCell(new Phrase(strl, enFont2));
-                        aTable2.addCell(new Phrase(cc.PipeNumber, enFont2));
-                        aTable2.addCell(new Phrase(PIRPM, enFont2));
-                        aTable2.addCell(new Phrase(HeatLoad, enFont2));
-                        aTable2.addCell(new Phrase(Flow, enFont2));
-                        aTable2.addCell(new Phrase(Velocity, enFont2));
-                        aTable2.addCell(new Phrase(SpecificFrictionalHeadLoss, enFont2));
-                        aTable2.addCell(new Phrase(str, enFont2));
-                        aTable2.addCell(new Phrase(OnWayResistance, enFont2));
-                        aTable2.addCell(new Phrase(TotalEqualLenght, enFont2));
-                        aTable2.addCell(new Phrase(TotalFittingResistance, enFont2));
-                        aTable2.addCell(new Phrase(TotalResistance, enFont2));
+                        aTable2.AddCell(new Phrase(strl, enFont2));
+                        aTable2.AddCell(new Phrase(cc.PipeNumber, enFont2));
+                        aTable2.AddCell(new Phrase(PIRPM, enFont2));
+                        aTable2.AddCell(new Phrase(HeatLoad, enFont2));
+                        aTable2.AddCell(new Phrase(Flow, enFont2));
+                        aTable2.AddCell(new Phrase(Velocity, enFont2));
+                        aTable2.AddCell(new Phrase(SpecificFrictionalHeadLoss, enFont2));
+                        aTable2.AddCell(new Phrase(str, enFont2));
+                        aTable2.AddCell(new Phrase(OnWayResistance, enFont2));
+                        aTable2.AddCell(new Phrase(TotalEqualLenght, enFont2));
+                        aTable2.AddCell(new Phrase(TotalFittingResistance, enFont2));
+                        aTable2.AddCell(new Phrase(TotalResistance, enFont2));
                     }
                 }
 
@@ -239,7 +239,7 @@ namespace ZALVALIX.CreateReports
 
                 #region 创建第三个表格和第三个页面
                 string strTitle3 = projectName + "  管道当量长度计算数据";
-                document.newPage();
+                document.NewPage();
 
                 //创建表格(1inch == 25.4mm == 72pt)
                 Table aTable3 = new Table(5);                               //创建表格
@@ -249,7 +249,7 @@ namespace ZALVALIX.CreateReports
                 // list.
                 float[] Width3 = { 6, 10, 10, 64, 10 };                         //设置表格每一列的宽度
                 aTable3.Widths = Width3;
-                aTable3.WidthPercentage = 100;                               //表格占页面宽度的百分比
+                aTable3.Width = 100;                               //表格占页面宽度的百分比
                 document.Add(aTable3);
                 #region 向表格中添加数据；
                 //添加表格的标题和表头
@@ -258,19 +258,19 @@ namespace ZALVALIX.CreateReports
                 cell3.Leading = 15;                                          //设置单元格的高度
                 cell3.Colspan = 5;                                           //同一行的单元格合并数
                 cell3.Border = iTextSharp.text.Rectangle.NO_BORDER;
-                cell3.BackgroundColor = new Color(192, 192, 192);
-                aTable3.addCell(cell3);                          //将标题加入表格
+                cell3.BackgroundColor = new BaseColor(192, 192, 192);
+                aTable3.AddCell(cell3);                          //将标题加入表格
 
                 aTable3.DefaultColspan = 1;                                 //设置同一行的单元格合并数
                 aTable3.DefaultHorizontalAlignment = Element.ALIGN_CENTER;  //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                 aTable3.DefaultVerticalAlignment = Element.ALIGN_CENTER;    //设置单元格的竖向排列方式
-                aTable3.addCell(new Phrase("序号", chFont2));
-                aTable3.addCell(new Phrase("节点号", chFont2));
-                aTable3.addCell(new Phrase("管径选择", chFont2));
-                aTable3.addCell(new Phrase("总管段当量长度", chFont2));
-                aTable3.addCell(new Phrase("总管段当量长度", chFont2));
+                aTable3.AddCell(new Phrase("序号", chFont2));
+                aTable3.AddCell(new Phrase("节点号", chFont2));
+                aTable3.AddCell(new Phrase("管径选择", chFont2));
+                aTable3.AddCell(new Phrase("总管段当量长度", chFont2));
+                aTable3.AddCell(new Phrase("总管段当量长度", chFont2));
 
-                aTable3.endHeaders();
+                aTable3.EndHeaders();
                 //批量添加数据
                 int l_2 = 0;
                 foreach (var t in cav0.Children)
@@ -369,11 +369,11 @@ namespace ZALVALIX.CreateReports
                         // above, so the two may differ if the stored total is computed otherwise.
                         string TotalEqualLenght = cc.TotalEqualLenght.ToString("F");
 
-                        aTable3.addCell(new Phrase(strl, chFont2));
-                        aTable3.addCell(new Phrase(cc.PipeNumber, chFont2));
-                        aTable3.addCell(new Phrase(PIRPM, chFont2));
-                        aTable3.addCell(phElbow);
-                        aTable3.addCell(new Phrase(TotalEqualLenght, chFont2));
+                        aTable3.AddCell(new Phrase(strl, chFont2));
+                        aTable3.AddCell(new Phrase(cc.PipeNumber, chFont2));
+                        aTable3.AddCell(new Phrase(PIRPM, chFont2));
+                        aTable3.AddCell(phElbow);
+                        aTable3.AddCell(new Phrase(TotalEqualLenght, chFont2));
                     }
                 }
                 document.Add(aTable3);
@@ -387,7 +387,7 @@ namespace ZALVALIX.CreateReports
                 if (hasBalanceValve)
                 {
                     string strTitle4 = projectName + "  平衡阀计算数据";
-                    document.newPage();
+                    document.NewPage();
 
                     //创建表格(1inch == 25.4mm == 72pt)
                     Table aTable4 = new Table(9);                               //创建表格
@@ -395,7 +395,7 @@ namespace ZALVALIX.CreateReports
                     aTable4.Spacing = 0;                                        //设置单元格之间的间距
                     float[] Width4 = { 4, 6, 8, 10, 8, 6, 6, 10, 12 };                         //设置表格每一列的宽度
                     aTable4.Widths = Width4;
-                    aTable4.WidthPercentage = 100;                               //表格占页面宽度的百分比
+                    aTable4.Width = 100;                               //表格占页面宽度的百分比
                     document.Add(aTable4);
                     #region 添加数据
                     Cell cell4 = new Cell(new Phrase(strTitle4, chFont));      //创建单元格，设置标题栏
@@ -403,23 +403,23 @@ namespace ZALVALIX.CreateReports
                     cell4.Leading = 15;                                          //设置单元格的高度
                     cell4.Colspan = 9;                                           //同一行的单元格合并数
                     cell4.Border = iTextSharp.text.Rectangle.NO_BORDER;
-                    cell4.BackgroundColor = new Color(192, 192, 192);
-                    aTable4.addCell(cell4);                          //将标题加入表格
+                    cell4.BackgroundColor = new BaseColor(192, 192, 192);
+                    aTable4.AddCell(cell4);                          //将标题加入表格
 
                     aTable4.DefaultColspan = 1;                                 //设置同一行的单元格合并数
                     aTable4.DefaultHorizontalAlignment = Element.ALIGN_CENTER;  //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                     aTable4.DefaultVerticalAlignment = Element.ALIGN_CENTER;    //设置单元格的竖向排列方式
-                    aTable4.addCell(new Phrase("序号", chFont2));
-                    aTable4.addCell(new Phrase("节点号", chFont2));
-                    aTable4.addCell(new Phrase("管径选择", chFont2));
-                    aTable4.addCell(new Phrase("总管段流量：kg/s", chFont2));
-                    aTable4.addCell(new Phrase("型号选择", chFont2));
-                    aTable4.addCell(new Phrase("Kv", chFont2));
-                    aTable4.addCell(new Phrase("阀权度", chFont2));
-                    aTable4.addCell(new Phrase("阻力：Pa", chFont2));
-                    aTable4.addCell(new Phrase("附加阻力", chFont2));
+                    aTable4.AddCell(new Phrase("序号", chFont2));
+                    aTable4.AddCell(new Phrase("节点号", chFont2));
+                    aTable4.AddCell(new Phrase("管径选择", chFont2));
+                    aTable4.AddCell(new Phrase("总管段流量：kg/s", chFont2));
+                    aTable4.AddCell(new Phrase("型号选择", chFont2));
+                    aTable4.AddCell(new Phrase("Kv", chFont2));
+                    aTable4.AddCell(new Phrase("阀权度", chFont2));
+                    aTable4.AddCell(new Phrase("阻力：Pa", chFont2));
+                    aTable4.AddCell(new Phrase("附加阻力", chFont2));
 
-                    aTable4.endHeaders();
+                    aTable4.EndHeaders();
                     //批量添加数据
                     int Bl = 0;
                     foreach (var t in cav0.Children)
@@ -446,15 +446,15 @@ namespace ZALVALIX.CreateReports
                             // 300.00.
                             string AdditionalResistance = (cc.AdditionalResistance * 2).ToString("F");
 
-                            aTable4.addCell(new Phrase(strBl, enFont2));
-                            aTable4.addCell(new Phrase(p.PipeNumber, enFont2));
-                            aTable4.addCell(new Phrase(PIRPM, enFont2));
-                            aTable4.addCell(new Phrase(Flow, enFont2));
-                            aTable4.addCell(new Phrase(cc.Size, enFont2));
-                            aTable4.addCell(new Phrase(Kv, enFont2));
-                            aTable4.addCell(new Phrase(Authority, enFont2));
-                            aTable4.addCell(new Phrase(Resistance, enFont2));
-                            aTable4.addCell(new Phrase(AdditionalResistance, enFont2));
+                            aTable4.AddCell(new Phrase(strBl, enFont2));
+                            aTable4.AddCell(new Phrase(p.PipeNumber, enFont2));
+                            aTable4.AddCell(new Phrase(PIRPM, enFont2));
+                            aTable4.AddCell(new Phrase(Flow, enFont2));
+                            aTable4.AddCell(new Phrase(cc.Size, enFont2));
+                            aTable4.AddCell(new Phrase(Kv, enFont2));
+                            aTable4.AddCell(new Phrase(Authority, enFont2));
+                            aTable4.AddCell(new Phrase(Resistance, enFont2));
+                            aTable4.AddCell(new Phrase(AdditionalResistance, enFont2));
                         }
                     }
                     document.Add(aTable4);
@@ -466,7 +466,7 @@ namespace ZALVALIX.CreateReports
                 if (hasDiffPressureValve)
                 {
                     string strTitle5 = projectName + "  压差控制阀计算数据";
-                    document.newPage();
+                    document.NewPage();
 
                     //创建表格(1inch == 25.4mm == 72pt)
                     Table aTable5 = new Table(8);                               //创建表格
@@ -474,7 +474,7 @@ namespace ZALVALIX.CreateReports
                     aTable5.Spacing = 0;                                        //设置单元格之间的间距
                     float[] Width5 = { 4, 6, 8, 10, 8, 10, 10, 12 };                         //设置表格每一列的宽度
                     aTable5.Widths = Width5;
-                    aTable5.WidthPercentage = 100;                               //表格占页面宽度的百分比
+                    aTable5.Width = 100;                               //表格占页面宽度的百分比
                     document.Add(aTable5);
 
                     #region 添加数据
@@ -483,22 +483,22 @@ namespace ZALVALIX.CreateReports
                     cell5.Leading = 15;                                          //设置单元格的高度
                     cell5.Colspan = 8;                                           //同一行的单元格合并数
                     cell5.Border = iTextSharp.text.Rectangle.NO_BORDER;
-                    cell5.BackgroundColor = new Color(192, 192, 192);
-                    aTable5.addCell(cell5);                          //将标题加入表格
+                    cell5.BackgroundColor = new BaseColor(192, 192, 192);
+                    aTable5.AddCell(cell5);                          //将标题加入表格
 
                     aTable5.DefaultColspan = 1;                                 //设置同一行的单元格合并数
                     aTable5.DefaultHorizontalAlignment = Element.ALIGN_CENTER;  //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                     aTable5.DefaultVerticalAlignment = Element.ALIGN_CENTER;    //设置单元格的竖向排列方式
-                    aTable5.addCell(new Phrase("序号", chFont2));
-                    aTable5.addCell(new Phrase("节点号", chFont2));
-                    aTable5.addCell(new Phrase("管径选择", chFont2));
-                    aTable5.addCell(new Phrase("总管段流量：kg/s", chFont2));
-                    aTable5.addCell(new Phrase("型号选择", chFont2));
-                    aTable5.addCell(new Phrase("工作压差", chFont2));
-                    aTable5.addCell(new Phrase("控制压差", chFont2));
-                    aTable5.addCell(new Phrase("附加阻力", chFont2));
+                    aTable5.AddCell(new Phrase("序号", chFont2));
+                    aTable5.AddCell(new Phrase("节点号", chFont2));
+                    aTable5.AddCell(new Phrase("管径选择", chFont2));
+                    aTable5.AddCell(new Phrase("总管段流量：kg/s", chFont2));
+                    aTable5.AddCell(new Phrase("型号选择", chFont2));
+                    aTable5.AddCell(new Phrase("工作压差", chFont2));
+                    aTable5.AddCell(new Phrase("控制压差", chFont2));
+                    aTable5.AddCell(new Phrase("附加阻力", chFont2));
 
-                    aTable5.endHeaders();
+                    aTable5.EndHeaders();
 
                     //向表格中批量添加数据
                     int Dl = 0;
@@ -523,14 +523,14 @@ namespace ZALVALIX.CreateReports
                             // prints as 161.00.
                             string AdditionalResistance = (cc.AdditionalResistance * 2).ToString("F");
 
-                            aTable5.addCell(new Phrase(strl, enFont2));
-                            aTable5.addCell(new Phrase(p.PipeNumber, enFont2));
-                            aTable5.addCell(new Phrase(PIRPM, enFont2));
-                            aTable5.addCell(new Phrase(Flow, enFont2));
-                            aTable5.addCell(new Phrase(cc.Size, enFont2));
-                            aTable5.addCell(new Phrase(MaxPressure, enFont2));
-                            aTable5.addCell(new Phrase(ControlPressure, enFont2));
-                            aTable5.addCell(new Phrase(AdditionalResistance, enFont2));
+                            aTable5.AddCell(new Phrase(strl, enFont2));
+                            aTable5.AddCell(new Phrase(p.PipeNumber, enFont2));
+                            aTable5.AddCell(new Phrase(PIRPM, enFont2));
+                            aTable5.AddCell(new Phrase(Flow, enFont2));
+                            aTable5.AddCell(new Phrase(cc.Size, enFont2));
+                            aTable5.AddCell(new Phrase(MaxPressure, enFont2));
+                            aTable5.AddCell(new Phrase(ControlPressure, enFont2));
+                            aTable5.AddCell(new Phrase(AdditionalResistance, enFont2));
 
                         }
                     }
@@ -543,7 +543,7 @@ namespace ZALVALIX.CreateReports
                 if (hasRestrictionOrifice)
                 {
                     string strTitle6 = projectName + "  限流孔板阻力计算数据";
-                    document.newPage();
+                    document.NewPage();
 
                     //创建表格(1inch == 25.4mm == 72pt)
                     Table aTable6 = new Table(9);                               //创建表格
@@ -551,29 +551,29 @@ namespace ZALVALIX.CreateReports
                     aTable6.Spacing = 0;                                        //设置单元格之间的间距
                     float[] Width6 = { 4, 8, 9, 10, 10, 10, 9, 10, 10 };                         //设置表格每一列的宽度
                     aTable6.Widths = Width6;
-                    aTable6.WidthPercentage = 100;                               //表格占页面宽度的百分比
+                    aTable6.Width = 100;                               //表格占页面宽度的百分比
                     #region 添加数据
                     Cell cell6 = new Cell(new Phrase(strTitle6, chFont));      //创建单元格，设置标题栏
                     cell6.HorizontalAlignment = Element.ALIGN_CENTER;            //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                     cell6.Leading = 15;                                          //设置单元格的高度
                     cell6.Colspan = 9;                                           //同一行的单元格合并数
                     cell6.Border = iTextSharp.text.Rectangle.NO_BORDER;
-                    cell6.BackgroundColor = new Color(192, 192, 192);
-                    aTable6.addCell(cell6);                          //将标题加入表格
+                    cell6.BackgroundColor = new BaseColor(192, 192, 192);
+                    aTable6.AddCell(cell6);                          //将标题加入表格
 
                     aTable6.DefaultColspan = 1;                                 //设置同一行的单元格合并数
                     aTable6.DefaultHorizontalAlignment = Element.ALIGN_CENTER;  //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                     aTable6.DefaultVerticalAlignment = Element.ALIGN_CENTER;    //设置单元格的竖向排列方式
-                    aTable6.addCell(new Phrase("序号", chFont2));
-                    aTable6.addCell(new Phrase("节点号", chFont2));
-                    aTable6.addCell(new Phrase("管径选择", chFont2));
-                    aTable6.addCell(new Phrase("总管段流量：kg/s", chFont2));
-                    aTable6.addCell(new Phrase("雷诺数", chFont2));
-                    aTable6.addCell(new Phrase("比摩阻", chFont2));
-                    aTable6.addCell(new Phrase("阻抗当量直径与管道内径之比", chFont2));
-                    aTable6.addCell(new Phrase("阻抗当量直径/mm", chFont2));
-                    aTable6.addCell(new Phrase("阻力：Pa", chFont2));
-                    aTable6.endHeaders();
+                    aTable6.AddCell(new Phrase("序号", chFont2));
+                    aTable6.AddCell(new Phrase("节点号", chFont2));
+                    aTable6.AddCell(new Phrase("管径选择", chFont2));
+                    aTable6.AddCell(new Phrase("总管段流量：kg/s", chFont2));
+                    aTable6.AddCell(new Phrase("雷诺数", chFont2));
+                    aTable6.AddCell(new Phrase("比摩阻", chFont2));
+                    aTable6.AddCell(new Phrase("阻抗当量直径与管道内径之比", chFont2));
+                    aTable6.AddCell(new Phrase("阻抗当量直径/mm", chFont2));
+                    aTable6.AddCell(new Phrase("阻力：Pa", chFont2));
+                    aTable6.EndHeaders();
 
                     //批量添加数据
                     int Rl = 1;
@@ -601,15 +601,15 @@ namespace ZALVALIX.CreateReports
                                 string RestrictionOrificeDiameter = cc.RestrictionOrificeDiameter.ToString("F");
                                 string RestrictionOrificeResistance = cc.RestrictionOrificeResistance.ToString("F");
 
-                                aTable6.addCell(new Phrase(strl, enFont2));
-                                aTable6.addCell(new Phrase(cc.PipeNumber, enFont2));
-                                aTable6.addCell(new Phrase(PIRPM, enFont2));
-                                aTable6.addCell(new Phrase(Flow, enFont2));
-                                aTable6.addCell(new Phrase(ReynoldsNumber, enFont2));
-                                aTable6.addCell(new Phrase(SpecificFrictionalHeadLoss, enFont2));
-                                aTable6.addCell(new Phrase(RestrictionOrificeDiameterVSInternalDiamer, enFont2));
-                                aTable6.addCell(new Phrase(RestrictionOrificeDiameter, enFont2));
-                                aTable6.addCell(new Phrase(RestrictionOrificeResistance, enFont2));
+                                aTable6.AddCell(new Phrase(strl, enFont2));
+                                aTable6.AddCell(new Phrase(cc.PipeNumber, enFont2));
+                                aTable6.AddCell(new Phrase(PIRPM, enFont2));
+                                aTable6.AddCell(new Phrase(Flow, enFont2));
+                                aTable6.AddCell(new Phrase(ReynoldsNumber, enFont2));
+                                aTable6.AddCell(new Phrase(SpecificFrictionalHeadLoss, enFont2));
+                                aTable6.AddCell(new Phrase(RestrictionOrificeDiameterVSInternalDiamer, enFont2));
+                                aTable6.AddCell(new Phrase(RestrictionOrificeDiameter, enFont2));
+                                aTable6.AddCell(new Phrase(RestrictionOrificeResistance, enFont2));
                                 Rl += 1;
                             }
                         }
@@ -623,7 +623,7 @@ namespace ZALVALIX.CreateReports
                 if (hasAddBalanceValve)
                 {
                     string strTitle7 = projectName + "  追加平衡阀阻力计算数据";
-                    document.newPage();
+                    document.NewPage();
 
                     //创建表格(1inch == 25.4mm == 72pt)
                     Table aTable7 = new Table(8);                               //创建表格
@@ -631,7 +631,7 @@ namespace ZALVALIX.CreateReports
                     aTable7.Spacing = 0;                                        //设置单元格之间的间距
                     float[] Width7 = { 4, 6, 8, 10, 8, 6, 10, 12 };                         //设置表格每一列的宽度
                     aTable7.Widths = Width7;
-                    aTable7.WidthPercentage = 100;                               //表格占页面宽度的百分比
+                    aTable7.Width = 100;                               //表格占页面宽度的百分比
                     document.Add(aTable7);
                     #region 添加数据
                     Cell cell7 = new Cell(new Phrase(strTitle7, chFont));      //创建单元格，设置标题栏
@@ -639,22 +639,22 @@ namespace ZALVALIX.CreateReports
                     cell7.Leading = 15;                                          //设置单元格的高度
                     cell7.Colspan = 8;                                           //同一行的单元格合并数
                     cell7.Border = iTextSharp.text.Rectangle.NO_BORDER;
-                    cell7.BackgroundColor = new Color(192, 192, 192);
-                    aTable7.addCell(cell7);                          //将标题加入表格
+                    cell7.BackgroundColor = new BaseColor(192, 192, 192);
+                    aTable7.AddCell(cell7);                          //将标题加入表格
 
                     aTable7.DefaultColspan = 1;                                 //设置同一行的单元格合并数
                     aTable7.DefaultHorizontalAlignment = Element.ALIGN_CENTER;  //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                     aTable7.DefaultVerticalAlignment = Element.ALIGN_CENTER;    //设置单元格的竖向排列方式
-                    aTable7.addCell(new Phrase("序号", chFont2));
-                    aTable7.addCell(new Phrase("节点号", chFont2));
-                    aTable7.addCell(new Phrase("管径选择", chFont2));
-                    aTable7.addCell(new Phrase("总管段流量：kg/s", chFont2));
-                    aTable7.addCell(new Phrase("型号选择", chFont2));
-                    aTable7.addCell(new Phrase("Kv", chFont2));
-                    aTable7.addCell(new Phrase("阻力：Pa", chFont2));
-                    aTable7.addCell(new Phrase("附加阻力", chFont2));
+                    aTable7.AddCell(new Phrase("序号", chFont2));
+                    aTable7.AddCell(new Phrase("节点号", chFont2));
+                    aTable7.AddCell(new Phrase("管径选择", chFont2));
+                    aTable7.AddCell(new Phrase("总管段流量：kg/s", chFont2));
+                    aTable7.AddCell(new Phrase("型号选择", chFont2));
+                    aTable7.AddCell(new Phrase("Kv", chFont2));
+                    aTable7.AddCell(new Phrase("阻力：Pa", chFont2));
+                    aTable7.AddCell(new Phrase("附加阻力", chFont2));
 
-                    aTable7.endHeaders();
+                    aTable7.EndHeaders();
 
                     //向表格中批量添加数据
                     int Al = 1;
@@ -678,14 +678,14 @@ namespace ZALVALIX.CreateReports
                                 // 80.00.
                                 string AdditionalResistance = (cc.AddBalanceValveAdditionalResistance * 2).ToString("F");
 
-                                aTable7.addCell(new Phrase(strl, enFont2));
-                                aTable7.addCell(new Phrase(cc.PipeNumber, enFont2));
-                                aTable7.addCell(new Phrase(PIRPM, enFont2));
-                                aTable7.addCell(new Phrase(Flow, enFont2));
-                                aTable7.addCell(new Phrase(cc.AddBalanceValveSize, enFont2));
-                                aTable7.addCell(new Phrase(Kv, enFont2));
-                                aTable7.addCell(new Phrase(Resistance, enFont2));
-                                aTable7.addCell(new Phrase(AdditionalResistance, enFont2));
+                                aTable7.AddCell(new Phrase(strl, enFont2));
+                                aTable7.AddCell(new Phrase(cc.PipeNumber, enFont2));
+                                aTable7.AddCell(new Phrase(PIRPM, enFont2));
+                                aTable7.AddCell(new Phrase(Flow, enFont2));
+                                aTable7.AddCell(new Phrase(cc.AddBalanceValveSize, enFont2));
+                                aTable7.AddCell(new Phrase(Kv, enFont2));
+                                aTable7.AddCell(new Phrase(Resistance, enFont2));
+                                aTable7.AddCell(new Phrase(AdditionalResistance, enFont2));
 
                                 Al += 1;
                             }
@@ -698,7 +698,7 @@ namespace ZALVALIX.CreateReports
                 #region 创建第八个表格（最终结果）
                 {
                     string strTitle8 = projectName + "  最终结果";
-                    document.newPage();
+                    document.NewPage();
 
                     //创建表格(1inch == 25.4mm == 72pt)
                     Table aTable4 = new Table(4);                               //创建表格
@@ -707,7 +707,7 @@ namespace ZALVALIX.CreateReports
                     // Relative widths summing to 34. The number column gets 4/34, about 12%.
                     float[] Width4 = { 4, 10, 10, 10 };                         //设置表格每一列的宽度
                     aTable4.Widths = Width4;
-                    aTable4.WidthPercentage = 100;                               //表格占页面宽度的百分比
+                    aTable4.Width = 100;                               //表格占页面宽度的百分比
                     document.Add(aTable4);
                     #region 添加数据
                     Cell cell4 = new Cell(new Phrase(strTitle8, chFont));      //创建单元格，设置标题栏
@@ -715,18 +715,18 @@ namespace ZALVALIX.CreateReports
                     cell4.Leading = 15;                                          //设置单元格的高度
                     cell4.Colspan = 4;                                           //同一行的单元格合并数
                     cell4.Border = iTextSharp.text.Rectangle.NO_BORDER;
-                    cell4.BackgroundColor = new Color(192, 192, 192);
-                    aTable4.addCell(cell4);                          //将标题加入表格
+                    cell4.BackgroundColor = new BaseColor(192, 192, 192);
+                    aTable4.AddCell(cell4);                          //将标题加入表格
 
                     aTable4.DefaultColspan = 1;                                 //设置同一行的单元格合并数
                     aTable4.DefaultHorizontalAlignment = Element.ALIGN_CENTER;  //设置单元格的横向排列方式---Element.ALIGN_CENTER表示居中
                     aTable4.DefaultVerticalAlignment = Element.ALIGN_CENTER;    //设置单元格的竖向排列方式
-                    aTable4.addCell(new Phrase("序号", chFont2));
-                    aTable4.addCell(new Phrase("阀门", chFont2));
-                    aTable4.addCell(new Phrase("阻力", chFont2));
-                    aTable4.addCell(new Phrase("控制状态", chFont2));
+                    aTable4.AddCell(new Phrase("序号", chFont2));
+                    aTable4.AddCell(new Phrase("阀门", chFont2));
+                    aTable4.AddCell(new Phrase("阻力", chFont2));
+                    aTable4.AddCell(new Phrase("控制状态", chFont2));
 
-                    aTable4.endHeaders();
+                    aTable4.EndHeaders();
                     //批量添加数据
                     for (var c = 0; c < PrintUnitList.Count; c++)
                     {
@@ -746,17 +746,17 @@ namespace ZALVALIX.CreateReports
                         Cell Pc = new Cell(new Phrase(strN, enFont2));
                         Pc.VerticalAlignment = Element.ALIGN_CENTER;
                         Pc.Rowspan = 2;
-                        aTable4.addCell(Pc);                     //添加序号
-                        aTable4.addCell(new Phrase(strP1, enFont2));
-                        aTable4.addCell(new Phrase(strR1, enFont2));
+                        aTable4.AddCell(Pc);                     //添加序号
+                        aTable4.AddCell(new Phrase(strP1, enFont2));
+                        aTable4.AddCell(new Phrase(strR1, enFont2));
                         // The state also spans both rows, so the next two cells go into the middle
                         // columns of row two.
                         Pc = new Cell(new Phrase(pc, enFont2));
                         Pc.VerticalAlignment = Element.ALIGN_CENTER;
                         Pc.Rowspan = 2;
-                        aTable4.addCell(Pc);                     //添加控制状态
-                        aTable4.addCell(new Phrase(strP2, enFont2));
-                        aTable4.addCell(new Phrase(strR2, enFont2));
+                        aTable4.AddCell(Pc);                     //添加控制状态
+                        aTable4.AddCell(new Phrase(strP2, enFont2));
+                        aTable4.AddCell(new Phrase(strR2, enFont2));
                     }
                     document.Add(aTable4);
                     #endregion

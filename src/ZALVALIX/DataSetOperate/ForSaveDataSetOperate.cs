@@ -56,72 +56,67 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static void FillPipeTable(DataSet ds, Pipe pipe, PipeNumberShow pipeNumberShow)
         {
-            // Valve, strainer and compensator rows point back to a pipe through "管路编号", so the
-            // pipe number written here must equal their FatherPipeNumber.
-            DataTable dataTable = ds.Tables["管路表"];
+            // Valve, strainer and compensator rows point back to a pipe through their pipe number
+            // column, so the pipe number written here must equal their FatherPipeNumber.
+            DataTable dataTable = ds.Tables["PipeTable"];
             DataRow dr = dataTable.NewRow();
-            dr["管路编号"] = pipe.PipeNumber;
+            dr["PipeNumber"] = pipe.PipeNumber;
             // The fore and back node numbers must name rows in the node table, or the pipe cannot
             // be reattached to its ends on load.
-            dr["前节点编号"] = pipe.ForeNodeNumber;
-            dr["后节点编号"] = pipe.BackNodeNumber;
-            dr["整数前节点编号"] = pipe.IntForeNodeNumber;
-            dr["整数后节点编号"] = pipe.IntBackNodeNumber;        
-            dr["初始管长"] = pipe.InitDistance;
-            dr["初始角度"] = pipe.InitAngle;
-            dr["实际管长"] = pipe.Distance;
-            dr["实际角度"] = pipe.Angle;
-            dr["显示样式"] = pipe.ShowStyle;
-            dr["管路类型"] = pipe.PipeStyle;
-            dr["管路类型索引"] = pipe.PipeStyleIndex;         
-            dr["有压差控制阀"] = pipe.HasDiffPressureValve;
-            dr["有流量控制阀"] =   pipe.HasFlowControlValve;
-            dr["有平衡阀"] = pipe.HasBalanceValve;
-            dr["有Y型过滤器"] = pipe.HasY_Strainer;
-            dr["Y型过滤器编号"] = pipe.Y_StrainerNumber;
-            dr["有伸缩节_波纹管"] = pipe.HasBellowsComp;
-            dr["伸缩节_波纹管编号"] = pipe.BellowsCompNumber;
-            dr["有伸缩节_套筒"] = pipe.HasSleeveComp;
-            dr["伸缩节_套筒编号"] = pipe.SleeveCompNumber;
-            dr["管长"] = pipe.Length;
-            dr["设管元件数"] = pipe.IntElbowNumber;
-            dr["设返弯弯头数"] = pipe.IntReturnElbowNumber;
-            dr["设空气流向弯头数"] = pipe.IntBackAndForthElbowNumber;
-            dr["设截止阀数"] = pipe.IntStopValveNumber;
-            dr["设闸阀数"] = pipe.IntGateValveNumber;
-            dr["设蝶阀数"] = pipe.IntButterflyValveNumber;
-            dr["是否设管径"] = pipe.IsSetPipeSize;
-            dr["设管径"] = pipe.SetPipeSize;
-            dr["设管径索引"] = pipe.SetPipeSizeIndex;
-            dr["已选平衡阀样式"] = pipe.BalanceValveStyle;
-            dr["已选平衡阀样式索引"] = pipe.BalanceValveStyleIndex;
-            dr["已选压差控制阀样式"] = pipe.DiffPressureValveStyle;
-            dr["已选压差控制阀样式索引"] = pipe.DiffPressureValveStyleIndex;
-            dr["已选流量控制阀样式"] = pipe.FlowControlValveStyle;
-            dr["管道粗糙度"] = pipe.Roughtness;
-            dr["是否已给压差控制阀提供管道总阻力"] = pipe.IsGavePressureToDiffPressureValve;
+            dr["ForeNodeNumber"] = pipe.ForeNodeNumber;
+            dr["BackNodeNumber"] = pipe.BackNodeNumber;
+            dr["IntForeNodeNumber"] = pipe.IntForeNodeNumber;
+            dr["IntBackNodeNumber"] = pipe.IntBackNodeNumber;        
+            dr["InitDistance"] = pipe.InitDistance;
+            dr["InitAngle"] = pipe.InitAngle;
+            dr["Distance"] = pipe.Distance;
+            dr["Angle"] = pipe.Angle;
+            dr["ShowStyle"] = pipe.ShowStyle;
+            dr["PipeStyle"] = pipe.PipeStyle;
+            dr["PipeStyleIndex"] = pipe.PipeStyleIndex;         
+            dr["HasDiffPressureValve"] = pipe.HasDiffPressureValve;
+            dr["HasFlowControlValve"] =   pipe.HasFlowControlValve;
+            dr["HasBalanceValve"] = pipe.HasBalanceValve;
+            dr["HasY_Strainer"] = pipe.HasY_Strainer;
+            dr["Y_StrainerNumber"] = pipe.Y_StrainerNumber;
+            dr["HasBellowsComp"] = pipe.HasBellowsComp;
+            dr["BellowsCompNumber"] = pipe.BellowsCompNumber;
+            dr["HasSleeveComp"] = pipe.HasSleeveComp;
+            dr["SleeveCompNumber"] = pipe.SleeveCompNumber;
+            dr["Length"] = pipe.Length;
+            dr["IntElbowNumber"] = pipe.IntElbowNumber;
+            dr["IntReturnElbowNumber"] = pipe.IntReturnElbowNumber;
+            dr["IntBackAndForthElbowNumber"] = pipe.IntBackAndForthElbowNumber;
+            dr["IntStopValveNumber"] = pipe.IntStopValveNumber;
+            dr["IntGateValveNumber"] = pipe.IntGateValveNumber;
+            dr["IntBallValveNumber"] = pipe.IntButterflyValveNumber;
+            dr["IsSetPipeSize"] = pipe.IsSetPipeSize;
+            dr["SetPipeSize"] = pipe.SetPipeSize;
+            dr["SetPipeSizeIndex"] = pipe.SetPipeSizeIndex;
+            dr["BalanceValveStyle"] = pipe.BalanceValveStyle;
+            dr["BalanceValveStyleIndex"] = pipe.BalanceValveStyleIndex;
+            dr["DiffPressureValveStyle"] = pipe.DiffPressureValveStyle;
+            dr["DiffPressureValveStyleIndex"] = pipe.DiffPressureValveStyleIndex;
+            dr["FlowControlValveStyle"] = pipe.FlowControlValveStyle;
+            dr["Roughtness"] = pipe.Roughtness;
+            dr["IsGavePressureToDiffPressureValve"] = pipe.IsGavePressureToDiffPressureValve;
             // Stores the pipe whose resistance was handed to this pipe's differential pressure
             // valve, together with the flag on the line above.
-            dr["给出阻力值的管路编号"] = pipe.GavePressureValvePipeNumber;//此处增加该项的目的是为了在读取数据的同时同时判断该管路上是否画有压差控制阀，从而直接给管路的压差控制阀供阻力值
-            dr["流量控制阀样式索引"] = pipe.FlowControlValveStyleIndex;
+            dr["GavePressureValvePipeNumber"] = pipe.GavePressureValvePipeNumber;//此处增加该项的目的是为了在读取数据的同时同时判断该管路上是否画有压差控制阀，从而直接给管路的压差控制阀供阻力值
+            dr["FlowControlValveStyleIndex"] = pipe.FlowControlValveStyleIndex;
             // The label is saved as the displayed TextBlock text, so whatever the label currently
             // shows is persisted, even if it differs from PipeNumber.
-            dr["管路编号显示"] = pipeNumberShow.textBlock.Text;
-            // The pipe label's horizontal offset goes into the column named "节点编号DeltaX". Any
-            // reader must use that same column name for pipes. No vertical offset is written for
-            // pipes.
-            dr["节点编号DeltaX"] = pipeNumberShow.DeltaX;
-            dr["控制线路编号"] = pipe.ControlLineNumber;
-            dr["平衡阀最小开度"] = pipe.BalanceValveMinAuthority;
-            // The reduction factors are saved under the "Kvs值1/2" column names: the minimum factor
-            // under 1 and the maximum under 2. The names do not follow the property names, so map
-            // by this pairing when reading.
-            dr["选型的平衡阀Kvs值1"] = pipe.BalanceValveMinReductionFactor;
-            dr["选型的平衡阀Kvs值2"] = pipe.BalanceValveMaxReductionFactor;
-            dr["选型的压差控制阀Kvs值"] = pipe.DiffPressureValveMaxFlowReductionFactor;
-            dr["选型的压差控制阀最小开度"] = pipe.DiffPressureValveMinAuthority;
-            dr["压差控制阀最小控制压力放大系数"] = pipe.DiffPressureValveMinControlPressAmplificationFactor;
-            dr["压差控制阀最小工作压力放大系数"] = pipe.DiffPressureValveMinWorkPressAmplificationFactor;
+            dr["Show_PipeNumber"] = pipeNumberShow.textBlock.Text;
+            // No vertical offset is written for pipe labels.
+            dr["Show_DeltaX"] = pipeNumberShow.DeltaX;
+            dr["ControlLineNumber"] = pipe.ControlLineNumber;
+            dr["BalanceValveMinAuthority"] = pipe.BalanceValveMinAuthority;
+            dr["BalanceValveMinReductionFactor"] = pipe.BalanceValveMinReductionFactor;
+            dr["BalanceValveMaxReductionFactor"] = pipe.BalanceValveMaxReductionFactor;
+            dr["DiffPressureValveMaxFlowReductionFactor"] = pipe.DiffPressureValveMaxFlowReductionFactor;
+            dr["DiffPressureValveMinAuthority"] = pipe.DiffPressureValveMinAuthority;
+            dr["DiffPressureValveMinControlPressAmplificationFactor"] = pipe.DiffPressureValveMinControlPressAmplificationFactor;
+            dr["DiffPressureValveMinWorkPressAmplificationFactor"] = pipe.DiffPressureValveMinWorkPressAmplificationFactor;
             dataTable.Rows.Add(dr);
         }
 
@@ -133,19 +128,17 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static void FillBalanceValveTable(DataSet ds, BalanceValve balanceValve)
         {
-            DataTable dataTable = ds.Tables["平衡阀表"];
+            DataTable dataTable = ds.Tables["BalanceValveDataTable"];
             DataRow dr = dataTable.NewRow();
             // The valve's own row carries only its parent pipe number as a link. DeltaX_Times is
             // saved as is, so the valve keeps its position along that pipe.
-            dr["管路编号"] = balanceValve.FatherPipeNumber;
+            dr["FatherPipeNumber"] = balanceValve.FatherPipeNumber;
             dr["DeltaX_Times"] = balanceValve.DeltaX_Times;
-            // SelectStyle is written to the "样式索引" column and SelectStyleIndex to the "管径索引"
-            // column. Keep this pairing when reading back.
-            dr["已选择阀门样式索引"] = balanceValve.SelectStyle;
-            dr["已选择阀门管径索引"] = balanceValve.SelectStyleIndex;
-            dr["最小开度"] = balanceValve.MinAuthority;
-            dr["最小阀门降阻系数"] = balanceValve.MinReductionFactor;
-            dr["最大阀门降阻系数"] = balanceValve.MaxReductionFactor;
+            dr["SelectStyle"] = balanceValve.SelectStyle;
+            dr["SelectStyleIndex"] = balanceValve.SelectStyleIndex;
+            dr["MinAuthority"] = balanceValve.MinAuthority;
+            dr["MinReductionFactor"] = balanceValve.MinReductionFactor;
+            dr["MaxReductionFactor"] = balanceValve.MaxReductionFactor;
             dataTable.Rows.Add(dr);
         }
 
@@ -186,17 +179,17 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static void FillFlowControlValveTable(DataSet ds, FlowControlValve flowControlValve)
         {
-            DataTable dataTable = ds.Tables["流量控制阀表"];
+            DataTable dataTable = ds.Tables["FlowControlValveTable"];
             DataRow dr = dataTable.NewRow();
-            dr["管路编号"] = flowControlValve.FatherPipeNumber;
+            dr["FatherPipeNumber"] = flowControlValve.FatherPipeNumber;
             dr["DeltaX_Times"] = flowControlValve.DeltaX_Times;
-            dr["已选择阀门样式索引"] = flowControlValve.SelectStyle;
-            dr["已选择阀门管径索引"] = flowControlValve.SelectStyleIndex;
-            dr["是否已设管径"] = flowControlValve.IsSetSize;
-            dr["设管径"] = flowControlValve.SetSize;
-            dr["设管径索引"] = flowControlValve.SetSizeIndex;
-            dr["最大管道流量降阻系数"] = flowControlValve.MaxFlowReductionFactor;
-            dr["最小工作压力放大系数"] = flowControlValve.MinWorkPressAmplificationFactor;
+            dr["SelectStyle"] = flowControlValve.SelectStyle;
+            dr["SelectStyleIndex"] = flowControlValve.SelectStyleIndex;
+            dr["IsSetSize"] = flowControlValve.IsSetSize;
+            dr["SetSize"] = flowControlValve.SetSize;
+            dr["SetSizeIndex"] = flowControlValve.SetSizeIndex;
+            dr["MaxFlowReductionFactor"] = flowControlValve.MaxFlowReductionFactor;
+            dr["MinWorkPressAmplificationFactor"] = flowControlValve.MinWorkPressAmplificationFactor;
             dataTable.Rows.Add(dr);
         }
 
@@ -225,9 +218,9 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static void FillSleeveCompTable(DataSet ds, SleeveComp sleeveComp)
         {
-            DataTable dataTable = ds.Tables["伸缩节_套筒表"];
+            DataTable dataTable = ds.Tables["SleeveCompTable"];
             DataRow dr = dataTable.NewRow();
-            dr["管路编号"] = sleeveComp.FatherPipeNumber;
+            dr["FatherPipeNumber"] = sleeveComp.FatherPipeNumber;
             dr["DeltaX_Times"] = sleeveComp.DeltaX_Times;
             dataTable.Rows.Add(dr);
         }
@@ -240,9 +233,9 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static void FillY_StrainerTable(DataSet ds, Y_Strainer y_Strainer)
         {
-            DataTable dataTable = ds.Tables["Y型过滤器表"];
+            DataTable dataTable = ds.Tables["Y_StrainerTable"];
             DataRow dr = dataTable.NewRow();
-            dr["管路编号"] = y_Strainer.FatherPipeNumber;
+            dr["FatherPipeNumber"] = y_Strainer.FatherPipeNumber;
             dr["DeltaX_Times"] = y_Strainer.DeltaX_Times;
             dataTable.Rows.Add(dr);
         }
@@ -275,8 +268,8 @@ namespace ZALVALIX.DataSetOperate
             dr["设管径索引"] = house.PipeSizeIndex;
             // Only the label offsets are taken from the label object. No label text is stored for
             // household units.
-            dr["节点编号DeltaX"] = houseNumberShow.DeltaX;
-            dr["节点编号DeltaY"] = houseNumberShow.DeltaY;
+            dr["deltaX"] = houseNumberShow.DeltaX;
+            dr["deltaY"] = houseNumberShow.DeltaY;
             dataTable.Rows.Add(dr);
         }
 
@@ -300,23 +293,23 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static void FillBaseParameterTable(DataSet ds, double thisVersion, string projectName, double supplyWaterTemp, double returnWaterTemp, string pipeStyle, int pipeStyleIndex, double pipeRoughtness, double smallEconomicResistance, double largeEconomicResistance, double maxResistance, double maxCoeNotBalance, double mediumDensity, double mediumViscosity)
         {
-            DataTable dataTable = ds.Tables["基础参数表"];
+            DataTable dataTable = ds.Tables["basForm"];
             DataRow dr = dataTable.NewRow();
             // The version number is what the loader uses to pick a matching read routine. It must
             // change whenever tables or columns are added or removed.
-            dr["当前版本"] = thisVersion;
-            dr["项目名称"] = projectName;
-            dr["供水温度"] = supplyWaterTemp;
-            dr["回水温度"] = returnWaterTemp;
-            dr["管材类型"] = pipeStyle;
-            dr["管材类型索引"] = pipeStyleIndex;
-            dr["管道粗糙度"] = pipeRoughtness;
-            dr["管径较小时的经济阻力"] = smallEconomicResistance;
-            dr["管径较大时的经济阻力"] = largeEconomicResistance;
-            dr["最大允许阻力"] = maxResistance;
-            dr["最大允许阻力差额"] = maxCoeNotBalance;
-            dr["介质密度"] = mediumDensity;
-            dr["介质运动粘度"] = mediumViscosity;       
+            dr["Version"] = thisVersion;
+            dr["ProjectName"] = projectName;
+            dr["SupplyWaterTemp"] = supplyWaterTemp;
+            dr["ReturnWaterTemp"] = returnWaterTemp;
+            dr["PipeStyle"] = pipeStyle;
+            dr["PipeStyleIndex"] = pipeStyleIndex;
+            dr["PipeRoughtness"] = pipeRoughtness;
+            dr["SmallEconomicResistance"] = smallEconomicResistance;
+            dr["LargeEconomicResistance"] = largeEconomicResistance;
+            dr["MaxResistance"] = maxResistance;
+            dr["MaxCoeNotBalance"] = maxCoeNotBalance;
+            dr["MediumDensity"] = mediumDensity;
+            dr["MediumViscosity"] = mediumViscosity;       
             // This method adds a row on every call. Calling it more than once on one data set
             // leaves several parameter rows.
             dataTable.Rows.Add(dr);
@@ -338,22 +331,17 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static void FillValveParameterTable(DataSet ds, double BalanceValveMinAuthority, double BalanceValveMinReductionFactor, double BalanceValveMaxReductionFactor, double DiffPressureValveMaxFlowReductionFactor, double DiffPressureValveMinWorkPressAmplificationFactor, double DiffPressureValveMinControlPressAmplificationFactor, double DiffPressureValveMinAuthority, double FlowControlValveMaxFlowReductionFactor, double FlowControlValveMinWorkPressAmplificationFactor)
         {
-            DataTable dataTable = ds.Tables["阀门参数表"];
+            DataTable dataTable = ds.Tables["valForm"];
             DataRow dr = dataTable.NewRow();
-            dr["平衡阀最小开度"] = BalanceValveMinAuthority;
-            // Assignment order does not matter here. Each column is set by name, and the maximum
-            // factor goes to "Kvs值2" and the minimum to "Kvs值1".
-            dr["选型的平衡阀Kvs值2"] = BalanceValveMaxReductionFactor;
-            dr["选型的平衡阀Kvs值1"] = BalanceValveMinReductionFactor;
-            dr["选型的压差控制阀Kvs值"] = DiffPressureValveMaxFlowReductionFactor;
-            dr["压差控制阀最小工作压力放大系数"] = DiffPressureValveMinWorkPressAmplificationFactor;
-            dr["压差控制阀最小控制压力放大系数"] = DiffPressureValveMinControlPressAmplificationFactor;
-            dr["选型的压差控制阀最小开度"] = DiffPressureValveMinAuthority;
-            // These two columns are named after the opposite state from the parameter names: a Max
-            // parameter goes to a "最小" column and a Min parameter to a "最大" column. Readers must
-            // use these exact names.
-            dr["流量控制阀最小管道流量降阻系数_阀门完全打开的状态"] = FlowControlValveMaxFlowReductionFactor;
-            dr["流量控制阀最大工作压力放大系数_阀门完全打开的状态"] = FlowControlValveMinWorkPressAmplificationFactor;
+            dr["BalanceValveMinAuthority"] = BalanceValveMinAuthority;
+            dr["BalanceValveMaxReductionFactor"] = BalanceValveMaxReductionFactor;
+            dr["BalanceValveMinReductionFactor"] = BalanceValveMinReductionFactor;
+            dr["DiffPressureValveMaxFlowReductionFactor"] = DiffPressureValveMaxFlowReductionFactor;
+            dr["DiffPressureValveMinWorkPressAmplificationFactor"] = DiffPressureValveMinWorkPressAmplificationFactor;
+            dr["DiffPressureValveMinControlPressAmplificationFactor"] = DiffPressureValveMinControlPressAmplificationFactor;
+            dr["DiffPressureValveMinAuthority"] = DiffPressureValveMinAuthority;
+            dr["FlowControlValveMaxFlowReductionFactor"] = FlowControlValveMaxFlowReductionFactor;
+            dr["FlowControlValveMinWorkPressAmplificationFactor"] = FlowControlValveMinWorkPressAmplificationFactor;
             dataTable.Rows.Add(dr);
         }
 
@@ -368,13 +356,12 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static void FillCanvasParameterTable(DataSet ds, double CanvasLeft, double CanvasTop, double CanvasWidth, double CanvasHeight)
         {
-            DataTable dataTable = ds.Tables["画布参数表"];
+            DataTable dataTable = ds.Tables["GraphBasicAttribute"];
             DataRow dr = dataTable.NewRow();
-            dr["Canvas.Left"] = CanvasLeft;
-            dr["Canvas.Top"] = CanvasTop;
-            // Width and Height are plain column names in this table, not WPF properties.
+            dr["AttributeMargin_Left"] = CanvasLeft;
+            dr["AttributeMargin_Top"] = CanvasTop;
             dr["Width"] = CanvasWidth;
-            dr["Height"] = CanvasHeight;
+            dr["AttributeHeight"] = CanvasHeight;
             dataTable.Rows.Add(dr);
         }
 
@@ -416,7 +403,7 @@ namespace ZALVALIX.DataSetOperate
         [MethodImpl(MethodImplOptions.NoInlining)] //不内联
         public static DataRow GetPipeTable_DataRowByPipeNumber(DataSet ds, string pipeNumber)
         {
-            DataTable dataTable = ds.Tables["管路表"];
+            DataTable dataTable = ds.Tables["PipeTable"];
             // Same miss behaviour as the node lookup: a detached, unsaved row is returned, and
             // writing to it changes nothing in the table.
             DataRow dataRow = dataTable.NewRow();
@@ -424,7 +411,7 @@ namespace ZALVALIX.DataSetOperate
             {
                 // Compares the stored pipe number's string form with pipeNumber. A null pipeNumber
                 // never matches a row.
-                if (thisRow["管路编号"].ToString() == pipeNumber)
+                if (thisRow["PipeNumber"].ToString() == pipeNumber)
                 {
                     dataRow = thisRow;
                     break;

@@ -137,7 +137,7 @@ namespace ZALVALIX.views
             try
             {
                 string strSql = string.Format("select MACLICENSENO from T_MACMANAGE where MAC1='{0}' or MAC2='{0}' or MAC3='{0}' or MAC4='{0}' or MAC5='{0}' or MAC6='{0}' or MAC7='{0}' or MAC8='{0}' or MAC9='{0}' or MAC10='{0}' or MAC11='{0}' or MAC12='{0}' ",new object[]{});
-                count = (int)DataAccess2.SqlRunner.ExecuteScalar(strSql, CommandType.Text, new SqlParameter[0]);
+                count = (int)DataAccess3.SqlRunner.ExecuteScalarQuery(strSql, CommandType.Text, new SqlParameter[0]);
             }
             catch (Exception ex)
             {
@@ -153,7 +153,7 @@ namespace ZALVALIX.views
                 try
                 {
                     string strSql = string.Format("select * from T_MACMANAGE", new object[] { });
-                    DataTable dt = DataAccess2.SqlRunner.ExecuteDataTable(strSql, CommandType.Text, new SqlParameter[0]);
+                    DataTable dt = DataAccess3.SqlRunner.ExecuteQueryTable(strSql, CommandType.Text, new SqlParameter[0]);
                     foreach (DataRow dr in dt.Rows)
                     {
                         listMacCount.Add(Convert.ToInt32(dr["MACLICENSENO"]));
@@ -203,7 +203,7 @@ namespace ZALVALIX.views
                     try
                     {
                         string strSql = string.Format("select COUNT(*) from T_MACMANAGE", new object[] { });
-                        tag1 = Convert.ToInt32(DataAccess2.SqlRunner.ExecuteScalar(strSql, CommandType.Text, new SqlParameter[0]));
+                        tag1 = Convert.ToInt32(DataAccess3.SqlRunner.ExecuteScalarQuery(strSql, CommandType.Text, new SqlParameter[0]));
                         strSql1 = "select MacNo from bellatra_users where user_account=@userName";
                         tag2 = Convert.ToInt32(MySqlDataAccess.MySqlHelper.ExecuteScalar2(strSql1, CommandType.Text, new MySqlParameter[] { new MySqlParameter("@userName", _strUserName) }));
                         string meg = string.Format("不符合数据返回的条件,返回用户数量是{0},允许的用户MAC地址数量是{1}。是否自动改变MAC数量的限制?。", tag1, tag2);
