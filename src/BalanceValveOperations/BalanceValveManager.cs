@@ -77,7 +77,7 @@ namespace BalanceValveOperations {
             //设置阀座的Top
             Binding topBinding = new Binding() {
                 Source = pip,
-                Path = new PropertyPath("DiffPressureTop"),
+                Path = new PropertyPath("(Canvas.Top)"),
                 Converter = new ZALVALIX.BuildModeOperate.DiffPressureValveOperate.DiffPressureValveTopConvert()
             };
             valve.SetBinding(Canvas.TopProperty, topBinding);
@@ -85,7 +85,7 @@ namespace BalanceValveOperations {
             //设置阀座的Left
             Binding pipLeftBinding = new Binding() {
                 Source = pip,
-                Path = new PropertyPath("RealLeft"),
+                Path = new PropertyPath("(Canvas.Left)"),
             };
             Binding pipWidthBinding = new Binding() {
                 Source = pip,
@@ -126,14 +126,14 @@ namespace BalanceValveOperations {
             //设置旋转中心
             Binding rotateXBinding = new Binding() {
                 Source = pip,
-                Path = new PropertyPath("RealLeft")
+                Path = new PropertyPath("(Canvas.Left)")
             };
             
             // The X rotation centre is derived from both the pipe's RealLeft and the valve's
             // RealLeft, so the valve turns about a point tied to the pipe rather than to itself.
             Binding rotateXRealLeftBinding = new Binding() {
                 Source = valve,
-                Path = new PropertyPath("RealLeft")
+                Path = new PropertyPath("(Canvas.Left)")
             };
             MultiBinding rotateXMultiBinding = new MultiBinding() {
                 Converter = new ZALVALIX.BuildModeOperate.DiffPressureValveOperate.RotateCenterX_Converter()
@@ -513,7 +513,7 @@ namespace BalanceValveOperations {
             //设置阀座的Top
             Binding topBinding = new Binding() {
                 Source = pip,
-                Path = new PropertyPath("DiffPressureTop"),
+                Path = new PropertyPath("(Canvas.Top)"),
                 Converter = new ZALVALIX.BuildModeOperate.DiffPressureValveOperate.DiffPressureValveTopConvert()
             };
             // This repeats the binding set-up in AddBalanceValve. A change to one copy must be
@@ -524,7 +524,7 @@ namespace BalanceValveOperations {
             //设置阀座的Left
             Binding pipLeftBinding = new Binding() {
                 Source = pip,
-                Path = new PropertyPath("RealLeft"),
+                Path = new PropertyPath("(Canvas.Left)"),
             };
             Binding pipWidthBinding = new Binding() {
                 Source = pip,
@@ -559,12 +559,12 @@ namespace BalanceValveOperations {
             //设置旋转中心
             Binding rotateXBinding = new Binding() {
                 Source = pip,
-                Path = new PropertyPath("RealLeft")
+                Path = new PropertyPath("(Canvas.Left)")
             };
 
             Binding rotateXRealLeftBinding = new Binding() {
                 Source = valve,
-                Path = new PropertyPath("RealLeft")
+                Path = new PropertyPath("(Canvas.Left)")
             };
             MultiBinding rotateXMultiBinding = new MultiBinding() {
                 Converter = new ZALVALIX.BuildModeOperate.DiffPressureValveOperate.RotateCenterX_Converter()

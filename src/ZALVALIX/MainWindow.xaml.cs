@@ -2659,10 +2659,12 @@ namespace ZALVALIX
             // The calculation stops if any house has a zero heating load or a zero pressure drop.
             if (ModelCheck.HouseHeatingLoadIsZero(tabControl) == false)
             {
+                this.Cursor = System.Windows.Input.Cursors.Arrow;
                 return;
             }
             if (ModelCheck.HousePressureDropIsZero(tabControl) == false)
             {
+                this.Cursor = System.Windows.Input.Cursors.Arrow;
                 return;
             }
             Calculates.PipeHeatingLoadAssignment(tabControl);

@@ -155,11 +155,11 @@ namespace ZALVALIX.BuildModeOperate
         /// <returns>新节点可用的节点编号</returns>
         private static string GetNodeNumber(TabControl tabControl)
         {
-            string nodeNumber="N";
+            string nodeNumber="N0";
             List<string> listNode = new List<string>();
             listNode = GetNodeNumbers(tabControl);
-            // With no nodes on any tab, the loop is skipped and the bare prefix is returned
-            // unchanged.
+            // With no nodes on any tab, the loop is skipped and N0 is returned (AddNodeAtPoint
+            // parses the digits after the prefix, so the bare prefix would not do).
             if (listNode.Count > 0)
             {
                 // Running i up to Count inclusive always finds a free number, because Count
