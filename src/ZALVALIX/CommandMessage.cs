@@ -56,7 +56,8 @@ namespace ZALVALIX
         public static string ExitSaveFilePath = "d:\\";
         // {0} 保存目录，{1} 工程名
         public static string putOutUDrivePicFileInformMsg = "{0}\\{1}.jpg";
-        public static string helpCommandInformMsg = "ZALVALIX.chm";
+        // 帮助文件，构建时复制到 ZALVALIX.exe 所在的目录
+        public static string helpCommandInformMsg = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZALVALIX.html");
         // 主页地址：未知，需由产品方填写
         public static string HomePage = "about:blank";
 

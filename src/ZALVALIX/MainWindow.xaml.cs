@@ -1451,7 +1451,7 @@ namespace ZALVALIX
             /************************************************************************************************/
             if (tabControl != null)
             {
-                CanSaveEnableTrue();
+                ToolBar_Open();
                 StickToGrid.IsChecked = true;
                 return;
             }
@@ -1766,7 +1766,7 @@ namespace ZALVALIX
             {
                 SetOpenedFileTitle(filepath);
                 StickToGrid.IsChecked = true;
-                CanSaveEnableTrue();
+                ToolBar_Open();
                 return;
             }
             CanSaveEnableFlase();
@@ -2276,6 +2276,10 @@ namespace ZALVALIX
             {
                 MessageBoxResult result =
                     MessageBox.Show(CommandMessage.SaveBeforeNewMsg, CommandMessage.NoticeMsg, MessageBoxButton.YesNoCancel, MessageBoxImage.Asterisk);
+                if (result == MessageBoxResult.Cancel)
+                {
+                    return;
+                }
                 if (result == MessageBoxResult.Yes)
                 {
                     System.Windows.MessageBox.Show(currentFilePath);
@@ -2334,7 +2338,7 @@ namespace ZALVALIX
 
                 }
             }
-            // The window closes whatever was answered, Cancel included.
+            // Yes and No close the window; Cancel, or closing the box, returned above.
             Close();
         }
 
@@ -2368,8 +2372,8 @@ namespace ZALVALIX
             Canvas middleCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             {
                 // If the canvas already has elements, the model is either saved and replaced or
-                // just replaced. Cancelling the save dialog sets SelectNo to false, which skips
-                // the import.
+                // just replaced. Cancel in the box, or cancelling the save dialog, sets SelectNo to
+                // false, which skips the import.
                 if (middleCanvas.Children.Count > 0)
                 {
                     MessageBoxResult result =
@@ -2422,7 +2426,7 @@ namespace ZALVALIX
 
                         }
                     }
-                    else
+                    else if (result == System.Windows.MessageBoxResult.No)
                     {
                         NewProject_Window nw = new NewProject_Window(tabControl, isWhiteBackground, isStickToGrid);
                         nw.NetworkSetParameterWindowPassValues += SetBaseModelValues;
@@ -2431,10 +2435,16 @@ namespace ZALVALIX
                         nw.ShowDialog();
                         SelectNo = true;
                     }
+                    else
+                    {
+                        SelectNo = false;
+                    }
                 }
             }
             if (SelectNo == true)
             {
+                supplyLineTwoPointList = null;
+                returnLineTwoPointList = null;
                 try
                 {
                     ReadAutoCAD.Form1 form11 = new ReadAutoCAD.Form1();
@@ -2647,7 +2657,9 @@ namespace ZALVALIX
                 return;
             }
             PutOutPDF.IsEnabled = false;
+            MenuPutOutPDF.IsEnabled = false;
             PutOutJPG.IsEnabled = false;
+            MenuPutOutJPG.IsEnabled = false;
             // The calculation runs its steps in a fixed order: it checks the loads, assigns heat
             // loads, finds the loops, sizes the pipes, places the balance valves, then the
             // pressure valves, then balances the network. Each step reads results from the steps
