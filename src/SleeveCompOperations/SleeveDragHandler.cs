@@ -75,20 +75,20 @@ namespace SleeveCompOperations
 
             Binding widthBindingInFirst = new Binding();
             widthBindingInFirst.Source = pipe;
-            widthBindingInFirst.Path = new PropertyPath("(0)", new object[] { FrameworkElement.WidthProperty });
+            widthBindingInFirst.Path = new PropertyPath("(0)", new object[] { Canvas.LeftProperty });
 
             Binding heightBindingInFirst = new Binding();
             heightBindingInFirst.Source = pipe;
-            heightBindingInFirst.Path = new PropertyPath("(0)", new object[] { FrameworkElement.HeightProperty });
+            heightBindingInFirst.Path = new PropertyPath("(0)", new object[] { FrameworkElement.ActualWidthProperty });
 
 
             Binding dellaX_TimesInSecond = new Binding();
             dellaX_TimesInSecond.Source = sleeve;
             dellaX_TimesInSecond.Path = new PropertyPath("(0)", new object[] { SleeveComp.DeltaX_TimesProperty });
 
-            // Canvas.Left is worked out again whenever the pipe's Width or Height or the sleeve's
-            // DeltaX_Times changes, so the sleeve follows the pipe when the pipe is resized. The
-            // inputs must stay in the order DiffLeftConverter expects.
+            // Canvas.Left is worked out again whenever the pipe's Left or ActualWidth or the
+            // sleeve's DeltaX_Times changes, so the sleeve follows the pipe when the pipe is
+            // resized. The inputs must stay in the order DiffLeftConverter expects.
             MultiBinding multiBingdingCanvasLeft = new MultiBinding();
             multiBingdingCanvasLeft.Bindings.Add(widthBindingInFirst);
             multiBingdingCanvasLeft.Bindings.Add(heightBindingInFirst);
@@ -113,9 +113,9 @@ namespace SleeveCompOperations
             //设置角度旋转中心X
             Binding AngleBinding = new Binding();
             AngleBinding.Source = sleeve;
-            AngleBinding.Path = new PropertyPath("(0)", new object[] { FrameworkElement.WidthProperty });
+            AngleBinding.Path = new PropertyPath("(0)", new object[] { Canvas.LeftProperty });
 
-            // The rotation centre X depends on both the pipe width and the sleeve width, so the
+            // The rotation centre X depends on both the pipe's Left and the sleeve's Left, so the
             // sleeve turns about a point found by RotateCenterX_Converter, not its own middle.
             MultiBinding rotateCenterX_Converter = new MultiBinding();
             rotateCenterX_Converter.Bindings.Add(widthBindingInFirst);
@@ -555,11 +555,11 @@ namespace SleeveCompOperations
 
             Binding widthBindingInFirst = new Binding();
             widthBindingInFirst.Source = pipe;
-            widthBindingInFirst.Path = new PropertyPath("(0)", new object[] { FrameworkElement.WidthProperty });
+            widthBindingInFirst.Path = new PropertyPath("(0)", new object[] { Canvas.LeftProperty });
 
             Binding heightBindingInFirst = new Binding();
             heightBindingInFirst.Source = pipe;
-            heightBindingInFirst.Path = new PropertyPath("(0)", new object[] { FrameworkElement.HeightProperty });
+            heightBindingInFirst.Path = new PropertyPath("(0)", new object[] { FrameworkElement.ActualWidthProperty });
 
 
             Binding dellaX_TimesInSecond = new Binding();
@@ -587,7 +587,7 @@ namespace SleeveCompOperations
             //设置角度旋转中心X
             Binding AngleBinding = new Binding();
             AngleBinding.Source = sleeve;
-            AngleBinding.Path = new PropertyPath("(0)", new object[] { FrameworkElement.WidthProperty });
+            AngleBinding.Path = new PropertyPath("(0)", new object[] { Canvas.LeftProperty });
 
             MultiBinding rotateCenterX_Converter = new MultiBinding();
             rotateCenterX_Converter.Bindings.Add(widthBindingInFirst);

@@ -46,7 +46,7 @@ namespace ZALVALIX.BuildModeOperate
             _Left_1.Path = new PropertyPath("(Canvas.Left)");
             Binding _Left_2 = new Binding();
             _Left_2.Source = pipe;
-            _Left_2.Path = new PropertyPath("(Pipe.ActualWidth)");
+            _Left_2.Path = new PropertyPath("ActualWidth");
             Binding _DeltaX_Times = new Binding();
             _DeltaX_Times.Source = flowControlValve;
             _DeltaX_Times.Path = new PropertyPath("DeltaX_Times");
@@ -87,7 +87,7 @@ namespace ZALVALIX.BuildModeOperate
             rotate_transform.CenterY = 15;
             Binding _RotateTransform_Angle = new Binding();
             _RotateTransform_Angle.Source = pipe;
-            _RotateTransform_Angle.Path = new PropertyPath("(Pipe.Angle)");
+            _RotateTransform_Angle.Path = new PropertyPath("Angle");
             BindingOperations.SetBinding(rotate_transform, System.Windows.Media.RotateTransform.AngleProperty,
                 _RotateTransform_Angle);
 
@@ -97,7 +97,7 @@ namespace ZALVALIX.BuildModeOperate
             scale_transform.CenterY = 15;
             Binding _ScaleTransform = new Binding();
             _ScaleTransform.Source = pipe;
-            _ScaleTransform.Path = new PropertyPath("(Pipe.Angle)");
+            _ScaleTransform.Path = new PropertyPath("Angle");
             // The same angle-derived factor drives both ScaleX and ScaleY, so any flip applies to
             // both axes together.
             _ScaleTransform.Converter = new PipeNumberBinder.AngleDirectionConverter();
@@ -432,7 +432,7 @@ namespace ZALVALIX.BuildModeOperate
             _Left_1.Path = new PropertyPath("(Canvas.Left)");
             Binding _Left_2 = new Binding();
             _Left_2.Source = pipe;
-            _Left_2.Path = new PropertyPath("(Pipe.ActualWidth)");
+            _Left_2.Path = new PropertyPath("ActualWidth");
             Binding _DeltaX_Times = new Binding();
             _DeltaX_Times.Source = flowControlValve;
             _DeltaX_Times.Path = new PropertyPath("DeltaX_Times");
@@ -463,7 +463,7 @@ namespace ZALVALIX.BuildModeOperate
             rotate_transform.CenterY = 15;
             Binding _RotateTransform_Angle = new Binding();
             _RotateTransform_Angle.Source = pipe;
-            _RotateTransform_Angle.Path = new PropertyPath("(Pipe.Angle)");
+            _RotateTransform_Angle.Path = new PropertyPath("Angle");
             BindingOperations.SetBinding(rotate_transform, System.Windows.Media.RotateTransform.AngleProperty,
                 _RotateTransform_Angle);
 
@@ -471,7 +471,7 @@ namespace ZALVALIX.BuildModeOperate
             scale_transform.CenterY = 15;
             Binding _ScaleTransform = new Binding();
             _ScaleTransform.Source = pipe;
-            _ScaleTransform.Path = new PropertyPath("(Pipe.Angle)");
+            _ScaleTransform.Path = new PropertyPath("Angle");
             _ScaleTransform.Converter = new PipeNumberBinder.AngleDirectionConverter();
             BindingOperations.SetBinding(scale_transform, System.Windows.Media.ScaleTransform.ScaleYProperty,
                 _ScaleTransform);

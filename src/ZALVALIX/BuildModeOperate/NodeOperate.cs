@@ -694,7 +694,8 @@ namespace ZALVALIX.BuildModeOperate
             {
                 // Each pass removes the first pipe still starting at this node. A later pass can
                 // then find the next one only if ReMovePipe takes that pipe out of Children.
-                for (int i = 0; i < removeNode.ExitPipeNumber; i++)
+                // ReMovePipe lowers ExitPipeNumber, so the count is taken once before the loop.
+                for (int i = 0, exitPipeCount = removeNode.ExitPipeNumber; i < exitPipeCount; i++)
                 {
                     Pipe removePipe = new Pipe();
                     foreach (object childObject in mainCanvas.Children)
@@ -716,7 +717,7 @@ namespace ZALVALIX.BuildModeOperate
             }
             if (removeNode.EnterPipeNumber > 0)
             {
-                for (int i = 0; i < removeNode.EnterPipeNumber; i++)
+                for (int i = 0, enterPipeCount = removeNode.EnterPipeNumber; i < enterPipeCount; i++)
                 {
                     Pipe removePipe = new Pipe();
                     foreach (object childObject in mainCanvas.Children)
