@@ -1629,6 +1629,10 @@ namespace ZALVALIX
             ValveSetWindow valveSetWindow = new ValveSetWindow(InitBalanceValveSelectedIndex, InitBalanceValveName,
                 InitDiffPressureValveSelectedIndex, InitDiffPressureValveName,
                 balanceValveScale, balanceValveDiameterFactor, minDesignBalanceValveFlowFactor, diffPressureValveNormalFactor, diffPressureValveFlowMarginFactor, diffPressureValveSafetyFactor, diffPressureValveSetPointFactor);
+            valveSetWindow.FlowControlValveStyleIndex = InitFlowControlValveSelectedIndex;
+            valveSetWindow.FlowControlValveName = InitFlowControlValveName;
+            valveSetWindow.FlowControlValveMaxFlowReductionFactor = lineMinSpeedFactor;
+            valveSetWindow.FlowControlValveMinWorkPressAmplificationFactor = lineMaxSpeedFactor;
             valveSetWindow.ValveSetPassValues += ValveSetWindowClosedEventHandler;
             valveSetWindow.ShowDialog();
         }

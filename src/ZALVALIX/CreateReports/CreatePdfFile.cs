@@ -177,14 +177,14 @@ namespace ZALVALIX.CreateReports
                 aTable2.AddCell(new Phrase("序号", chFont2));
                 aTable2.AddCell(new Phrase("节点号", chFont2));
                 aTable2.AddCell(new Phrase("管径选择", chFont2));
-                aTable2.AddCell(new Phrase("管径计算", chFont2));
                 aTable2.AddCell(new Phrase("热负荷W", chFont2));
                 aTable2.AddCell(new Phrase("流量Kg/s", chFont2));
                 aTable2.AddCell(new Phrase("流速:m/s", chFont2));
                 aTable2.AddCell(new Phrase("比摩阻Pa/m", chFont2));
                 aTable2.AddCell(new Phrase("管长(m)", chFont2));
-                aTable2.AddCell(new Phrase("局部阻力", chFont2));
                 aTable2.AddCell(new Phrase("沿线阻力", chFont2));
+                aTable2.AddCell(new Phrase("当量长度(m)", chFont2));
+                aTable2.AddCell(new Phrase("局部阻力", chFont2));
                 aTable2.AddCell(new Phrase("总阻力", chFont2));
 
                 // The title and the header rows above this call repeat at the top of every page

@@ -62,6 +62,7 @@ namespace ZALVALIX.views
             double InitDiffPressureValveMinControlPressAmplificationFactor, double InitDiffPressureValveMinAuthority)
         {
             InitializeComponent();
+            DiffPressureValveMinAuthority = InitDiffPressureValveMinAuthority;
 
             // The connection opened here only scopes the try block. Each SqlDataAdapter is given
             // the connection string and manages its own connection for Fill.
@@ -221,8 +222,9 @@ namespace ZALVALIX.views
                 _isApplyExistingDiffPressureValve = false;
             }
             // Raising the event throws if no handler is subscribed. The flow control values and
-            // DiffPressureValveMinAuthority are passed as they stand on the properties, because
-            // this dialog has no fields for them and never sets them.
+            // DiffPressureValveMinAuthority are passed back as they were given (the constructor's
+            // argument and the properties the caller sets), because this dialog has no fields for
+            // them.
             ValveSetPassValues(BalanceValveStyleIndex, BalanceValveName, DiffPressureValveStyleIndex, DiffPressureValveName, FlowControlValveStyleIndex, FlowControlValveName,
                 BalanceValveMinAuthority, BalanceValveMinReductionFactor, BalanceValveMaxReductionFactor, DiffPressureValveMaxFlowReductionFactor, DiffPressureValveMinWorkPressAmplificationFactor,
                 DiffPressureValveMinControlPressAmplificationFactor, DiffPressureValveMinAuthority, FlowControlValveMaxFlowReductionFactor, FlowControlValveMinWorkPressAmplificationFactor,
