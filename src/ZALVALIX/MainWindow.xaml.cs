@@ -1764,8 +1764,11 @@ namespace ZALVALIX
                     OpenModelFile(filepath, currentFilePath);
                 }
             }
-            // This runs even when the open dialog was cancelled. In that case filepath is still
-            // empty, and that empty path is passed to the title and recent file list.
+            // No file chosen (Cancel in either box): title, recent file list and menus stay as they were.
+            if (filepath.Length == 0)
+            {
+                return;
+            }
             if (tabControl != null)
             {
                 SetOpenedFileTitle(filepath);
@@ -3188,6 +3191,10 @@ namespace ZALVALIX
             if (tabControl.Items.Count > 0)
             {
                 result = MessageBox.Show(CommandMessage.SaveBeforeNewMsg, CommandMessage.NoticeMsg, MessageBoxButton.YesNoCancel, MessageBoxImage.Exclamation);
+                if (result == MessageBoxResult.Cancel)
+                {
+                    return;
+                }
                 if (result == MessageBoxResult.Yes)
                 {
                     System.Windows.MessageBox.Show(currentFilePath);
@@ -3205,7 +3212,7 @@ namespace ZALVALIX
                     SaveModelFile(filepath);
                     SetSavedFileTitle(filepath);
                 }
-                // The old tab is removed whatever the answer is, Cancel included.
+                // Yes or No: the old tab is removed before the recent file is opened.
                 tabControl.Items.Remove(tabControl.Items[0]);
                 this.Title = CommandMessage.ContextMenuOperateMsg;
                 ToolBar_Close();
