@@ -100,7 +100,7 @@ namespace HouseNumberLayout
             //設定label座標
             Binding leftBinding = new Binding();
             leftBinding.Source = house;
-            leftBinding.Path = new PropertyPath("Left");
+            leftBinding.Path = new PropertyPath("(Canvas.Left)");
             Binding deltaLeftBinding = new Binding();
             deltaLeftBinding.Source = houseNumberShow;
             deltaLeftBinding.Path = new PropertyPath("DeltaX");
@@ -115,7 +115,7 @@ namespace HouseNumberLayout
 
             Binding topBinding = new Binding();
             topBinding.Source = house;
-            topBinding.Path = new PropertyPath("Top");
+            topBinding.Path = new PropertyPath("(Canvas.Top)");
             Binding deltaTopBinding = new Binding();
             deltaTopBinding.Source = houseNumberShow;
             deltaTopBinding.Path = new PropertyPath("DeltaY");
@@ -304,7 +304,7 @@ namespace HouseNumberLayout
             //設定label座標
             Binding leftBinding = new Binding();
             leftBinding.Source = house;
-            leftBinding.Path = new PropertyPath("Left");
+            leftBinding.Path = new PropertyPath("(Canvas.Left)");
             Binding deltaLeftBinding = new Binding();
             deltaLeftBinding.Source = houseNumberShow;
             deltaLeftBinding.Path = new PropertyPath("DeltaX");
@@ -317,7 +317,7 @@ namespace HouseNumberLayout
 
             Binding topBinding = new Binding();
             topBinding.Source = house;
-            topBinding.Path = new PropertyPath("Top");
+            topBinding.Path = new PropertyPath("(Canvas.Top)");
             Binding deltaTopBinding = new Binding();
             deltaTopBinding.Source = houseNumberShow;
             deltaTopBinding.Path = new PropertyPath("DeltaY");

@@ -80,34 +80,34 @@ namespace ZALVALIX.BuildModeOperate
             //构建线路相关绑定
             Binding x4Binding = new Binding();
             x4Binding.Source = pressurePipe;
-            x4Binding.Path = new PropertyPath("X4");
+            x4Binding.Path = new PropertyPath("(Canvas.Left)");
             Binding y4Binding = new Binding();
             y4Binding.Source = pressurePipe;
-            y4Binding.Path = new PropertyPath("Y4");
+            y4Binding.Path = new PropertyPath("(Canvas.Top)");
 
             Binding x2Binding = new Binding();
             x2Binding.Source = pressurePipe;
-            x2Binding.Path = new PropertyPath("X2");
+            x2Binding.Path = new PropertyPath("Angle");
             Binding y2Binding = new Binding();
             y2Binding.Source = pressurePipe;
-            y2Binding.Path = new PropertyPath("Y2");
+            y2Binding.Path = new PropertyPath("ActualWidth");
 
 
 
 
             Binding x22Binding = new Binding();
             x22Binding.Source = getPressurePipe;
-            x22Binding.Path = new PropertyPath("X4");
+            x22Binding.Path = new PropertyPath("(Canvas.Left)");
             Binding y22Binding = new Binding();
             y22Binding.Source = getPressurePipe;
-            y22Binding.Path = new PropertyPath("Y4");
+            y22Binding.Path = new PropertyPath("(Canvas.Top)");
 
             Binding x24Binding = new Binding();
             x24Binding.Source = getPressurePipe;
-            x24Binding.Path = new PropertyPath("X2");
+            x24Binding.Path = new PropertyPath("Angle");
             Binding y24Binding = new Binding();
             y24Binding.Source = getPressurePipe;
-            y24Binding.Path = new PropertyPath("Y2");
+            y24Binding.Path = new PropertyPath("ActualWidth");
 
             Binding stickOutDistanceBinding = new Binding();
             stickOutDistanceBinding.Source = diffPressureValve;
@@ -115,9 +115,10 @@ namespace ZALVALIX.BuildModeOperate
 
             //设置线路的Canvas.Left属性联动
             MultiBinding leftBinding = new MultiBinding();
-            // The order of the added bindings is the order of values[] in the converter: X4, Y4,
-            // X2 and Y2 of the valve's pipe, then StickOutDistance at index 4. Reordering these
-            // lines changes the meaning of each converter argument.
+            // The order of the added bindings is the order of values[] in the converter:
+            // Canvas.Left, Canvas.Top, Angle and ActualWidth of the valve's pipe, then
+            // StickOutDistance at index 4. Reordering these lines changes the meaning of each
+            // converter argument.
             leftBinding.Bindings.Add(x4Binding);
             leftBinding.Bindings.Add(y4Binding);
             leftBinding.Bindings.Add(x2Binding);
@@ -238,34 +239,34 @@ namespace ZALVALIX.BuildModeOperate
             //构建线路相关绑定
             Binding x4Binding = new Binding();
             x4Binding.Source = pressurePipe;
-            x4Binding.Path = new PropertyPath("X4");
+            x4Binding.Path = new PropertyPath("(Canvas.Left)");
             Binding y4Binding = new Binding();
             y4Binding.Source = pressurePipe;
-            y4Binding.Path = new PropertyPath("Y4");
+            y4Binding.Path = new PropertyPath("(Canvas.Top)");
 
             Binding x2Binding = new Binding();
             x2Binding.Source = pressurePipe;
-            x2Binding.Path = new PropertyPath("X2");
+            x2Binding.Path = new PropertyPath("Angle");
             Binding y2Binding = new Binding();
             y2Binding.Source = pressurePipe;
-            y2Binding.Path = new PropertyPath("Y2");
+            y2Binding.Path = new PropertyPath("ActualWidth");
 
 
 
 
             Binding x22Binding = new Binding();
             x22Binding.Source = getPressurePipe;
-            x22Binding.Path = new PropertyPath("X4");
+            x22Binding.Path = new PropertyPath("(Canvas.Left)");
             Binding y22Binding = new Binding();
             y22Binding.Source = getPressurePipe;
-            y22Binding.Path = new PropertyPath("Y4");
+            y22Binding.Path = new PropertyPath("(Canvas.Top)");
 
             Binding x24Binding = new Binding();
             x24Binding.Source = getPressurePipe;
-            x24Binding.Path = new PropertyPath("X2");
+            x24Binding.Path = new PropertyPath("Angle");
             Binding y24Binding = new Binding();
             y24Binding.Source = getPressurePipe;
-            y24Binding.Path = new PropertyPath("Y2");
+            y24Binding.Path = new PropertyPath("ActualWidth");
 
             Binding stickOutDistanceBinding = new Binding();
             stickOutDistanceBinding.Source = diffPressureValve;
@@ -469,7 +470,7 @@ namespace ZALVALIX.BuildModeOperate
         {
             double angle;
 
-            // This is the start point. It is pushed out from (X4, Y4) along the direction x2,
+            // This is the start point. It is pushed out from (x4, y4) along the direction x2,
             // which is taken as degrees and turned into radians, by sod * y2 plus half the valve
             // width. For example, with x2 = 90 the cosine is 0, so X stays at x4 and Y gains the
             // whole offset.
