@@ -166,7 +166,7 @@ namespace App.Canvases
             // anchoring are the same as the wheel zoom.
             ContentControl contentControl = GetSelectedTabContentControl(tab);
             Canvas canvas = GetSelectedTabInnerCanvas(tab);
-            if (canvas == null)
+            if (canvas == null || contentControl.Parent == null)
             {
                 return;
             }
