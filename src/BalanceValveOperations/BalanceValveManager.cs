@@ -542,9 +542,6 @@ namespace BalanceValveOperations {
             leftBinding.Bindings.Add(deltaXTimesBinding);
             valve.SetBinding(Canvas.LeftProperty, leftBinding);
 
-            //设置阀门样式
-            valve.SelectStyleIndex = pip.BalanceValveStyleIndex;
-
             // The transform layout and centres must match AddBalanceValve exactly, so saved
             // DeltaX_Times values land in the same place.
             TransformGroup newOne = new TransformGroup();
