@@ -463,13 +463,16 @@ namespace CalculateFacade {
         {
             List<Pipe> result = new List<Pipe>();
             Node currentNode = startNode;
+            bool moved = true;
             // This compares references, so endNode must be the same Node instance that the walk
-            // can reach. If no pipe starts at the current node, the while loop never ends.
-            while (currentNode != endNode) {
+            // can reach. If no unused pipe starts at the current node, the walk stops there.
+            while (currentNode != endNode && moved) {
+                moved = false;
                 foreach (Pipe p in pipes)
                 {
-                    if (p.ForeNodeNumber == currentNode.NodeNumber)
+                    if (p.ForeNodeNumber == currentNode.NodeNumber && !result.Contains(p))
                     {
+                        moved = true;
                         result.Add(p);
 
                         Canvas Parent = p.Parent as Canvas;
