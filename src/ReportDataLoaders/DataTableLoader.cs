@@ -15,7 +15,7 @@ namespace ReportDataLoaders
             string strSql = string.Format(@"select * from {0} order by {1}", Define.Table_mStep, Define.Field_WHstepID);
             mStep = SqlRunner.ExecuteSql(strSql);
 
-            strSql = string.Format(@"select * from {0} where {1}='D' AND YEAR(CreateDate)='2000' AND MONTH(CreateDate)='03' AND DAY(CreateDate)='20' ", Define.Table_mInClient, Define.Field_WHstepID);
+            strSql = string.Format(@"select * from {0} where {1}='D'", Define.Table_mInClient, Define.Field_WHstepID);
             mInClient = SqlRunner.ExecuteSql(strSql);
 
             strSql = string.Format(@"select * from " + Define.Table_mOutClient + " where " + Define.Field_WHstepID + "='C'");
