@@ -86,6 +86,10 @@ namespace ZALVALIX.BuildModeOperate
                         MessageBox.Show("Sorry, Node pipe number.");
                     }
                 }
+                else if (supplyOrReturn)
+                {
+                    flag = false;
+                }
             }
             else if (NodeOperate.AddNodeAtPoint(tabControl, forePoint))
             {
@@ -100,7 +104,7 @@ namespace ZALVALIX.BuildModeOperate
                 canvas.Children.Add(newPipe);
             }
             // The back end is still processed when the start was refused. In that case newPipe is
-            // not on the canvas.
+            // not on the canvas, and SetPipe is not called for it.
             Node node3 = new Node();
             if (!NodeOperate.IsInsertNodeAccuratePosition(tabControl, backPoint))
             {
@@ -131,7 +135,7 @@ namespace ZALVALIX.BuildModeOperate
                                 }
                             }
                         }
-                        if (flag)
+                        if (flag && canvas.Children.Contains(newPipe))
                         {
                             node3 = NodeOperate.FindNodeAtCenter(tabControl, backPoint);
                             // backPoint is a local copy, so snapping it to the node centre has no
@@ -164,7 +168,7 @@ namespace ZALVALIX.BuildModeOperate
                             }
                         }
                     }
-                    if (flag)
+                    if (flag && canvas.Children.Contains(newPipe))
                     {
                         node3 = NodeOperate.FindNodeAtCenter(tabControl, backPoint);
                         backPoint.X = Canvas.GetLeft(node3) + (NodeOperate.initNodeWidthAndHeight / 2.0);
@@ -181,7 +185,10 @@ namespace ZALVALIX.BuildModeOperate
                 node3 = NodeOperate.FindNodeAtCenter(tabControl, backPoint);
                 backPoint.X = Canvas.GetLeft(node3) + (NodeOperate.initNodeWidthAndHeight / 2.0);
                 backPoint.Y = Canvas.GetTop(node3) + (NodeOperate.initNodeWidthAndHeight / 2.0);
-                SetPipe(tabControl, newPipe, insertNode, node3, false, pipeLenght);
+                if (flag)
+                {
+                    SetPipe(tabControl, newPipe, insertNode, node3, false, pipeLenght);
+                }
             }
         }
 
