@@ -175,6 +175,7 @@ namespace ZALVALIX.CalculateOperate
                         while (maxLoopResistance > curLoopResistance)
                         {
                             bool hasMinSizePipeInLoop = false;
+                            bool isAdjusted = false;
                             //如果回路中有未确定型号的管子
                             if (CheckLoopInHasUnSizingPipe(oneOpenDispatchLoop))
                             {
@@ -189,6 +190,7 @@ namespace ZALVALIX.CalculateOperate
                                             bool operateSuccessOrNot = Calculates.CalPipeForeCastParameterByPipeSizeIndexMinusOne(ss, mediumDensity, mediumViscosity, maxSpecificFrictionalHeadLoss, pipeSizeTable, equalLenghtTable);
                                             if (operateSuccessOrNot)
                                             {
+                                                isAdjusted = true;
                                                 if (ss.HasDiffPressureValve)
                                                 {
                                                     // A smaller pipe changes the valve's additional
@@ -307,9 +309,9 @@ namespace ZALVALIX.CalculateOperate
                                         break;
                                     }
                                 }
-                                // Leaves the while loop. Otherwise it would keep trying pipes that
-                                // are already settled.
-                                if (hasMinSizePipeInLoop)
+                                // Leaves the while loop, also when a pass shrank no pipe. Otherwise
+                                // it would keep trying pipes that are already settled.
+                                if (hasMinSizePipeInLoop || !isAdjusted)
                                 {
                                     break;
                                 }
@@ -407,10 +409,11 @@ namespace ZALVALIX.CalculateOperate
                                         double calKv = oneOpenDispatchLoopBv.Flow / mediumDensity / Math.Pow(((maxLoopResistance - curLoopResistance + oneOpenDispatchLoopBv.ForeCastResistance) / 100000), 0.5);
                                         Canvas graphCanvas = oneOpenDispatchLoopBv.Parent as Canvas;
                                         Pipe graphPipe = PipeOperate.FindFatherPipeOfBalanceValve(graphCanvas, oneOpenDispatchLoopBv);
-                                        // A Kv below the valve's Kvs means the same valve can
-                                        // close further to absorb the gap. Otherwise a new valve
-                                        // is chosen from the parameter table.
-                                        if (calKv < oneOpenDispatchLoopBv.ForeCastKvs)
+                                        // A Kv below the valve's Kvs and not below its minimum Kv
+                                        // means the same valve can close further to absorb the
+                                        // gap. Otherwise a new valve is chosen from the parameter
+                                        // table.
+                                        if (calKv < oneOpenDispatchLoopBv.ForeCastKvs && calKv >= oneOpenDispatchLoopBv.ForeCastMinKv)
                                         {
                                             oneOpenDispatchLoopBv.ForeCastKv = calKv;
                                             oneOpenDispatchLoopBv.ForeCastResistance = maxLoopResistance - curLoopResistance + oneOpenDispatchLoopBv.ForeCastResistance;
