@@ -143,7 +143,7 @@ namespace ZALVALIX.CalculateOperate
             }
 
             pipe.ForeCastBalanceValveResistance = balanceValve.ForeCastResistance;
-            // This recomputes the reducer drop from the final size, already doubled, replacing the
+            // This recomputes the reducer drop from the final size, replacing the
             // per-step value used inside the loop.
             balanceValve.ForeCastAdditionalResistance = CalculateOneBalanceValveAdditionalForeCastResistance(balanceValve, mediumDensity, mediumViscosity);
             pipe.ForeCastAdditionalResistanceByBalanceValve = balanceValve.ForeCastAdditionalResistance;
@@ -167,15 +167,15 @@ namespace ZALVALIX.CalculateOperate
             Canvas drawingCanvas = balanceValve.Parent as Canvas;
             Pipe pipe = PipeOperate.FindFatherPipeOfBalanceValve(drawingCanvas, balanceValve);
 
-            // This compares against the formal SizeIndex, which was cleared to 0 at the start of
-            // the forecast, while the reducer drop itself is sized from ForeCastSizeIndex.
-            if (pipe.SizeIndex == balanceValve.SizeIndex)
+            // This compares against ForeCastSizeIndex, from which the reducer drop itself is
+            // also sized.
+            if (pipe.SizeIndex == balanceValve.ForeCastSizeIndex)
             {
                 resistance = 0;
             }
             else
             {
-                resistance = Calculates.CalculateReducerResistanceAsSize(pipe, balanceValve.ForeCastSizeIndex, mediumDensity, mediumViscosity) * 2;
+                resistance = Calculates.CalculateReducerResistanceAsSize(pipe, balanceValve.ForeCastSizeIndex, mediumDensity, mediumViscosity);
             } //配管口径与阀门口径一致时，不需要再增减附加阻力
 
             return resistance;
@@ -439,13 +439,13 @@ namespace ZALVALIX.CalculateOperate
                 }
                 else
                 {
-                    if (pipe.SizeIndex <= sizeIndex)
+                    if (pipe.SizeIndex <= SizeIndex2)
                     {
                         additionalResistance = 0;
                     }
                     else
                     {
-                        additionalResistance = Calculates.CalculateReducerResistanceAsSize(pipe, sizeIndex, mediumDensity, mediumViscosity);
+                        additionalResistance = Calculates.CalculateReducerResistanceAsSize(pipe, SizeIndex2, mediumDensity, mediumViscosity);
                     }
 
                     initKvMax = Convert.ToDouble(selectedRows[SizeIndex2][ConstParameters.BalanceValveTable_Kvs]);
@@ -588,8 +588,9 @@ namespace ZALVALIX.CalculateOperate
                 sizeIndex--;
                 // At the smallest row the Kv is pinned to maxKv, or to the row's MinKv if that is
                 // higher, so that the loop can end there.
-                if (sizeIndex == 0)
+                if (sizeIndex <= 0)
                 {
+                    sizeIndex = 0;
                     KvMax = Convert.ToDouble(selectedRows[sizeIndex][ConstParameters.BalanceValveTable_Kvs]) * balanceValve.MaxReductionFactor;
                     KvMin = Convert.ToDouble(selectedRows[sizeIndex][ConstParameters.BalanceValveTable_MinKv]) * balanceValve.MinReductionFactor;
                     if (KvMin < maxKv)
@@ -600,6 +601,7 @@ namespace ZALVALIX.CalculateOperate
                     {
                         KvMax = KvMin;
                     }
+                    break;
                 }
                 else
                 {
@@ -618,7 +620,7 @@ namespace ZALVALIX.CalculateOperate
             while (KvMax2 > adjustKv)//此状态的选阀结果为支线的配管采用了换径
             {
                 SizeIndex2--;
-                if (SizeIndex2 == 0)
+                if (SizeIndex2 <= 0)
                 {
                     SizeIndex2 = 0;
                     break;
@@ -648,6 +650,7 @@ namespace ZALVALIX.CalculateOperate
                 balanceValve.ForeCastSizeIndex = SizeIndex2;
                 balanceValve.ForeCastSize = Convert.ToString(selectedRows[SizeIndex2][ConstParameters.BalanceValveTable_Size]);
                 balanceValve.ForeCastMinKv = Convert.ToDouble(selectedRows[SizeIndex2][ConstParameters.BalanceValveTable_MinKv]) * balanceValve.MinReductionFactor;
+                balanceValve.ForeCastKvs = Convert.ToDouble(selectedRows[SizeIndex2][ConstParameters.BalanceValveTable_Kvs]) * 0.9;
                 if (pipe.SizeIndex <= SizeIndex2)
                 {
                     balanceValve.ForeCastAdditionalResistance = 0;
@@ -668,6 +671,7 @@ namespace ZALVALIX.CalculateOperate
                 balanceValve.ForeCastSizeIndex = sizeIndex;
                 balanceValve.ForeCastSize = Convert.ToString(selectedRows[sizeIndex][ConstParameters.BalanceValveTable_Size]);
                 balanceValve.ForeCastMinKv = Convert.ToDouble(selectedRows[sizeIndex][ConstParameters.BalanceValveTable_MinKv]) * balanceValve.MinReductionFactor;
+                balanceValve.ForeCastKvs = Convert.ToDouble(selectedRows[sizeIndex][ConstParameters.BalanceValveTable_Kvs]) * 0.9;
                 if (pipe.SizeIndex <= sizeIndex)
                 {
                     balanceValve.ForeCastAdditionalResistance = 0;
@@ -767,6 +771,13 @@ namespace ZALVALIX.CalculateOperate
                 while (Kv > maxKv)//②非首选口径阀门时，更换到足够大的口径
                 {
                     sizeIndex++;
+                    if (sizeIndex >= selectedRows.Length)
+                    {
+                        pipe.PipeLines.RedLine.ClickMode = ClickMode.Press;
+                        pipe.PipeLines.BlueLine.ClickMode = ClickMode.Press;
+                        trySelectBalanceValve = false;
+                        return trySelectBalanceValve;
+                    }
                     if (pipe.SizeIndex > sizeIndex)
                     {
                         pipe.AddBalanceValveAdditionalResistance = Calculates.CalculateReducerResistanceAsSize(pipe, sizeIndex, mediumDensity, mediumViscosity);
