@@ -39,9 +39,12 @@ namespace ZALVALIX.CalculateOperate
             // them into the committed fields.
             bool result = DoCalculatePipeResistance(tabControl, supplyWaterTemperature, returnWaterTemperature, largeEconomicResistance,
                        maxSpecificFrictionalHeadLoss, endCalPipeSizeNumber, mediumDensity, mediumViscosity, pipeSizeTable, equalLenghtTable);
-            // This runs whether or not the calculation succeeded. After an early false return,
-            // every pipe's ForeCast values are still copied to its committed fields.
-            SetAllPipeForeCastParameterFormalized(tabControl);
+            // This runs only when the calculation succeeded. After an early false return,
+            // every pipe keeps its previously committed fields.
+            if (result)
+            {
+                SetAllPipeForeCastParameterFormalized(tabControl);
+            }
 
             return result;
         }
