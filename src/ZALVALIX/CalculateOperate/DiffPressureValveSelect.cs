@@ -153,10 +153,11 @@ namespace ZALVALIX.CalculateOperate
             // When the control pressure is higher than the loop needs, pipes are stepped down one
             // size at a time to add resistance until they meet. The adjustable groups are visited
             // in the order the flow list produces, smallest flow first. The loop stops when no
-            // pipe is free to shrink; pipes the user fixed or that are already at minimum size are
-            // never touched.
+            // pipe is free to shrink or a full pass shrinks none; pipes the user fixed or that are
+            // already at minimum size are never touched.
             while (diffPressureValve.ControlPressure > diffPressureValve.ControlLoopsMaxResistance && IsElbowPipeCanAdjust(maxResistanceLoop))
             {
+                bool isAdjusted = false;
                 for (int m = 0; m < loopAdjustSizePipeList.Count; m++)
                 {
                     bool isBreak = false;
@@ -169,6 +170,7 @@ namespace ZALVALIX.CalculateOperate
 
                             if (isSelectSuccess)
                             {
+                                isAdjusted = true;
                                 if (HasBalanceValve(maxResistanceLoop))
                                 {
                                     BalanceValve balanceValve = GetOlnyBalanceValveInLoop(maxResistanceLoop);
@@ -206,6 +208,10 @@ namespace ZALVALIX.CalculateOperate
                     {
                         break;
                     }
+                }
+                if (!isAdjusted)
+                {
+                    break;
                 }
             }
 
