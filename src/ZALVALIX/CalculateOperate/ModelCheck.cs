@@ -157,9 +157,9 @@ namespace ZALVALIX.CalculateOperate
             List<Node> _TwoNodes = new List<Node>();
 
             _TwoNodes =ModelCheck.FindErrorNodes(tabControl);
-            // The check fails only when two or more such nodes exist. A single node with two
-            // entries and two exits passes and returns true.
-            if (_TwoNodes.Count > 1)
+            // The check fails when any such node exists. A single node with two
+            // entries and two exits is reported as well.
+            if (_TwoNodes.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_DoubleEntranceNodeError);
                 foreach (Node _n in _TwoNodes)
