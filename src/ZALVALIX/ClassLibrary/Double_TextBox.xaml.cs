@@ -96,7 +96,7 @@ namespace ZALVALIX.ClassLibrary
                     e.Handled = true;
             }
             else
-                e.Handled = true;
+                e.Handled = e.Key != Key.Tab;
         }
     }
 }
