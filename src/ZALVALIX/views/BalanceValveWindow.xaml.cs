@@ -56,6 +56,11 @@ namespace ZALVALIX.views
                 myConnection.Close();
             }
 
+            if (!mDS.Tables.Contains("balanceValve"))
+            {
+                mDS.Tables.Add("balanceValve");
+            }
+
             comboBox_Style.DisplayMemberPath = "Style";
             comboBox_Style.ItemsSource = mDS.Tables["balanceValve"].DefaultView;
             // Setting SelectedIndex raises SelectionChanged, which writes SelectStyle back from
@@ -98,6 +103,26 @@ namespace ZALVALIX.views
         /// <param name="e"></param>
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
+            double parsed;
+            if (!double.TryParse(textBox_ValveMinAuthority.Text, out parsed))
+            {
+                MessageBox.Show("最小权限度应为数字");
+                textBox_ValveMinAuthority.Focus();
+                return;
+            }
+            if (!double.TryParse(textBox_BalanceValveMinReductionFactor.Text, out parsed))
+            {
+                MessageBox.Show("最小阻力调整系数应为数字");
+                textBox_BalanceValveMinReductionFactor.Focus();
+                return;
+            }
+            if (!double.TryParse(textBox_BalanceValveMaxReductionFactor.Text, out parsed))
+            {
+                MessageBox.Show("最大全开关闭度对应的阻力调整系数应为数字");
+                textBox_BalanceValveMaxReductionFactor.Focus();
+                return;
+            }
+
             if (Convert.ToDouble(textBox_ValveMinAuthority.Text) < 0.1)
             {
                 MessageBox.Show("最小权限度应不小于0.1");
