@@ -53,6 +53,8 @@ namespace ZALVALIX.views
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                if (!mDS.Tables.Contains("diffPressureValve"))
+                    mDS.Tables.Add("diffPressureValve");
             }
             finally
             {
@@ -114,7 +116,6 @@ namespace ZALVALIX.views
             {
                 // The old pipe number is saved before the link is torn down so Cancel can restore
                 // it.
-                mHasLastCP = true;
                 mLastCPPipeNumber = mDiffPressureValve.GetPressurePipeNumber;
 
                 //删掉已有的偏置管
@@ -141,6 +142,7 @@ namespace ZALVALIX.views
                                         mDiffPressureValve.GetPressurePipeIndex = -1;
                                         tempPipe.IsGavePressureToDiffPressureValve = false;
                                         tempPipe.GavePressureValvePipeNumber = "";
+                                        mHasLastCP = true;
                                         // Both loops stop right after Remove, because the Children
                                         // collection was modified and enumeration cannot continue.
                                         break;
@@ -188,23 +190,34 @@ namespace ZALVALIX.views
         /// <param name="e"></param>
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
+            double parsedValue;
+            if (!double.TryParse(textBox_MaxFlowReductionFactor.Text, out parsedValue) ||
+                !double.TryParse(textBox_MinWorkPressAmplificationFactor.Text, out parsedValue) ||
+                !double.TryParse(textBox_MinControlPressAmplificationFactor.Text, out parsedValue))
+            {
+                MessageBox.Show("请输入有效的数值");
+                return;
+            }
             // Checks run in order and only the first out-of-range field is reported. Ranges:
             // full-open factor 0.6 to 1, both amplification factors 1 to 1.5, all inclusive.
             if (Convert.ToDouble(textBox_MaxFlowReductionFactor.Text) > 1.0 ||   Convert.ToDouble(textBox_MaxFlowReductionFactor.Text) < 0.6)
             {
                 MessageBox.Show("全开阻力调整系数应在0.6~1之间");
                 textBox_MaxFlowReductionFactor.Focus();
+                return;
             }
             else if (Convert.ToDouble(textBox_MinWorkPressAmplificationFactor.Text) < (1.0) || Convert.ToDouble(textBox_MinWorkPressAmplificationFactor.Text) > 1.5)
             {
                 MessageBox.Show("最小工作压差放大系数应在1~1.5之间");
                 textBox_MinWorkPressAmplificationFactor.Focus();
+                return;
             }
             else if (Convert.ToDouble(textBox_MinControlPressAmplificationFactor.Text) < (1.0) || Convert.ToDouble(textBox_MinControlPressAmplificationFactor.Text) > 1.5)
             {
 
                 MessageBox.Show("最小控制压差放大系数应在1~1.5之间");
                 textBox_MinControlPressAmplificationFactor.Focus();
+                return;
             }
             else
             {
@@ -212,8 +225,8 @@ namespace ZALVALIX.views
                 mDiffPressureValve.MinWorkPressAmplificationFactor = Convert.ToDouble(textBox_MinWorkPressAmplificationFactor.Text);
                 mDiffPressureValve.MinControlPressAmplificationFactor = Convert.ToDouble(textBox_MinControlPressAmplificationFactor.Text);
                 
-                // Close runs before the pressure-pipe code below. That code still executes, even
-                // when a range check has failed.
+                // Close runs before the pressure-pipe code below. That code still executes after
+                // Close.
                 Close();
             }
             //添加取压管
@@ -266,8 +279,8 @@ namespace ZALVALIX.views
         /// <param name="e"></param>
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
-            // Cancel restores the link the constructor removed. Changes made through the combo
-            // handlers stay on the valve.
+            // Cancel restores the link the constructor removed. Changes made through the style
+            // combo stay on the valve.
             if (mHasLastCP == true)//如果原来有取压管，恢复原来的取压管
             {
                 Pipe tempPipe = new Pipe();
@@ -289,8 +302,11 @@ namespace ZALVALIX.views
                     }
                 }
 
+                mDiffPressureValve.GetPressurePipeIndex = mPipeNumberList.IndexOf(mLastCPPipeNumber);
                 ControlLineOperate.AutoAddControlLine(mDiffPressureValve, tempPipe);
-                mDiffPressureValve.HasGetPressurePipe = true;              
+                mDiffPressureValve.HasGetPressurePipe = true;
+                tempPipe.IsGavePressureToDiffPressureValve = true;
+                tempPipe.GavePressureValvePipeNumber = mDiffPressureValve.FatherPipeNumber;              
 
             }
 
