@@ -35,6 +35,10 @@ namespace ZALVALIX.views
             catch (Exception exp)
             {
                 MessageBox.Show(exp.Message);
+                if (!ds_Style.Tables.Contains("Table"))
+                {
+                    ds_Style.Tables.Add("Table");
+                }
             }
             finally
             {
@@ -64,14 +68,15 @@ namespace ZALVALIX.views
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
-            if (Convert.ToDouble(this.textBox_MaxFlowReductionFactor.Text) < 0.6 || Convert.ToDouble(this.textBox_MaxFlowReductionFactor.Text) > 1)
+            double factor;
+            if (!double.TryParse(this.textBox_MaxFlowReductionFactor.Text, out factor) || factor < 0.6 || factor > 1)
             {
                 MessageBox.Show("请输入<=1的小数");
                 this.textBox_MaxFlowReductionFactor.Focus();
                 return;
             }
             // The amplification factor is accepted only from 1 to 1.5 inclusive.
-            if (Convert.ToDouble(this.textBox_MinWorkPressAmplificationFactor.Text) < 1 || Convert.ToDouble(this.textBox_MinWorkPressAmplificationFactor.Text) > 1.5)
+            if (!double.TryParse(this.textBox_MinWorkPressAmplificationFactor.Text, out factor) || factor < 1 || factor > 1.5)
             {
                 MessageBox.Show("放大系数输入的不对");
                 this.textBox_MinWorkPressAmplificationFactor.Focus();
