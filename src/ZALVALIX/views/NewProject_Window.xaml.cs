@@ -71,7 +71,10 @@ namespace ZALVALIX.views
 
             // Each item is a row view, and the combo shows its PipeName column.
             comboBox_PipeMaterial.DisplayMemberPath = "PipeName";
-            comboBox_PipeMaterial.ItemsSource = pipeMaterialDS.Tables[0].DefaultView;
+            if (pipeMaterialDS.Tables.Count > 0)
+            {
+                comboBox_PipeMaterial.ItemsSource = pipeMaterialDS.Tables[0].DefaultView;
+            }
         }
 
         private void textBox_ProjectName_KeyDown(object sender, KeyEventArgs e)
@@ -121,6 +124,7 @@ namespace ZALVALIX.views
                 textBox_ReturnWaterTemp.Focus();
                 return;
             }
+            if (!IsNumericBox(textBox_SupplyWaterTemp) || !IsNumericBox(textBox_ReturnWaterTemp)) return;
             // The mean of the two temperatures must lie strictly between 2 and 130. Both ends are
             // rejected, so 1 and 3 (mean 2) fails.
             if ((Convert.ToDouble(textBox_ReturnWaterTemp.Text) + Convert.ToDouble(textBox_SupplyWaterTemp.Text)) / 2 <= 2 || (Convert.ToDouble(textBox_ReturnWaterTemp.Text) + Convert.ToDouble(textBox_SupplyWaterTemp.Text)) / 2 >= 130)
@@ -135,6 +139,7 @@ namespace ZALVALIX.views
                 textBox_PipeRoughness.Focus();
                 return;
             }
+            if (!IsNumericBox(textBox_PipeRoughness)) return;
             // Both bounds are inclusive: 0.00001 and 0.0005 are accepted.
             if (Convert.ToDouble(textBox_PipeRoughness.Text) < 0.00001 || Convert.ToDouble(textBox_PipeRoughness.Text) > 0.0005)
             {
@@ -148,6 +153,7 @@ namespace ZALVALIX.views
                 textBox_SmallSpecificFrictionalHeadLoss.Focus();
                 return;
             }
+            if (!IsNumericBox(textBox_SmallSpecificFrictionalHeadLoss)) return;
             // The limit is exclusive at both ends, so 0 and 90 are rejected.
             if (Convert.ToDouble(textBox_SmallSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_SmallSpecificFrictionalHeadLoss.Text) >= 90)
             {
@@ -161,6 +167,7 @@ namespace ZALVALIX.views
                 textBox_LargeSpecificFrictionalHeadLoss.Focus();
                 return;
             }
+            if (!IsNumericBox(textBox_LargeSpecificFrictionalHeadLoss)) return;
             if (Convert.ToDouble(textBox_LargeSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_LargeSpecificFrictionalHeadLoss.Text) >= 120)
             {
                 System.Windows.MessageBox.Show("大管径的当量比摩阻范围在大于零和小于120之间！");
@@ -173,6 +180,7 @@ namespace ZALVALIX.views
                 textBox_MaxSpecificFrictionalHeadLoss.Focus();
                 return;
             }
+            if (!IsNumericBox(textBox_MaxSpecificFrictionalHeadLoss)) return;
             // The limit is exclusive at both ends, so 0 and 500 are rejected.
             if (Convert.ToDouble(textBox_MaxSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_MaxSpecificFrictionalHeadLoss.Text) >= 500)
             {
@@ -186,6 +194,7 @@ namespace ZALVALIX.views
                 textBox_AllowBalance.Focus();
                 return;
             }
+            if (!IsNumericBox(textBox_AllowBalance)) return;
             // Only an upper bound is enforced here. The value is a fraction, so 0.15 means 15% and
             // 0.15 itself passes.
             if (Convert.ToDouble(textBox_AllowBalance.Text) > 0.15)
@@ -254,9 +263,9 @@ namespace ZALVALIX.views
             }
             catch (Exception ex)
             {
-                // Execution continues after a lookup error, so the values raised below keep
-                // whatever density and viscosity the fields already held.
+                // A lookup error stops here, so no event is raised and no tab is created.
                 System.Windows.MessageBox.Show(ex.Message);
+                return;
             }
             finally
             {
@@ -315,6 +324,18 @@ namespace ZALVALIX.views
             }
 
             this.Close();
+        }
+
+        private bool IsNumericBox(System.Windows.Controls.TextBox box)
+        {
+            double value;
+            if (double.TryParse(box.Text, out value))
+            {
+                return true;
+            }
+            System.Windows.MessageBox.Show("请输入有效数字！");
+            box.Focus();
+            return false;
         }
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)
