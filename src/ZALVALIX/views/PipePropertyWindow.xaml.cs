@@ -71,8 +71,8 @@ namespace ZALVALIX.views
             }
 
 
-            // If opening or filling fails, the message is shown and the DataSet has no table, so
-            // Tables[0] below throws.
+            // If opening or filling fails, the message is shown and the material list is left
+            // empty.
             string ConnetStr = ConnectionStringProvider.GetHchdConnectionString();
             SqlConnection myConn = new SqlConnection(ConnetStr);
             try
@@ -85,7 +85,7 @@ namespace ZALVALIX.views
                     myCommandForPipeStyle.Fill(PipeStyleDataSet);
                 }
             }
-            catch (Exception ex) { System.Windows.MessageBox.Show(ex.Message); }
+            catch (Exception ex) { System.Windows.MessageBox.Show(ex.Message); return; }
             finally
             {
                 myConn.Close();
@@ -96,6 +96,8 @@ namespace ZALVALIX.views
             comboBox_PipeStyle.ItemsSource = PipeStyleDataSet.Tables[0].DefaultView;
             //加载当前管线的管线类型
             comboBox_PipeStyle.SelectedIndex = pipe.PipeStyleIndex;
+            if (this.pipe.IsSetPipeSize == true)
+                comboBox_SetPipeSize.SelectedIndex = this.pipe.SetPipeSizeIndex;
         }
 
 
@@ -137,10 +139,12 @@ namespace ZALVALIX.views
         /// <param name="e"></param>
         private void textBox_Roughtness_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Only the empty box maps to zero; any other text that Double.Parse rejects throws.
+            // Only the empty box maps to zero; any other text that Double.TryParse rejects is ignored.
             if (this.textBox_Roughtness.Text != "")
             {
-                pipe.Roughtness = Double.Parse(this.textBox_Roughtness.Text);
+                double roughtness;
+                if (Double.TryParse(this.textBox_Roughtness.Text, out roughtness))
+                    pipe.Roughtness = roughtness;
             }
             else
             {
@@ -156,7 +160,9 @@ namespace ZALVALIX.views
         {
             if (this.textBox_Lenght.Text != "")
             {
-                pipe.Length = Double.Parse(this.textBox_Lenght.Text);
+                double length;
+                if (Double.TryParse(this.textBox_Lenght.Text, out length))
+                    pipe.Length = length;
             }
             else
             {
@@ -171,10 +177,12 @@ namespace ZALVALIX.views
         /// <param name="e"></param>
         private void textBox_ElbowNumber_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Only empty text counts as zero; any other text that int.Parse rejects throws.
+            // Only empty text counts as zero; any other text that int.TryParse rejects is ignored.
             if (textBox_ElbowNumber.Text!="")
             {
-                pipe.IntElbowNumber = int.Parse(this.textBox_ElbowNumber.Text);
+                int elbowNumber;
+                if (int.TryParse(this.textBox_ElbowNumber.Text, out elbowNumber))
+                    pipe.IntElbowNumber = elbowNumber;
             }
             else {
                 pipe.IntElbowNumber = 0;
@@ -191,7 +199,9 @@ namespace ZALVALIX.views
         {
             if (this.textBox_GateValveNumber.Text != "")
             {
-                pipe.IntGateValveNumber = int.Parse(this.textBox_GateValveNumber.Text);
+                int gateValveNumber;
+                if (int.TryParse(this.textBox_GateValveNumber.Text, out gateValveNumber))
+                    pipe.IntGateValveNumber = gateValveNumber;
             }
             else
             {
@@ -209,7 +219,9 @@ namespace ZALVALIX.views
         {
             if (this.textBox_BallValveNumber.Text != "")
             {
-                pipe.IntButterflyValveNumber = int.Parse(this.textBox_BallValveNumber.Text);
+                int butterflyValveNumber;
+                if (int.TryParse(this.textBox_BallValveNumber.Text, out butterflyValveNumber))
+                    pipe.IntButterflyValveNumber = butterflyValveNumber;
             }
             else
             {
@@ -251,6 +263,8 @@ namespace ZALVALIX.views
             catch (Exception ex)
             {
                 System.Windows.MessageBox.Show(ex.Message);
+                comboBox_SetPipeSize.ItemsSource = null;
+                return;
             }
             finally
             {
@@ -275,6 +289,8 @@ namespace ZALVALIX.views
             // Without this check, the -1 index left by a list reload would be used to read a row.
             if(pipe.SetPipeSizeIndex!=-1)
                 pipe.SetPipeSize = PipeSize.Tables[0].Rows[pipe.SetPipeSizeIndex][2].ToString();
+            else
+                pipe.SetPipeSize = "";
         }
 
         #endregion
