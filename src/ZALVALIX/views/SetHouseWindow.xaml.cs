@@ -45,7 +45,7 @@ namespace ZALVALIX.views
             // Typed text is multiplied by 1000, which undoes the constructor's division; for
             // example 2.5 is stored as 2500.
             if (this.textBox_HeatingLoad.Text != "")                
-                houseTemp.HeatingLoad = Convert.ToDouble(this.textBox_HeatingLoad.Text) * 1000;                
+                houseTemp.HeatingLoad = ParseScaled(this.textBox_HeatingLoad.Text, houseTemp.HeatingLoad);
             else
                 houseTemp.HeatingLoad = 0;
             }
@@ -56,9 +56,15 @@ namespace ZALVALIX.views
             // As with the heat load, for example a typed 12 is stored as 12000, and empty text
             // gives 0.
             if (this.textBox_PressureDrop.Text != "")
-                houseTemp.PressureDrop = Convert.ToDouble(this.textBox_PressureDrop.Text) * 1000;
+                houseTemp.PressureDrop = ParseScaled(this.textBox_PressureDrop.Text, houseTemp.PressureDrop);
             else
                 houseTemp.PressureDrop = 0;
+            }
+
+        private static double ParseScaled(string text, double current)
+            {
+            double value;
+            return double.TryParse(text, out value) ? value * 1000 : current;
             }
 
 
