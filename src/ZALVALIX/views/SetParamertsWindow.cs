@@ -88,7 +88,8 @@ namespace ZALVALIX.views
                 conn.Close();
             }
             comboBox_PipeMaterial.DisplayMemberPath = StringResources.StringTable.GetString(60460);
-            comboBox_PipeMaterial.ItemsSource = ds.Tables[0].DefaultView;
+            if (ds.Tables.Count > 0)
+                comboBox_PipeMaterial.ItemsSource = ds.Tables[0].DefaultView;
             // Restores the caller's earlier pick by position, so the index only means the same
             // material while the query returns rows in the same order.
             comboBox_PipeMaterial.SelectedIndex = pipeStyleIndex;
@@ -143,7 +144,8 @@ namespace ZALVALIX.views
 			// The mean of supply and return temperature must lie strictly between 2 and 130, e.g.
 			// 95 and 70 give 82.5, which passes; either order of the two values gives the same
 			// mean.
-			if (((Convert.ToDouble(textBox_ReturnWaterTemp.Text) + Convert.ToDouble(textBox_SupplyWaterTemp.Text)) / 2) <= 2 || ((Convert.ToDouble(textBox_ReturnWaterTemp.Text) + Convert.ToDouble(textBox_SupplyWaterTemp.Text)) / 2) >= 130)
+			double parsed;
+			if (!double.TryParse(textBox_ReturnWaterTemp.Text, out parsed) || !double.TryParse(textBox_SupplyWaterTemp.Text, out parsed) || ((Convert.ToDouble(textBox_ReturnWaterTemp.Text) + Convert.ToDouble(textBox_SupplyWaterTemp.Text)) / 2) <= 2 || ((Convert.ToDouble(textBox_ReturnWaterTemp.Text) + Convert.ToDouble(textBox_SupplyWaterTemp.Text)) / 2) >= 130)
 			{
 				System.Windows.MessageBox.Show(StringResources.StringTable.GetString(60762));
 				textBox_SupplyWaterTemp.Focus();
@@ -157,7 +159,7 @@ namespace ZALVALIX.views
 			}
 			// Roughness is accepted inclusively from 0.00001 to 0.0005, so both bounds themselves
 			// pass.
-			if (Convert.ToDouble(textBox_PipeRoughness.Text) < 0.00001 || Convert.ToDouble(textBox_PipeRoughness.Text) > 0.0005)
+			if (!double.TryParse(textBox_PipeRoughness.Text, out parsed) || Convert.ToDouble(textBox_PipeRoughness.Text) < 0.00001 || Convert.ToDouble(textBox_PipeRoughness.Text) > 0.0005)
 			{
 				System.Windows.MessageBox.Show(StringResources.StringTable.GetString(60806));
 				textBox_PipeRoughness.Focus();
@@ -170,7 +172,7 @@ namespace ZALVALIX.views
 				return;
 			}
 			// Open interval (0, 90): zero and 90 are both rejected.
-			if (Convert.ToDouble(textBox_SmallSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_SmallSpecificFrictionalHeadLoss.Text) >= 90)
+			if (!double.TryParse(textBox_SmallSpecificFrictionalHeadLoss.Text, out parsed) || Convert.ToDouble(textBox_SmallSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_SmallSpecificFrictionalHeadLoss.Text) >= 90)
 			{
 				System.Windows.MessageBox.Show(StringResources.StringTable.GetString(60856));
 				textBox_SmallSpecificFrictionalHeadLoss.Focus();
@@ -183,7 +185,7 @@ namespace ZALVALIX.views
 				return;
 			}
 			// Open interval (0, 120) for the large-flow value.
-			if (Convert.ToDouble(textBox_LargeSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_LargeSpecificFrictionalHeadLoss.Text) >= 120)
+			if (!double.TryParse(textBox_LargeSpecificFrictionalHeadLoss.Text, out parsed) || Convert.ToDouble(textBox_LargeSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_LargeSpecificFrictionalHeadLoss.Text) >= 120)
 			{
 				System.Windows.MessageBox.Show(StringResources.StringTable.GetString(60912));
 				textBox_LargeSpecificFrictionalHeadLoss.Focus();
@@ -196,7 +198,7 @@ namespace ZALVALIX.views
 				return;
 			}
 			// Open interval (0, 500) for the maximum value.
-			if (Convert.ToDouble(textBox_MaxSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_MaxSpecificFrictionalHeadLoss.Text) >= 500)
+			if (!double.TryParse(textBox_MaxSpecificFrictionalHeadLoss.Text, out parsed) || Convert.ToDouble(textBox_MaxSpecificFrictionalHeadLoss.Text) <= 0 || Convert.ToDouble(textBox_MaxSpecificFrictionalHeadLoss.Text) >= 500)
 			{
 				System.Windows.MessageBox.Show(StringResources.StringTable.GetString(60966));
 				textBox_MaxSpecificFrictionalHeadLoss.Focus();
@@ -209,7 +211,7 @@ namespace ZALVALIX.views
 				return;
 			}
 			// Only an upper bound of 0.15 is checked here; 0.15 itself passes.
-			if (Convert.ToDouble(textBox_AllowBalance.Text) > 0.15)
+			if (!double.TryParse(textBox_AllowBalance.Text, out parsed) || Convert.ToDouble(textBox_AllowBalance.Text) > 0.15)
 			{
 				System.Windows.MessageBox.Show(StringResources.StringTable.GetString(61022));
 				textBox_AllowBalance.Focus();
@@ -286,9 +288,10 @@ namespace ZALVALIX.views
             }
             catch (Exception ex)
             {
-                // On any database error the message is shown and the dialog still passes values
-                // on, with density and viscosity left at their previous values, zero on first use.
+                // On any database error the message is shown and the dialog stays open without
+                // passing values on.
                 System.Windows.MessageBox.Show(ex.Message);
+                return;
             }
             finally
             {
