@@ -79,7 +79,8 @@ namespace ZALVALIX.ClassLibrary
         {
             var tb = sender as TextBox;
             // Only number-pad digits and top-row digits pressed without Shift reach the box. The
-            // number-pad decimal key and every other key are marked handled and suppressed.
+            // number-pad decimal key and every other key but Tab are marked handled and
+            // suppressed, so Tab still moves the focus on.
             if ((e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9) || e.Key == Key.Decimal)
             {
                 if ((tb != null) && (e.Key == Key.Decimal))
@@ -104,7 +105,7 @@ namespace ZALVALIX.ClassLibrary
             }
             else
             {
-                e.Handled = true;
+                e.Handled = e.Key != Key.Tab;
             }
         }  
         #endregion
