@@ -94,9 +94,13 @@ namespace ZALVALIX.views
             }
             catch (Exception ex)
             {
-                // A load failure is only reported. The dialog still builds, and the table lookups
-                // below then depend on whatever tables were filled before the error.
+                // A load failure is only reported. The dialog still builds, with an empty list for
+                // each valve table that was not filled before the error.
                 MessageBox.Show(ex.Message);
+                if (!ds.Tables.Contains("balancevalve"))
+                    ds.Tables.Add("balancevalve");
+                if (!ds.Tables.Contains("diffpressurevalve"))
+                    ds.Tables.Add("diffpressurevalve");
             }
             finally
             {
@@ -146,6 +150,17 @@ namespace ZALVALIX.views
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
         {
+            double parsedValue;
+            if (!double.TryParse(textBox_BalanceValveMinAuthority.Text, out parsedValue) ||
+                !double.TryParse(textBox_BalanceValveMinReductionFactor.Text, out parsedValue) ||
+                !double.TryParse(textBox_BalanceValveMaxReductionFactor.Text, out parsedValue) ||
+                !double.TryParse(textBox_DiffPressureValveMaxFlowReductionFactor.Text, out parsedValue) ||
+                !double.TryParse(textBox_DiffPressureValveMinWorkPressAmplificationFactor.Text, out parsedValue) ||
+                !double.TryParse(textBox_DiffPressureValveMinControlPressAmplificationFactor.Text, out parsedValue))
+            {
+                System.Windows.MessageBox.Show("请输入有效的数值");
+                return;
+            }
             if (System.Convert.ToDouble(textBox_BalanceValveMinAuthority.Text) < 0.1)
             {
                 System.Windows.MessageBox.Show("平衡阀压差比不能小于0.1");
