@@ -7,7 +7,7 @@ static class StringTable
     public static string StrCalOpe_ExitShouldBeOnly = "管网中只能有一个供水起始节点（没有进入管路的节点），已高亮显示";
     public static string StrCalOpe_EntranceMustNode = "管网中没有回水终止节点（没有流出管路的节点），请检查模型";
     public static string StrCalOpe_EntranceShouldBeOnly = "管网中只能有一个回水终止节点（没有流出管路的节点），已高亮显示";
-    public static string StrCalOpe_DoubleEntranceNodeError = "管网中存在多个两进两出的节点，已高亮显示";
+    public static string StrCalOpe_DoubleEntranceNodeError = "管网中存在两进两出的节点，已高亮显示";
     public static string StrCalOpe_PipeError = "管路长度或热负荷不能为0，已高亮显示";
     public static string StrCalOpe_PipeError02 = "管材未设置，已高亮显示";
     public static string StrCalOpe_PipeError03 = "热用户的管径未设置，已高亮显示";
