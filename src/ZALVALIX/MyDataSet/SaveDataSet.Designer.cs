@@ -143,7 +143,7 @@ namespace ZALVALIX.MyDataSet {
                 this.HasFloorThermoStaticValveColumn = base.Columns["HasFloorThermoStaticValve"];
                 this.LengthColumn = base.Columns["Length"];
                 this.IntElbowNumberColumn = base.Columns["IntElbowNumber"];
-                this.hUdWscSPEA = base.Columns["IntReturnElbowNumber"];
+                this.IntReturnElbowNumberColumn = base.Columns["IntReturnElbowNumber"];
                 this.IntBackAndForthElbowNumberColumn = base.Columns["IntBackAndForthElbowNumber"];
                 this.IntStopValveNumberColumn = base.Columns["IntStopValveNumber"];
                 this.IntGateValveNumberColumn = base.Columns["IntGateValveNumber"];
@@ -151,7 +151,7 @@ namespace ZALVALIX.MyDataSet {
                 this.IsSetPipeSizeColumn = base.Columns["IsSetPipeSize"];
                 this.SetPipeSizeColumn = base.Columns["SetPipeSize"];
                 this.SetPipeSizeIndexColumn = base.Columns["SetPipeSizeIndex"];
-                this.Ke1WXhom5B = base.Columns["BalanceValveStyle"];
+                this.BalanceValveStyleColumn = base.Columns["BalanceValveStyle"];
                 this.BalanceValveStyleIndexColumn = base.Columns["BalanceValveStyleIndex"];
                 this.DiffPressureValveStyleColumn = base.Columns["DiffPressureValveStyle"];
                 this.DiffPressureValveStyleIndexColumn = base.Columns["DiffPressureValveStyleIndex"];

@@ -63,8 +63,8 @@ namespace ZALVALIX.MyDataSet {
                 base.Columns.Add(this.LengthColumn);
                 this.IntElbowNumberColumn = new global::System.Data.DataColumn(ResourceRoot.Messages.GetString(9616), global::System.Type.GetTypeFromHandle(global::App.Reflection.MetadataResolver.GetTypeHandle(16777221)), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.IntElbowNumberColumn);
-                this.IntTeeNumberColumn = new global::System.Data.DataColumn(ResourceRoot.Messages.GetString(9648), global::System.Type.GetTypeFromHandle(global::App.Reflection.MetadataResolver.GetTypeHandle(16777221)), null, global::System.Data.MappingType.Element);
-                base.Columns.Add(this.IntTeeNumberColumn);
+                this.IntReturnElbowNumberColumn = new global::System.Data.DataColumn(ResourceRoot.Messages.GetString(9648), global::System.Type.GetTypeFromHandle(global::App.Reflection.MetadataResolver.GetTypeHandle(16777221)), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.IntReturnElbowNumberColumn);
                 this.IntBackAndForthElbowNumberColumn = new global::System.Data.DataColumn(ResourceRoot.Messages.GetString(9692), global::System.Type.GetTypeFromHandle(global::App.Reflection.MetadataResolver.GetTypeHandle(16777221)), null, global::System.Data.MappingType.Element);
                 base.Columns.Add(this.IntBackAndForthElbowNumberColumn);
                 this.IntStopValveNumberColumn = new global::System.Data.DataColumn(ResourceRoot.Messages.GetString(9748), global::System.Type.GetTypeFromHandle(global::App.Reflection.MetadataResolver.GetTypeHandle(16777221)), null, global::System.Data.MappingType.Element);

@@ -144,10 +144,7 @@ namespace ZALVALIX.MyDataSet {
             
             private global::System.Data.DataColumn IntElbowNumberColumn;
             
-            // Column "IntReturnElbowNumber": InitColumns fills IntTeeNumberColumn, InitColumns2 (after Clone) hUdWscSPEA.
-            private global::System.Data.DataColumn IntTeeNumberColumn;
-            
-            private global::System.Data.DataColumn hUdWscSPEA;
+            private global::System.Data.DataColumn IntReturnElbowNumberColumn;
             
             private global::System.Data.DataColumn IntBackAndForthElbowNumberColumn;
             
@@ -163,10 +160,7 @@ namespace ZALVALIX.MyDataSet {
             
             private global::System.Data.DataColumn SetPipeSizeIndexColumn;
             
-            // Column "BalanceValveStyle": InitColumns fills BalanceValveStyleColumn, InitColumns2 (after Clone) Ke1WXhom5B.
             private global::System.Data.DataColumn BalanceValveStyleColumn;
-            
-            private global::System.Data.DataColumn Ke1WXhom5B;
             
             private global::System.Data.DataColumn BalanceValveStyleIndexColumn;
             
