@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Teigha.DatabaseServices;
 
-namespace slpOd70U6ZHYM7thDA
+namespace ReadAutoCAD
 {
     /// <summary>
     /// 本程序的宿主服务：查找图纸引用的文件（如打印样式表）

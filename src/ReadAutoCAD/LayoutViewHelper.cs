@@ -3,9 +3,8 @@ using System.Windows.Interop;
 using Teigha.DatabaseServices;
 using Teigha.Runtime;
 using Teigha.GraphicsInterface;
-using slpOd70U6ZHYM7thDA;
 
-namespace OXxAY8mhtJtZH2KHry
+namespace ReadAutoCAD
 {
     class LayoutViewHelper
     {
