@@ -296,8 +296,7 @@ namespace BalanceValveOperations {
         /// </summary>
         /// <param name="tc">所在的TabControl</param>
         internal static void EnableValveMoving(TabControl tc) {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
             foreach (Object ele in canvas.Children) {
                 // The exact type is compared, so subclasses of BalanceValve are not affected.
                 if (ele.GetType() == typeof(ZALVALIX.ClassLibrary.BalanceValve)) {
@@ -316,8 +315,7 @@ namespace BalanceValveOperations {
         /// </summary>
         /// <param name="tc">所在的TabControl</param>
         internal static void DisableValveMoving(TabControl tc) {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
             foreach (Object ele in canvas.Children) {
                 if (ele.GetType() == typeof(ZALVALIX.ClassLibrary.BalanceValve)) {
                     ZALVALIX.ClassLibrary.BalanceValve vle = ele as ZALVALIX.ClassLibrary.BalanceValve;
@@ -332,8 +330,7 @@ namespace BalanceValveOperations {
         /// </summary>
         /// <param name="tc"></param>
         internal static void EnableValveHitTest(TabControl tc) {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
             foreach (Object ele in canvas.Children) {
                 if (ele.GetType() == typeof(ZALVALIX.ClassLibrary.BalanceValve)) {
                     ZALVALIX.ClassLibrary.BalanceValve vle = ele as ZALVALIX.ClassLibrary.BalanceValve;
@@ -348,8 +345,7 @@ namespace BalanceValveOperations {
         /// </summary>
         /// <param name="tc"></param>
         internal static void DisableValveHitTest(TabControl tc) {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
             foreach (Object ele in canvas.Children) {
                 if (ele.GetType() == typeof(ZALVALIX.ClassLibrary.BalanceValve)) {
                     ZALVALIX.ClassLibrary.BalanceValve vle = ele as ZALVALIX.ClassLibrary.BalanceValve;
@@ -456,8 +452,7 @@ namespace BalanceValveOperations {
         /// <param name="tc"></param>
         /// <param name="ds"></param>
         public static void SaveValves(TabControl tc, DataSet ds) {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tc);
             // One row is added per valve. Nothing is cleared first, so calling this twice on the
             // same dataset writes each valve twice.
             foreach (Object ele in canvas.Children) {

@@ -67,8 +67,7 @@ namespace CalculateFacade {
         private static List<Node> GetNodes(TabControl TabControlSystems)
         {
             List<Node> Nodes = new List<Node>();
-            Canvas CanvasSystem = new Canvas();
-            CanvasSystem = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(TabControlSystems);
+            Canvas CanvasSystem = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(TabControlSystems);
 
             foreach (UIElement UI in CanvasSystem.Children)
             {
@@ -156,8 +155,7 @@ namespace CalculateFacade {
         public static Node FindStartNode(TabControl TabControlSystems)
         {
             Node startNode = new Node();
-            Canvas CanvasSystem = new Canvas();
-            CanvasSystem = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(TabControlSystems);
+            Canvas CanvasSystem = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(TabControlSystems);
 
             foreach (UIElement UI in CanvasSystem.Children)
             {
@@ -180,8 +178,7 @@ namespace CalculateFacade {
         public static Node FindEndNode(TabControl TabControlSystems)
         {
             Node endNode = new Node();
-            Canvas CanvasSystem = new Canvas();
-            CanvasSystem = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(TabControlSystems);
+            Canvas CanvasSystem = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(TabControlSystems);
 
             foreach (UIElement UI in CanvasSystem.Children)
             {

@@ -219,8 +219,7 @@ namespace HeatMeterEditor
 
 		internal static void EnableHeatMeterMove(TabControl b)
 		{
-			Canvas canvas = new Canvas();
-			canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+			Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
 			foreach (object obj in canvas.Children)
 			{
 				// An exact type match, so subclasses of HeatMeter are skipped.
@@ -238,8 +237,7 @@ namespace HeatMeterEditor
 
 		internal static void DisableHeatMeterMove(TabControl b)
 		{
-			Canvas canvas = new Canvas();
-			canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+			Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
 			foreach (object obj in canvas.Children)
 			{
 				if (obj.GetType() == typeof(HeatMeter))
@@ -254,8 +252,7 @@ namespace HeatMeterEditor
 
 		internal static void EnableHeatMeterHitTest(TabControl b)
 		{
-			Canvas canvas = new Canvas();
-			canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+			Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
 			foreach (object obj in canvas.Children)
 			{
 				if (obj.GetType() == typeof(HeatMeter))
@@ -268,8 +265,7 @@ namespace HeatMeterEditor
 
 		internal static void DisableHeatMeterHitTest(TabControl b)
 		{
-			Canvas canvas = new Canvas();
-			canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+			Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
 			foreach (object obj in canvas.Children)
 			{
 				if (obj.GetType() == typeof(HeatMeter))

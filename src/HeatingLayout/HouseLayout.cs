@@ -242,8 +242,7 @@ namespace HeatingLayout
         {
             bool ret = false;
             TabControl senderTabControl = senderObj as TabControl;
-            Canvas iCanvas = new Canvas();
-            iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
+            Canvas iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
             //得到当前Tabcontorl当前Tabtirm下的画布;
 
             Point nowPoint = new Point();
@@ -426,8 +425,7 @@ namespace HeatingLayout
         internal static void RemovePendingHouse(object senderObj)
         {
             TabControl senderTabControl = senderObj as TabControl;
-            Canvas iCanvas = new Canvas();
-            iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
+            Canvas iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
 
             iCanvas.Children.Remove(PendingHouse);
         }
@@ -452,25 +450,21 @@ namespace HeatingLayout
                         TabItem thetabItem = tabitem as TabItem;
                         if (thetabItem.Content != null && thetabItem.Content.GetType() == typeof(Canvas))
                         {
-                            Canvas thecanvas = new Canvas();
-                            thecanvas = thetabItem.Content as Canvas;
+                            Canvas thecanvas = thetabItem.Content as Canvas;
                             if (thecanvas.Children != null)
                             {
                                 foreach (var item in thecanvas.Children)
                                 {
                                     if (item.GetType() == typeof(System.Windows.Controls.ContentControl))
                                     {
-                                        ContentControl contentcontrol = new ContentControl();
-                                        contentcontrol = item as ContentControl;
+                                        ContentControl contentcontrol = item as ContentControl;
                                         if (contentcontrol.Content != null)
                                         {
-                                            Viewbox viewbox = new Viewbox();
-                                            viewbox = contentcontrol.Content as Viewbox;
+                                            Viewbox viewbox = contentcontrol.Content as Viewbox;
                                             if (viewbox.Child != null && viewbox.Child.GetType() == typeof(Canvas))
                                             {
 
-                                                Canvas canvas = new Canvas();
-                                                canvas = viewbox.Child as Canvas;
+                                                Canvas canvas = viewbox.Child as Canvas;
 
                                                 foreach (var thing in canvas.Children)
                                                 {
@@ -585,8 +579,7 @@ namespace HeatingLayout
         /// <param name="senderObj"></param>
         internal static void EnableHouseHitTest(TabControl senderObj)
         {
-            Canvas thecanvas = new Canvas();
-            thecanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderObj);
+            Canvas thecanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderObj);
 
             foreach (var item in thecanvas.Children)
             {
@@ -604,8 +597,7 @@ namespace HeatingLayout
         /// <param name="senderObj"></param>
         internal static void DisableHouseHitTest(TabControl senderObj)
         {
-            Canvas thecanvas = new Canvas();
-            thecanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderObj);
+            Canvas thecanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderObj);
 
             foreach (var item in thecanvas.Children)
             {
@@ -675,8 +667,7 @@ namespace HeatingLayout
             // With no match, a fresh House is returned instead of null. The search stops at the
             // first match on the selected tab.
             House ret = new House();
-            Canvas senderCanvas = new Canvas();
-            senderCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
+            Canvas senderCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
 
             #region
             foreach (var item in senderCanvas.Children)
@@ -701,8 +692,7 @@ namespace HeatingLayout
         public static House FindHouseByBackNode(TabControl senderTabControl, string backNodeNumber)
         {
             House ret = new House();
-            Canvas senderCanvas = new Canvas();
-            senderCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
+            Canvas senderCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
 
             #region
             foreach (var item in senderCanvas.Children)
@@ -810,8 +800,7 @@ namespace HeatingLayout
         public static int CountHouses(TabControl senderTabControl)
         {
             int ret = 0;
-            Canvas iCanvas = new Canvas();
-            iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
+            Canvas iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
 
             foreach (var item in iCanvas.Children)
             {
@@ -827,8 +816,7 @@ namespace HeatingLayout
 
         public static void SaveHouses(TabControl senderTabControl, DataSet resultDataSet)
         {
-            Canvas iCanvas = new Canvas();
-            iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
+            Canvas iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
 
             foreach (var item in iCanvas.Children)
             {
@@ -850,8 +838,7 @@ namespace HeatingLayout
         /// </summary>
         public static void LoadHouses(TabControl senderTabControl, DataSet resultDataSet)
         {
-            Canvas iCanvas = new Canvas();
-            iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
+            Canvas iCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(senderTabControl);
             DataTable housesDataTable = resultDataSet.Tables[StringResources.StringTable.x6auxyJ34o(7992)];
 
             foreach (DataRow item in housesDataTable.Rows)

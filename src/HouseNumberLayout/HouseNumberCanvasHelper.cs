@@ -91,8 +91,7 @@ namespace HouseNumberLayout
         public static void AttachHouseNumber(object sender, House house)
         {
             TabControl tabItem = sender as TabControl;
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
             HouseNumberShow houseNumberShow = new HouseNumberShow();
             // The offsets are set before binding, so the first layout already includes them.
             houseNumberShow.DeltaX = initDeltaX;
@@ -253,8 +252,7 @@ namespace HouseNumberLayout
         /// <param name="tabItem">will change tabItem</param>
         internal static void EnableHouseNumberMoving(TabControl tabItem)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
             // Only the selected tab's canvas is changed. Labels on other tabs keep their state.
             foreach (var node in canvas.Children)
             {
@@ -279,8 +277,7 @@ namespace HouseNumberLayout
         /// <param name="tabItem">will change tabItem</param>
         internal static void DisableHouseNumberMoving(TabControl tabItem)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
             foreach (var node in canvas.Children)
             {
                 if (node.GetType() == typeof(HouseNumberShow))

@@ -318,8 +318,7 @@ namespace SleeveCompOperations
         internal static void EnableSleeveMoving(TabControl tabControl)
         {
             {
-                Canvas canvasSource = new Canvas();
-                canvasSource = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+                Canvas canvasSource = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
                 foreach (var item in canvasSource.Children)
                 {
                     if (item.GetType() == typeof(SleeveComp))
@@ -344,8 +343,7 @@ namespace SleeveCompOperations
         /// <param name="tabControl"></param>
         internal static void DisableSleeveMoving(TabControl tabControl)
         {
-            Canvas canvasSource = new Canvas();
-            canvasSource = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvasSource = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (var item in canvasSource.Children)
             {
                 if (item.GetType() == typeof(SleeveComp))
@@ -370,8 +368,7 @@ namespace SleeveCompOperations
         internal static void EnableSleeveHitTest(TabControl tabControl)
         {
             // Only hit testing changes here. IsCanMove and ClickMode stay as they are.
-            Canvas canvasSource = new Canvas();
-            canvasSource = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvasSource = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (var item in canvasSource.Children)
             {
                 if (item.GetType() == typeof(SleeveComp))
@@ -389,8 +386,7 @@ namespace SleeveCompOperations
         /// <param name="tabControl"></param>
         internal static void DisableSleeveHitTest(TabControl tabControl)
         {
-            Canvas canvasSource = new Canvas();
-            canvasSource = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvasSource = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (var item in canvasSource.Children)
             {
                 if (item.GetType() == typeof(SleeveComp))
@@ -483,8 +479,7 @@ namespace SleeveCompOperations
         /// <param name="dataSet"></param>
         public static void SaveSleevesToDataSet(TabControl tabItem, DataSet dataSet)
         {
-            Canvas tempCanvas = new Canvas();
-            tempCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
+            Canvas tempCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
             foreach (UIElement tempItem in tempCanvas.Children)
             {
                 if (tempItem.GetType() == typeof(SleeveComp))
@@ -503,8 +498,7 @@ namespace SleeveCompOperations
         /// <param name="dataSet"></param>
         public static void CreateSleeveCompByInfo(TabControl tabItem, DataSet dataSet)
         {
-            Canvas tempCanvas = new Canvas();
-            tempCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
+            Canvas tempCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabItem);
 
             // Needs a table named SleeveCompTable. If it is missing, Rows is read on null.
             DataTable tempDataTable = dataSet.Tables["SleeveCompTable"];

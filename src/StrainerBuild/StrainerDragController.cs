@@ -330,8 +330,7 @@ namespace StrainerBuild
         /// </summary>
         internal static void EnableStrainerMoving(TabControl destTabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
             Y_Strainer y_Strainer;
             foreach (Object aObject in canvas.Children)
             {
@@ -350,8 +349,7 @@ namespace StrainerBuild
         /// </summary>
         internal static void DisableStrainerMoving(TabControl destTabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
             Y_Strainer y_Strainer;
             foreach (Object aObject in canvas.Children)
             {
@@ -369,8 +367,7 @@ namespace StrainerBuild
         /// </summary>
         internal static void EnableStrainerHitTest(TabControl destTabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
             Y_Strainer y_Strainer;
             foreach (Object aObject in canvas.Children)
             {
@@ -386,8 +383,7 @@ namespace StrainerBuild
         /// </summary>
         internal static void DisableStrainerHitTest(TabControl destTabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
             Y_Strainer y_Strainer;
             foreach (Object aObject in canvas.Children)
             {
@@ -468,8 +464,7 @@ namespace StrainerBuild
         /// </summary>
         public static void SaveStrainers(TabControl destTabControl, DataSet exportDataSet)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(destTabControl);
             Y_Strainer y_Strainer;
             foreach (Object aObject in canvas.Children)
             {
@@ -486,8 +481,7 @@ namespace StrainerBuild
         /// </summary>
         public static void LoadStrainers(TabControl tabControl, DataSet dltDataSet)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             DataTable y_StrainerTable = dltDataSet.Tables["Y_StrainerTable"];
             foreach (DataRow aRow in y_StrainerTable.Rows)
             {

@@ -226,8 +226,7 @@ namespace App.BellowsCanvas
         /// </summary>
         internal static void EnableBellowsMove(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             ZALVALIX.ClassLibrary.BellowsComp bellows = null;
             // An exact type comparison skips subclasses of BellowsComp.
             foreach (UIElement child in canvas.Children)
@@ -249,8 +248,7 @@ namespace App.BellowsCanvas
         /// </summary>
         internal static void DisableBellowsMove(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             ZALVALIX.ClassLibrary.BellowsComp bellows = null;
             foreach (UIElement child in canvas.Children)
             {
@@ -270,8 +268,7 @@ namespace App.BellowsCanvas
         /// </summary>
         internal static void EnableBellowsHitTest(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             ZALVALIX.ClassLibrary.BellowsComp bellows = null;
             foreach (UIElement child in canvas.Children)
             {
@@ -286,8 +283,7 @@ namespace App.BellowsCanvas
 
         internal static void DisableBellowsHitTest(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             ZALVALIX.ClassLibrary.BellowsComp bellows = null;
             foreach (UIElement child in canvas.Children)
             {
@@ -373,8 +369,7 @@ namespace App.BellowsCanvas
         /// </summary>
         public static void SaveBellowsComps(TabControl tabControl, System.Data.DataSet dataSet)
         {
-            Canvas canvas = new Canvas();
-            canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             ZALVALIX.ClassLibrary.BellowsComp bellows = null;
             foreach (UIElement child in canvas.Children)
             {
@@ -393,8 +388,7 @@ namespace App.BellowsCanvas
         /// </summary>
         public static void LoadBellowsComps(TabControl tabControl, System.Data.DataSet dataSet)
         {
-            Canvas canvas = new Canvas();
-            canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = App.Canvases.CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             System.Data.DataTable table = dataSet.Tables[App.StringResources.StringTable.GetString(7184)];
             foreach (System.Data.DataRow row in table.Rows)
             {

@@ -118,8 +118,7 @@ namespace App.Canvases
         public static void OnContentMouseWheel(object sender, MouseWheelEventArgs e)
         {
             // The sender is checked with as, so any sender other than a ContentControl is ignored.
-            ContentControl contentControl = new ContentControl();
-            contentControl = sender as ContentControl;
+            ContentControl contentControl = sender as ContentControl;
             if (contentControl == null)
             {
                 return;
@@ -199,8 +198,7 @@ namespace App.Canvases
         /// </summary>
         public static void ApplyDarkGridBackground(Canvas canvas, double viewboxWidth, double grid)
         {
-                DrawingBrush CanvasBrush = new DrawingBrush();
-                CanvasBrush = new DrawingBrush(new GeometryDrawing(new SolidColorBrush(Colors.Black), new Pen(new SolidColorBrush(Colors.DarkGray), grid), new RectangleGeometry(new Rect(0, 0, viewboxWidth, viewboxWidth))));
+                DrawingBrush CanvasBrush = new DrawingBrush(new GeometryDrawing(new SolidColorBrush(Colors.Black), new Pen(new SolidColorBrush(Colors.DarkGray), grid), new RectangleGeometry(new Rect(0, 0, viewboxWidth, viewboxWidth))));
                 CanvasBrush.Stretch = Stretch.None;
                 CanvasBrush.TileMode = TileMode.Tile;
                 // The viewport uses absolute units with Stretch None, so tiles keep a fixed size
@@ -215,8 +213,7 @@ namespace App.Canvases
         /// </summary>
         public static void ApplyLightGridBackground(Canvas canvas, double viewboxWidth, double grid)
         {
-            DrawingBrush CanvasBrush = new DrawingBrush();
-            CanvasBrush = new DrawingBrush(new GeometryDrawing(new SolidColorBrush(Colors.White), new Pen(new SolidColorBrush(Colors.DarkGray), grid), new RectangleGeometry(new Rect(0, 0, viewboxWidth, viewboxWidth))));
+            DrawingBrush CanvasBrush = new DrawingBrush(new GeometryDrawing(new SolidColorBrush(Colors.White), new Pen(new SolidColorBrush(Colors.DarkGray), grid), new RectangleGeometry(new Rect(0, 0, viewboxWidth, viewboxWidth))));
             CanvasBrush.Stretch = Stretch.None;
             CanvasBrush.TileMode = TileMode.Tile;
             CanvasBrush.Viewport = new Rect(0, 0, viewboxWidth, viewboxWidth);
@@ -291,8 +288,7 @@ namespace App.Canvases
         {
             // Returns an empty, detached Canvas when the selected tab holds no Canvas, so the
             // result is never null.
-            TabItem ti = new TabItem();
-            ti = GetSelectedTab(tabControl);
+            TabItem ti = GetSelectedTab(tabControl);
             Canvas tabCanvas = new Canvas();
             if (ti.Content != null && ti.Content.GetType() == typeof(Canvas))
             {
@@ -307,8 +303,7 @@ namespace App.Canvases
         /// <returns></returns>
         internal static ContentControl GetSelectedTabContentControl(TabControl tabControl)
         {
-            TabItem ti = new TabItem();
-            ti = GetSelectedTab(tabControl);
+            TabItem ti = GetSelectedTab(tabControl);
             Canvas tabCanvas = new Canvas();
             ContentControl contentControl = new ContentControl();
             if (ti.Content != null && ti.Content.GetType() == typeof(Canvas))
@@ -338,8 +333,7 @@ namespace App.Canvases
         {
             // The chain is view, then Viewbox, then inner Canvas. A break anywhere gives a new,
             // empty Canvas.
-            ContentControl contentControl = new ContentControl();
-            contentControl = GetSelectedTabContentControl(tabControl);
+            ContentControl contentControl = GetSelectedTabContentControl(tabControl);
             Viewbox viewbox = new Viewbox();
             Canvas canvas = new Canvas();
             if (contentControl.Content!=null&&contentControl.Content.GetType()==typeof(Viewbox))
@@ -359,8 +353,7 @@ namespace App.Canvases
         /// <returns></returns>
         internal static Label GetSelectedTabLabel(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = GetSelectedTabCanvas(tabControl);
+            Canvas canvas = GetSelectedTabCanvas(tabControl);
             Label label = new Label();
             // Returns the first Label on the outer canvas. This is the label added by
             // AddCanvasTab.
@@ -474,16 +467,14 @@ namespace App.Canvases
             TabItem tabItem = FindTabByHeader(tab, graphName);
             if (tabItem.Content!=null&&tabItem.Content.GetType()==typeof(Canvas))
             {
-                Canvas cv = new Canvas();
-                cv = tabItem.Content as Canvas;
+                Canvas cv = tabItem.Content as Canvas;
                 if (cv.Children!=null)
                 {
                     foreach (var node in cv.Children)
                     {
                         if (node.GetType() == typeof(ContentControl))
                         {
-                            ContentControl cct = new ContentControl();
-                            cct = node as ContentControl;
+                            ContentControl cct = node as ContentControl;
                             if (cct.Content!=null)
                             {
                                 Viewbox vb = new Viewbox();
@@ -492,8 +483,7 @@ namespace App.Canvases
                                 vb = cct.Content as Viewbox;
                                 if (vb.Child!=null&&vb.Child.GetType()==typeof(Canvas))
                                 {
-                                    Canvas canvas = new Canvas();
-                                    canvas = vb.Child as Canvas;
+                                    Canvas canvas = vb.Child as Canvas;
                                     foreach (var ele in canvas.Children)
                                     {
                                         if (ele.GetType()==typeof(Node))
@@ -535,20 +525,17 @@ namespace App.Canvases
             Canvas innerCanvas = new Canvas();
             if (tabItem.Content != null && tabItem.Content.GetType() == typeof(Canvas))
             {
-                Canvas cv = new Canvas();
-                cv = tabItem.Content as Canvas;
+                Canvas cv = tabItem.Content as Canvas;
                 if (cv.Children != null)
                 {
                     foreach (var node in cv.Children)
                     {
                         if (node.GetType() == typeof(ContentControl))
                         {
-                            ContentControl cct = new ContentControl();
-                            cct = node as ContentControl;
+                            ContentControl cct = node as ContentControl;
                             if (cct.Content != null)
                             {
-                                Viewbox vb = new Viewbox();
-                                vb = cct.Content as Viewbox;
+                                Viewbox vb = cct.Content as Viewbox;
                                 if (vb.Child != null && vb.Child.GetType() == typeof(Canvas))
                                 {
                                     innerCanvas = vb.Child as Canvas;

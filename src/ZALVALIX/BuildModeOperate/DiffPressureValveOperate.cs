@@ -309,8 +309,7 @@ namespace ZALVALIX.BuildModeOperate
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void DisableValveMovement(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (Object child in canvas.Children)
             {
                 if (child.GetType() == typeof(DiffPressureValve))
@@ -329,8 +328,7 @@ namespace ZALVALIX.BuildModeOperate
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void EnableValveHitTest(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (Object child in canvas.Children)
             {
                 if (child.GetType() == typeof(DiffPressureValve))
@@ -347,8 +345,7 @@ namespace ZALVALIX.BuildModeOperate
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void DisableValveHitTest(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (Object child in canvas.Children)
             {
                 if (child.GetType() == typeof(DiffPressureValve))
@@ -557,8 +554,7 @@ namespace ZALVALIX.BuildModeOperate
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void FillSaveDiffPressureValveTable(TabControl tabControl, DataSet ds)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (Object tag in canvas.Children)
             {
                 if (tag.GetType() == typeof(DiffPressureValve))
@@ -576,8 +572,7 @@ namespace ZALVALIX.BuildModeOperate
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static void BuildDiffPressureValveBySaveDataSet(TabControl tabControl, DataSet ds)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             // Reading a table that does not exist gives null, and the loop would then throw; no
             // handler is set up here for that case.
             DataTable table = ds.Tables[StringResources.StringTable.x6auxyJ34o(7238)];

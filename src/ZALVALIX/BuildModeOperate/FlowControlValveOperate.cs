@@ -235,8 +235,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void EnableValveMovement(System.Windows.Controls.TabControl tabControl)
         {
-            Canvas cvs = new Canvas();
-            cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object Ctrl in cvs.Children)
             {
                 // An exact type match is used, so subclasses of FlowControlValve are skipped.
@@ -256,8 +255,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void DisableValveMovement(System.Windows.Controls.TabControl tabControl)
         {
-            Canvas cvs = new Canvas();
-            cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object Ctrl in cvs.Children)
             {
                 if (Ctrl.GetType() == typeof(FlowControlValve))
@@ -275,8 +273,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void EnableValveHitTest(System.Windows.Controls.TabControl tabControl)
         {
-            Canvas cvs = new Canvas();
-            cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object Ctrl in cvs.Children)
             {
                 if (Ctrl.GetType() == typeof(FlowControlValve))
@@ -289,8 +286,7 @@ namespace ZALVALIX.BuildModeOperate
 
         internal static void DisableValveHitTest(System.Windows.Controls.TabControl tabControl)
         {
-            Canvas cvs = new Canvas();
-            cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object Ctrl in cvs.Children)
             {
                 if (Ctrl.GetType() == typeof(FlowControlValve))
@@ -366,8 +362,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         public static void FillSaveFlowControlValveTable(System.Windows.Controls.TabControl tabControl, DataSet ds)
         {
-            Canvas cvs = new Canvas();
-            cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             FlowControlValve flowControlValve;
             foreach (object Ctrl in cvs.Children)
             {
@@ -385,8 +380,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         public static void BuildFlowControlValveBySaveDataSet(System.Windows.Controls.TabControl tabControl, DataSet ds)
         {
-            Canvas cvs = new Canvas();
-            cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas cvs = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             DataTable dt = ds.Tables["FlowControlValveTable"];
              foreach (DataRow dr in dt.Rows) 
              {

@@ -199,26 +199,22 @@ namespace ZALVALIX.BuildModeOperate
                         {
                             if (item.Content.GetType() == typeof(Canvas))
                             {
-                                Canvas itemCanvas = new Canvas();
-                                itemCanvas = item.Content as Canvas;
+                                Canvas itemCanvas = item.Content as Canvas;
                                 if (itemCanvas.Children != null)
                                 {
                                     foreach (object child in itemCanvas.Children)
                                     {
                                         if (child.GetType() == typeof(ContentControl))
                                         {
-                                            ContentControl mainContentControl = new ContentControl();
-                                            mainContentControl = child as ContentControl;
+                                            ContentControl mainContentControl = child as ContentControl;
                                             if (mainContentControl.Content != null)
                                             {
-                                                Viewbox mainViewbox = new Viewbox();
-                                                mainViewbox = mainContentControl.Content as Viewbox;
+                                                Viewbox mainViewbox = mainContentControl.Content as Viewbox;
                                                 if (mainViewbox.Child != null)
                                                 {
                                                     if (mainViewbox.Child.GetType() == typeof(Canvas))
                                                     {
-                                                        Canvas mainCanvas = new Canvas();
-                                                        mainCanvas = mainViewbox.Child as Canvas;
+                                                        Canvas mainCanvas = mainViewbox.Child as Canvas;
                                                         foreach (object nodeChild in mainCanvas.Children)
                                                         {
                                                             if (nodeChild.GetType() == typeof(Node))
@@ -280,8 +276,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void EnableNodeDragging(TabControl tabControl)
         {
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object nodeObject in mainCanvas.Children)
             {
                 if (nodeObject.GetType() == typeof(Node))
@@ -304,8 +299,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void DisableNodeDragging(TabControl tabControl)
         {
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object nodeObject in mainCanvas.Children)
             {
                 if (nodeObject.GetType() == typeof(Node))
@@ -350,8 +344,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void EnableNodeNumberShowDrag(TabControl tabControl)
         {
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object childObject in mainCanvas.Children)
             {
                 if (childObject.GetType() == typeof(NodeNumberShow))
@@ -368,8 +361,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void DisableNodeNumberShowDrag(TabControl tabControl)
         {
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object childObject in mainCanvas.Children)
             {
                 if (childObject.GetType() == typeof(NodeNumberShow))
@@ -454,8 +446,7 @@ namespace ZALVALIX.BuildModeOperate
         internal static List<Point> GetOtherNodeCenters(Node node)
         {
             List<Point> ListPoint = new List<Point>();
-            Canvas canvas = new Canvas();
-            canvas = node.Parent as Canvas;
+            Canvas canvas = node.Parent as Canvas;
             foreach (object nodeObject in canvas.Children)
             {
                 if (nodeObject.GetType() == typeof(Node))
@@ -484,8 +475,7 @@ namespace ZALVALIX.BuildModeOperate
             List<Point> ListPoint = new List<Point>();
             if (tabControl != null)
             {
-                Canvas canvas = new Canvas();
-                canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+                Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
                 foreach (object nodeObject in canvas.Children)
                 {
                     if (nodeObject.GetType() == typeof(Node))
@@ -510,8 +500,7 @@ namespace ZALVALIX.BuildModeOperate
             // The match needs exact floating-point equality with a node's centre. When there is no
             // match, a new detached Node is returned instead of null.
             Node containerNode = new Node();
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object childObject in canvas.Children)
             {
                 if (childObject.GetType() == typeof(Node))
@@ -538,8 +527,7 @@ namespace ZALVALIX.BuildModeOperate
             // The bounds are exclusive, so a point exactly on a node's edge falls outside it. When
             // there is no match, a new detached Node is returned.
             Node containerNode = new Node();
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object nodeObject in canvas.Children)
             {
                 if (nodeObject.GetType() == typeof(Node))
@@ -560,8 +548,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void DisableNodeHitTest(TabControl tabControl)
         {
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object nodeObject in mainCanvas.Children)
             {
                 if (nodeObject.GetType() == typeof(Node))
@@ -576,8 +563,7 @@ namespace ZALVALIX.BuildModeOperate
         /// </summary>
         internal static void EnableNodeHitTest(TabControl tabControl)
         {
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object nodeObject in mainCanvas.Children)
             {
                 if (nodeObject.GetType() == typeof(Node))
@@ -645,8 +631,7 @@ namespace ZALVALIX.BuildModeOperate
         public static void FindFocusNodeForDelete(object sender)
         {
             TabControl tabControl = sender as TabControl;
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object nodeObject in mainCanvas.Children)
             {
                 if (nodeObject.GetType() == typeof(Node))
@@ -788,8 +773,7 @@ namespace ZALVALIX.BuildModeOperate
             // compared is the node's Left, not its centre.
             double minLeftPosition = CanvasTabHelper.CanvasSize;
             TabControl tabControl = sender as TabControl;
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object childObject in mainCanvas.Children)
             {
                 if (childObject.GetType() == typeof(Node))
@@ -813,8 +797,7 @@ namespace ZALVALIX.BuildModeOperate
             // An empty canvas returns 0. The value is the largest Left, not a right edge.
             double maxRightPosition = 0;
             TabControl tabControl = sender as TabControl;
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object childObject in mainCanvas.Children)
             {
                 if (childObject.GetType() == typeof(Node))
@@ -839,8 +822,7 @@ namespace ZALVALIX.BuildModeOperate
             // CanvasSize.
             double minBottomPosition = CanvasTabHelper.CanvasSize;
             TabControl tabControl = sender as TabControl;
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object childObject in mainCanvas.Children)
             {
                 if (childObject.GetType() == typeof(Node))
@@ -864,8 +846,7 @@ namespace ZALVALIX.BuildModeOperate
             // This returns the largest Top, which is the lowest node. An empty canvas returns 0.
             double maxTopPosition = 0;
             TabControl tabControl = sender as TabControl;
-            Canvas mainCanvas = new Canvas();
-            mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object childObject in mainCanvas.Children)
             {
                 if (childObject.GetType() == typeof(Node))
@@ -891,8 +872,7 @@ namespace ZALVALIX.BuildModeOperate
         {
             if (tabControl != null)
             {
-                Canvas mainCanvas = new Canvas();
-                mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+                Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
                 // Only nodes on the selected tab are written. Each row is paired with the node's
                 // label, found by number.
                 foreach (object childObject in mainCanvas.Children)
@@ -916,8 +896,7 @@ namespace ZALVALIX.BuildModeOperate
         {
             if (tabControl != null)
             {
-                Canvas mainCanvas = new Canvas();
-                mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+                Canvas mainCanvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
                 // Every row of this table becomes a node on the selected tab. Numbers are taken
                 // from the rows as they stand, not regenerated.
                 DataTable dtTable = ds.Tables[DefaultString.defaultNode_ForSaveinf];

@@ -48,8 +48,7 @@ namespace ZALVALIX.BuildModeOperate
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DrawingPipeByDwg(TabControl tabControl, Point forePoint, Point backPoint, bool supplyOrReturn, double pipeLenght, int pipeStyleIndex, string pipeStyle, int initBalanceValveStyleIndex, string initBalanceValveStyle, int initDiffPressureValveStyleIndex, string initDiffPressureValveStyle, int initflowControlValveStyleIndex, string initflowControlValveStyle, double pipeRoughtness, double initBalanceValveMinAuthority, double initBalanceValveMinReductionFactor, double initBalanceValveMaxReductionFactor, double initDiffPressureValveMaxFlowReductionFactor, double initDiffPressureValveMinWorkPressAmplificationFactor, double initDiffPressureValveMinControlPressAmplificationFactor, double initFlowControlValveMaxFlowReductionFactor, double initFlowControlValveMinWorkPressAmplificationFactor)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             newPipe = new Pipe();
             if (supplyOrReturn)
             {
@@ -325,8 +324,7 @@ namespace ZALVALIX.BuildModeOperate
         {
             bool flag = false;
             TabControl tabControl = o as TabControl;
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             Point point2 = default(Point);
             // Grid snapping rounds to the nearest multiple of PreviewSize. With a size of 20, the
             // point (33, 49) becomes (40, 40).
@@ -455,8 +453,7 @@ namespace ZALVALIX.BuildModeOperate
         {
             bool flag = false;
             TabControl tabControl = o as TabControl;
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             if (MainWindow.isStickToGrid)
             {
                 point.X = (Math.Round((double)(point.X / CanvasTabHelper.PreviewSize)) * CanvasTabHelper.PreviewSize);
@@ -609,8 +606,7 @@ namespace ZALVALIX.BuildModeOperate
         internal static void RemoveNewPipe(object o)
         {
             TabControl tabControl = o as TabControl;
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             canvas.Children.Remove(newPipe);
         }
 
@@ -643,8 +639,7 @@ namespace ZALVALIX.BuildModeOperate
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void DisablePipeHitTest(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj2 in canvas.Children)
             {
                 if (obj2.GetType() == typeof(Pipe))
@@ -658,8 +653,7 @@ namespace ZALVALIX.BuildModeOperate
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void EnablePipeHitTest(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj2 in canvas.Children)
             {
                 if (obj2.GetType() == typeof(Pipe))
@@ -673,8 +667,7 @@ namespace ZALVALIX.BuildModeOperate
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void ResetPipeClickMode(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj2 in canvas.Children)
             {
                 if (obj2.GetType() == typeof(Pipe))
@@ -724,24 +717,20 @@ namespace ZALVALIX.BuildModeOperate
                         TabItem item = obj2 as TabItem;
                         if ((item.Content != null) && (item.Content.GetType() == typeof(Canvas)))
                         {
-                            Canvas content = new Canvas();
-                            content = item.Content as Canvas;
+                            Canvas content = item.Content as Canvas;
                             if (content.Children != null)
                             {
                                 foreach (object obj3 in content.Children)
                                 {
                                     if (obj3.GetType() == typeof(ContentControl))
                                     {
-                                        ContentControl control = new ContentControl();
-                                        control = obj3 as ContentControl;
+                                        ContentControl control = obj3 as ContentControl;
                                         if (control.Content != null)
                                         {
-                                            Viewbox viewbox = new Viewbox();
-                                            viewbox = control.Content as Viewbox;
+                                            Viewbox viewbox = control.Content as Viewbox;
                                             if ((viewbox.Child != null) && (viewbox.Child.GetType() == typeof(Canvas)))
                                             {
-                                                Canvas child = new Canvas();
-                                                child = viewbox.Child as Canvas;
+                                                Canvas child = viewbox.Child as Canvas;
                                                 foreach (object obj4 in child.Children)
                                                 {
                                                     if (obj4.GetType() == typeof(Pipe))
@@ -814,8 +803,7 @@ namespace ZALVALIX.BuildModeOperate
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void EnablePipeNumberMove(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj2 in canvas.Children)
             {
                 if (obj2.GetType() == typeof(PipeNumberShow))
@@ -852,8 +840,7 @@ namespace ZALVALIX.BuildModeOperate
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void DisablePipeNumberMove(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj2 in canvas.Children)
             {
                 if (obj2.GetType() == typeof(PipeNumberShow))
@@ -1465,8 +1452,7 @@ namespace ZALVALIX.BuildModeOperate
         {
             if (tabControl != null)
             {
-                Canvas canvas = new Canvas();
-                canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+                Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
                 foreach (object obj2 in canvas.Children)
                 {
                     if (obj2.GetType() == typeof(Pipe))
@@ -1484,8 +1470,7 @@ namespace ZALVALIX.BuildModeOperate
         {
             if (tabControl != null)
             {
-                Canvas canvas = new Canvas();
-                canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+                Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
                 DataTable table = ds.Tables["PipeTable"];
                 foreach (DataRow row in table.Rows)
                 {
@@ -1799,8 +1784,7 @@ namespace ZALVALIX.BuildModeOperate
         {
             if (tabControl != null)
             {
-                Canvas canvas = new Canvas();
-                canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+                Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
                 DataTable table = ds.Tables["PipeTable"];
                 foreach (DataRow row in table.Rows)
                 {

@@ -56,8 +56,7 @@ namespace ZALVALIX.CalculateOperate
         /// <param name="tabControl">標籤控制欄</param>
         private static void ResetPipeHeatLoad(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj in canvas.Children)
             {
                 // This is an exact type match, so subclasses of Pipe are not reset.
@@ -78,8 +77,7 @@ namespace ZALVALIX.CalculateOperate
             // Clears every ForeCast result and the valve and resistance flags so that nothing from
             // an earlier run is left over. Fields are set to 0 or empty; they are not recomputed
             // here.
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj in canvas.Children)
             {
                 if (obj.GetType() == typeof(Pipe))
@@ -131,8 +129,7 @@ namespace ZALVALIX.CalculateOperate
         /// <param name="tabControl">標籤控制欄</param>
         public static void LetHouseCalculationNumberIsOne(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj in canvas.Children)
             {
                 if (obj.GetType() == typeof(House))
@@ -192,8 +189,7 @@ namespace ZALVALIX.CalculateOperate
             LetHouseCalculationNumberIsOne(tabControl);
             ResetPipeHeatLoad(tabControl);
             ResetPipeForeCastParameter(tabControl);
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj in canvas.Children)
             {
                 if (obj.GetType() == typeof(House))
@@ -215,8 +211,7 @@ namespace ZALVALIX.CalculateOperate
         /// <param name="returnWaterTemperature">回水溫度</param>
         public static void CalcultePipeFlow(TabControl tabControl, double supplyWaterTemperature, double returnWaterTemperature)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             if (canvas != null)
             {
                 foreach (object obj in canvas.Children)
@@ -250,8 +245,7 @@ namespace ZALVALIX.CalculateOperate
         /// <param name="tabControl">標籤控制欄</param>
         private static void SetDiffPressureValveFlow(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj in canvas.Children)
             {
                 if (obj.GetType() == typeof(DiffPressureValve))
@@ -269,8 +263,7 @@ namespace ZALVALIX.CalculateOperate
         /// <param name="tabControl">標籤控制欄</param>
         private static void SetFlowControlValveFlow(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj in canvas.Children)
             {
                 if (obj.GetType() == typeof(FlowControlValve))
@@ -287,8 +280,7 @@ namespace ZALVALIX.CalculateOperate
         /// <param name="tabControl">標籤控制欄</param>
         private static void SetBalanceValveFlow(TabControl tabControl)
         {
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (object obj in canvas.Children)
             {
                 if (obj.GetType() == typeof(BalanceValve))
@@ -488,8 +480,7 @@ namespace ZALVALIX.CalculateOperate
             SetValveFormalisedFlow(tabControl);
             #endregion
             #region 計算各管段阻力值
-            Canvas canvas = new Canvas();
-            canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             if (canvas != null)
             {
                 foreach (object obj in canvas.Children)

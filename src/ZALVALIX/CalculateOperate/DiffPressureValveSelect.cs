@@ -619,8 +619,7 @@ namespace ZALVALIX.CalculateOperate
         {
             double diffPressureValveAdditionalResistance = 0;
 
-            Canvas canvasForeCast = new Canvas();
-            canvasForeCast = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
+            Canvas canvasForeCast = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             Pipe pipe = PipeOperate.FindFatherPipeOfDiffPressureValve(canvasForeCast, diffPressureValve);
 
             // Matching sizes need no reducer, so no extra loss is added.

@@ -323,8 +323,7 @@ namespace ZALVALIX.CalculateOperate
             List<ClassLibrary.House> _HeatingLoadZeroHouse = new List<House>();
             // This new Canvas is replaced immediately by the helper's result, so only the returned
             // canvas is scanned. A null result skips the scan and returns an empty list.
-            Canvas _canvas = new Canvas();
-            _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+            Canvas _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
             if (!object.ReferenceEquals(_canvas, null))
             {
                 foreach (object _o in _canvas.Children)
@@ -344,8 +343,7 @@ namespace ZALVALIX.CalculateOperate
         private static List<ClassLibrary.House> FindHouseWithPressureDropZero(TabControl b)
         {
             List<ClassLibrary.House> _PressureDroptZeroHouse = new List<House>();
-            Canvas _canvas = new Canvas();
-            _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+            Canvas _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
             if (!object.ReferenceEquals(_canvas, null))
             {
                 foreach (object _o in _canvas.Children)
@@ -367,8 +365,7 @@ namespace ZALVALIX.CalculateOperate
         private static List<ClassLibrary.House> FindHouseWithStyleEmpty(TabControl b)
         {
             List<ClassLibrary.House> _EmptyStyleHouses = new List<House>();
-            Canvas _canvas = new Canvas();
-            _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+            Canvas _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
             if (!object.ReferenceEquals(_canvas, null))
             {
                 foreach (object _o in _canvas.Children)
@@ -390,8 +387,7 @@ namespace ZALVALIX.CalculateOperate
         private static List<ClassLibrary.House> FindHouseWithPipeSizeEmpty(TabControl b)
         {
             List<ClassLibrary.House> _EmptyPipeSizeHouses = new List<House>();
-            Canvas _canvas = new Canvas();
-            _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+            Canvas _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
             if (!object.ReferenceEquals(_canvas, null))
             {
                 foreach (object _o in _canvas.Children)
@@ -499,8 +495,7 @@ namespace ZALVALIX.CalculateOperate
         private static List<ClassLibrary.BalanceValve> FindBalanceValveWithStyleEmpty(TabControl b)
         {
             List<ClassLibrary.BalanceValve> _EmptyStyleBalanceValves = new List<BalanceValve>();
-            Canvas _canvas = new Canvas();
-            _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+            Canvas _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
             if (!object.ReferenceEquals(_canvas, null))
             {
                 foreach (object _o in _canvas.Children)
@@ -521,8 +516,7 @@ namespace ZALVALIX.CalculateOperate
         private static List<ClassLibrary.DiffPressureValve> FindDiffPressureValveWithStyleEmpty(TabControl b)
         {
             List<ClassLibrary.DiffPressureValve> _EmptyStyleDiffPressureValves = new List<DiffPressureValve>();
-            Canvas _canvas = new Canvas();
-            _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+            Canvas _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
             if (!object.ReferenceEquals(_canvas, null))
             {
                 foreach (object _o in _canvas.Children)
@@ -546,8 +540,7 @@ namespace ZALVALIX.CalculateOperate
         private static List<ClassLibrary.DiffPressureValve> FindDiffPressureValveWithoutSetPressurePipe(TabControl b)
         {
             List<ClassLibrary.DiffPressureValve> _GetPressureDiffPressureValves = new List<DiffPressureValve>();
-            Canvas _canvas = new Canvas();
-            _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+            Canvas _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
             if (!object.ReferenceEquals(_canvas, null))
             {
                 foreach (object _o in _canvas.Children)
@@ -638,8 +631,7 @@ namespace ZALVALIX.CalculateOperate
         private static List<ClassLibrary.FlowControlValve> FindFlowControlValveWithStyleEmpty(TabControl b)
         {
             List<ClassLibrary.FlowControlValve> _EmptyStyleFlowValves = new List<FlowControlValve>();
-            Canvas _canvas = new Canvas();
-            _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
+            Canvas _canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(b);
             if (!object.ReferenceEquals(_canvas, null))
             {
                 foreach (object _o in _canvas.Children)
