@@ -502,8 +502,7 @@ namespace HeatingLayout
             //生成数字代表的名称
             string returnstr = StringResources.StringTable.x6auxyJ34o(7978);
             //1-先得到当前tabcontrol里面已经被添加的houses名字
-            List<string> existedstrs = new List<string>();
-            existedstrs = GetHouseNumbers(senderTabControl);
+            List<string> existedstrs = GetHouseNumbers(senderTabControl);
 
             //2-判断几个从0开始
             if (existedstrs.Count > 0)

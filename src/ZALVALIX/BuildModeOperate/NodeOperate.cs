@@ -156,8 +156,7 @@ namespace ZALVALIX.BuildModeOperate
         private static string GetNodeNumber(TabControl tabControl)
         {
             string nodeNumber="N0";
-            List<string> listNode = new List<string>();
-            listNode = GetNodeNumbers(tabControl);
+            List<string> listNode = GetNodeNumbers(tabControl);
             // With no nodes on any tab, the loop is skipped and N0 is returned (AddNodeAtPoint
             // parses the digits after the prefix, so the bare prefix would not do).
             if (listNode.Count > 0)
@@ -250,8 +249,7 @@ namespace ZALVALIX.BuildModeOperate
         public static bool IsInsertNodeAccuratePosition(TabControl tabControl, Point point)
         {
             bool isInsertNodePosition = true;
-            List<Point> pointList = new List<Point>();
-            pointList = GetPoints(tabControl);
+            List<Point> pointList = GetPoints(tabControl);
             if (pointList.Count > 0)
             {
                 for (int i = 0; i < pointList.Count; i++)
@@ -410,8 +408,7 @@ namespace ZALVALIX.BuildModeOperate
         internal static bool IsPositionClearOfNodes(Node node, double posx, double posy)
         {
             bool isAccuratePosition = true;
-            List<Point> pointList = new List<Point>();
-            pointList = GetOtherNodeCenters(node);
+            List<Point> pointList = GetOtherNodeCenters(node);
             Point point = new Point();
             point.X = posx;
             point.Y = posy;

@@ -553,44 +553,37 @@ namespace ZALVALIX.BuildModeOperate
             Pipe content = sender as Pipe;
             if ((content.OperateMode == MainWindow.OperateMode.InsertDiffPressureValve) && !content.HasDiffPressureValve && !content.HasFlowControlValve)
             {
-                Point tempPoint = new Point();
-                tempPoint = e.GetPosition(content);
+                Point tempPoint = e.GetPosition(content);
                 DiffPressureValveOperate.AddDiffPressureValve(content, tempPoint);
             }
             if ((content.OperateMode == MainWindow.OperateMode.InsertFlowControlValve) && !content.HasFlowControlValve && !content.HasDiffPressureValve)
             {
-                Point point2 = new Point();
-                point2 = e.GetPosition(content);
+                Point point2 = e.GetPosition(content);
                 FlowControlValveOperate.AddValveToPipe(content, point2);
             }
             if ((content.OperateMode == MainWindow.OperateMode.InsertBalanceValve) && !content.HasBalanceValve)
             {
-                Point point3 = new Point();
-                point3 = e.GetPosition(content);
+                Point point3 = e.GetPosition(content);
                 BalanceValveManager.AddBalanceValve(content, point3);
             }
             if ((content.OperateMode == MainWindow.OperateMode.InsertHeatMeter) && !content.HasHeatMeter)
             {
-                Point point4 = new Point();
-                point4 = e.GetPosition(content);
+                Point point4 = e.GetPosition(content);
                 HeatMeterDragHelper.AttachHeatMeter(content, point4);
             }
             if (content.OperateMode == MainWindow.OperateMode.InsertY_Strainer)
             {
-                Point point5 = new Point();
-                point5 = e.GetPosition(content);
+                Point point5 = e.GetPosition(content);
                 StrainerDragController.AddStrainerAtPoint(content, point5);
             }
             if (content.OperateMode == MainWindow.OperateMode.InsertSleeveComp)
             {
-                Point point6 = new Point();
-                point6 = e.GetPosition(content);
+                Point point6 = e.GetPosition(content);
                 SleeveDragHandler.AddSleeveToPipe(content, point6);
             }
             if (content.OperateMode == MainWindow.OperateMode.InsertBellowsComp)
             {
-                Point point7 = new Point();
-                point7 = e.GetPosition(content);
+                Point point7 = e.GetPosition(content);
                 BellowsCompLayout.CreateBellowsComp(content, point7);
             }
             // In pointer mode the property window opens modally, and the click handler waits until
@@ -683,8 +676,7 @@ namespace ZALVALIX.BuildModeOperate
         private static string GetPipeNumber(TabControl tabControl)
         {
             string str = "P0";
-            List<string> strLists = new List<string>();
-            strLists = GetPipeNumbers(tabControl);
+            List<string> strLists = GetPipeNumbers(tabControl);
             // An empty list skips the loop, so the initial "P0" is kept.
             if (strLists.Count > 0)
             {

@@ -251,8 +251,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool PipeLengthIsZero(TabControl tabControl)
         {
             bool _PipeIsZeroLength = false;
-            List<Pipe> _ZeroPipes = new List<Pipe>();
-            _ZeroPipes = ModelCheck.FindPipeHasZeroLength(tabControl);
+            List<Pipe> _ZeroPipes = ModelCheck.FindPipeHasZeroLength(tabControl);
             if (_ZeroPipes.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_PipeError);
@@ -276,8 +275,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool PipeHeatLoadIsZero(TabControl tabControl)
         {
             bool _PipeHeatLoadIsZero = false;
-            List<Pipe> _ZeroPipes = new List<Pipe>();
-            _ZeroPipes = ModelCheck.FindZeroHeatLoadPipe(tabControl);
+            List<Pipe> _ZeroPipes = ModelCheck.FindZeroHeatLoadPipe(tabControl);
             if (_ZeroPipes.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_PipeError);
@@ -299,8 +297,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool PipeStyleIsNotSet(TabControl tabControl)
         {
             bool _PipeStyleIsNotSet = false;
-            List<Pipe> _EmptyStyle = new List<Pipe>();
-            _EmptyStyle = ModelCheck.FindPipeWithStyleEmpty(tabControl);
+            List<Pipe> _EmptyStyle = ModelCheck.FindPipeWithStyleEmpty(tabControl);
             if (_EmptyStyle.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_PipeError02);
@@ -408,8 +405,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool HouseHeatingLoadIsZero(TabControl tabControl)
         {
             bool _HouseHeatingLoadIsZero = false;
-            List<House> _ZeroHeatingLoadHouse = new List<House>();
-            _ZeroHeatingLoadHouse = ModelCheck.FindHouseWithHeatingLoadZero(tabControl);
+            List<House> _ZeroHeatingLoadHouse = ModelCheck.FindHouseWithHeatingLoadZero(tabControl);
             if (_ZeroHeatingLoadHouse.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_UnitError);
@@ -429,8 +425,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool HousePressureDropIsZero(TabControl tabControl)
         {
             bool _HousePressureDropIsZero = false;
-            List<House> _ZeroPressureDropHouse = new List<House>();
-            _ZeroPressureDropHouse = ModelCheck.FindHouseWithPressureDropZero(tabControl);
+            List<House> _ZeroPressureDropHouse = ModelCheck.FindHouseWithPressureDropZero(tabControl);
             if (_ZeroPressureDropHouse.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_UnitError);
@@ -451,8 +446,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool HousePipeStyleIsNotSet(TabControl tabControl)
         {
             bool _HousePipeStyleIsNotSet = false;
-            List<House> _EmptyHouse = new List<House>();
-            _EmptyHouse = ModelCheck.FindHouseWithStyleEmpty(tabControl);
+            List<House> _EmptyHouse = ModelCheck.FindHouseWithStyleEmpty(tabControl);
             if (_EmptyHouse.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_PipeError02);
@@ -473,8 +467,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool HousePipeSizeIsNotSet(TabControl tabControl)
         {
             bool _HousePipeSizeIsNotSet = false;
-            List<House> _EmptyHouse = new List<House>();
-            _EmptyHouse = ModelCheck.FindHouseWithPipeSizeEmpty(tabControl);
+            List<House> _EmptyHouse = ModelCheck.FindHouseWithPipeSizeEmpty(tabControl);
             if (_EmptyHouse.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_PipeError03);
@@ -563,8 +556,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool BalanceValveStyleIsNotSet(TabControl tabControl)
         {
             bool _BalanceValveStyleIsNotSet = false;
-            List<BalanceValve> _EmptyStyleBalance = new List<BalanceValve>();
-            _EmptyStyleBalance = ModelCheck.FindBalanceValveWithStyleEmpty(tabControl);
+            List<BalanceValve> _EmptyStyleBalance = ModelCheck.FindBalanceValveWithStyleEmpty(tabControl);
             if (_EmptyStyleBalance.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_BalanceValveError);
@@ -585,8 +577,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool DiffPressureValveStyleIsNotSet(TabControl tabControl)
         {
             bool _DiffPressureValveStyleIsNotSet = false;
-            List<DiffPressureValve> _EmptyStyleDiff = new List<DiffPressureValve>();
-            _EmptyStyleDiff = ModelCheck.FindDiffPressureValveWithStyleEmpty(tabControl);
+            List<DiffPressureValve> _EmptyStyleDiff = ModelCheck.FindDiffPressureValveWithStyleEmpty(tabControl);
             if (_EmptyStyleDiff.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_BalanceValveError02);
@@ -609,8 +600,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool DiffPressureValveIsGetPressure(TabControl tabControl)
         {
             bool _DiffPressureValveIsGetPressure = false;
-            List<DiffPressureValve> _DiffVales = new List<DiffPressureValve>();
-            _DiffVales = ModelCheck.FindDiffPressureValveWithoutSetPressurePipe(tabControl);
+            List<DiffPressureValve> _DiffVales = ModelCheck.FindDiffPressureValveWithoutSetPressurePipe(tabControl);
             if (_DiffVales.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_BalanceValveError03);
@@ -653,8 +643,7 @@ namespace ZALVALIX.CalculateOperate
         public static bool FlowControlValveStyleIsNotSet(TabControl tabControl)
         {
             bool _FlowControlValveStyleIsNotSet = false;
-            List<FlowControlValve> _EmptyStyleFlow = new List<FlowControlValve>();
-            _EmptyStyleFlow = ModelCheck.FindFlowControlValveWithStyleEmpty(tabControl);
+            List<FlowControlValve> _EmptyStyleFlow = ModelCheck.FindFlowControlValveWithStyleEmpty(tabControl);
             if (_EmptyStyleFlow.Count > 0)
             {
                 MessageBox.Show(StringTable.StrCalOpe_FlowControlValveError);
