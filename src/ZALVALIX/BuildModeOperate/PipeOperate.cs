@@ -414,8 +414,6 @@ namespace ZALVALIX.BuildModeOperate
         internal static void RotatePipeToPoint(object o, Point point)
         {
             TabControl tabControl = o as TabControl;
-            new Canvas();
-            CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             // This is the distance from the pipe's anchor (its left edge, at mid height) to the
             // pointer.
             double num = Math.Sqrt(((Canvas.GetLeft(newPipe) - point.X) * (Canvas.GetLeft(newPipe) - point.X)) + (((Canvas.GetTop(newPipe) + (initPipeHeight / 2.0)) - point.Y) * ((Canvas.GetTop(newPipe) + (initPipeHeight / 2.0)) - point.Y)));

@@ -85,7 +85,6 @@ namespace ZALVALIX.CalculateOperate
         private static double CalculateOneLoopMaxResistance(TabControl tabControl, List<Pipe> pipeList)
         {
             double loopResistance = 0;
-            CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             foreach (Pipe pp in pipeList)
             {
                 double pipeResistance = CalculateOnePipeMaxResistance(tabControl, pp);
