@@ -156,8 +156,8 @@ namespace HouseNumberLayout
                 IsDragging = false;
                 double deltaX;
                 double deltaY;
-                deltaX = (double)(e.GetPosition(canvas).X - startPosition.X) + (double)btn.DeltaX;
-                deltaY = (double)(e.GetPosition(canvas).Y - startPosition.Y) + (double)btn.DeltaY;
+                deltaX = (e.GetPosition(canvas).X - startPosition.X) + btn.DeltaX;
+                deltaY = (e.GetPosition(canvas).Y - startPosition.Y) + btn.DeltaY;
                 // Clamping happens after summing, so the offset stays within 0..800 for X and
                 // -250..1000 for Y. For example, a DeltaY of -300 becomes -250.
                 if (deltaX < minDeltaX)
@@ -193,8 +193,8 @@ namespace HouseNumberLayout
                 double deltaY;
                 // The offset grows by the pointer travel since the last event. For example, a
                 // pointer moving from 100 to 130 with DeltaX 200 gives 230.
-                deltaX = (double)(e.GetPosition(canvas).X - startPosition.X) + (double)btn.DeltaX;
-                deltaY = (double)(e.GetPosition(canvas).Y - startPosition.Y) + (double)btn.DeltaY;
+                deltaX = (e.GetPosition(canvas).X - startPosition.X) + btn.DeltaX;
+                deltaY = (e.GetPosition(canvas).Y - startPosition.Y) + btn.DeltaY;
                 if (deltaX < minDeltaX)
                 {
                     deltaX = minDeltaX;

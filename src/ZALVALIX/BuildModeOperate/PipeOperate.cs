@@ -330,8 +330,8 @@ namespace ZALVALIX.BuildModeOperate
             // point (33, 49) becomes (40, 40).
             if (MainWindow.isStickToGrid)
             {
-                point2.X = (Math.Round((double)(point.X / CanvasTabHelper.PreviewSize)) * CanvasTabHelper.PreviewSize);
-                point2.Y = (Math.Round((double)(point.Y / CanvasTabHelper.PreviewSize)) * CanvasTabHelper.PreviewSize);
+                point2.X = (Math.Round(point.X / CanvasTabHelper.PreviewSize) * CanvasTabHelper.PreviewSize);
+                point2.Y = (Math.Round(point.Y / CanvasTabHelper.PreviewSize) * CanvasTabHelper.PreviewSize);
             }
             else
             {
@@ -454,8 +454,8 @@ namespace ZALVALIX.BuildModeOperate
             Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
             if (MainWindow.isStickToGrid)
             {
-                point.X = (Math.Round((double)(point.X / CanvasTabHelper.PreviewSize)) * CanvasTabHelper.PreviewSize);
-                point.Y = (Math.Round((double)(point.Y / CanvasTabHelper.PreviewSize)) * CanvasTabHelper.PreviewSize);
+                point.X = (Math.Round(point.X / CanvasTabHelper.PreviewSize) * CanvasTabHelper.PreviewSize);
+                point.Y = (Math.Round(point.Y / CanvasTabHelper.PreviewSize) * CanvasTabHelper.PreviewSize);
             }
             else
             {
@@ -620,7 +620,7 @@ namespace ZALVALIX.BuildModeOperate
                 }
                 return 180.0;
             }
-            return ((Math.Atan2((double)(p2.Y - p1.Y), (double)(p2.X - p1.X)) * 180.0) / 3.1415926535897931);
+            return ((Math.Atan2(p2.Y - p1.Y, p2.X - p1.X) * 180.0) / Math.PI);
         }
 
         /// <summary>
@@ -1630,7 +1630,7 @@ namespace ZALVALIX.BuildModeOperate
                 }
                 return 180.0;
             }
-            return ((Math.Atan2((double)(y2 - y1), (double)(x2 - x1)) * 180.0) / 3.1415926535897931);
+            return ((Math.Atan2(y2 - y1, x2 - x1) * 180.0) / Math.PI);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1838,7 +1838,7 @@ namespace ZALVALIX.BuildModeOperate
                     }
                     return 180.0;
                 }
-                return ((Math.Atan2((double)(y2 - y1), (double)(x2 - x1)) * 180.0) / 3.1415926535897931);
+                return ((Math.Atan2(y2 - y1, x2 - x1) * 180.0) / Math.PI);
             }
         }
 
