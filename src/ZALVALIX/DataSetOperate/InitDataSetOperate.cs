@@ -1,8 +1,10 @@
 using ZALVALIX.MyDataSet;
 using System;
+using System.Data;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows;
@@ -111,6 +113,7 @@ namespace ZALVALIX.DataSetOperate
             }
             //创建二进制对象解析器
             IFormatter ser = new BinaryFormatter();
+            ser.Binder = new SaveDataSetBinder();
             ss.Position = 0;
             SaveDataSet tss;
 
@@ -145,6 +148,7 @@ namespace ZALVALIX.DataSetOperate
             FileStream fs = File.OpenRead(filename);
             fs.Position = 0;
             IFormatter ser = new BinaryFormatter();
+            ser.Binder = new SaveDataSetBinder();
             SaveDataSet tss;
             try
             {
@@ -167,5 +171,24 @@ namespace ZALVALIX.DataSetOperate
         }
 
             #endregion
+
+        /// <summary>
+        /// 只允许模型文件中的类型：SaveDataSet及DataSet序列化时写入的类型，其他类型不进行反序列化
+        /// </summary>
+        private sealed class SaveDataSetBinder : SerializationBinder
+        {
+            private static readonly Type[] allowedTypes = { typeof(SaveDataSet), typeof(Version), typeof(SerializationFormat), typeof(SchemaSerializationMode) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                string assemblySimpleName = new AssemblyName(assemblyName).Name;
+                Type type = allowedTypes.FirstOrDefault(t => t.FullName == typeName && t.Assembly.GetName().Name == assemblySimpleName);
+                if (type == null)
+                {
+                    throw new SerializationException("模型文件中含有不允许的类型：" + typeName);
+                }
+                return type;
+            }
+        }
         }
 }
