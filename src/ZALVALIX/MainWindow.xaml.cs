@@ -1959,7 +1959,7 @@ namespace ZALVALIX
                     BellowsComp bellowsComp;
                     foreach (Object item in middleCanvas.Children)
                     {
-                        if (item.GetType() == typeof(ClsLib.BellowsComp))
+                        if (item.GetType() == typeof(ClsLib.BellowsComp) && (item as ClsLib.BellowsComp).FatherPipeNumber == pipe.PipeNumber)
                         {
                             bellowsComp = item as ClsLib.BellowsComp;
                             ForSaveDataSetOperate.FillBellowsCompTable(saveDataSet, bellowsComp);
@@ -1971,7 +1971,7 @@ namespace ZALVALIX
                     SleeveComp sleeveComp;
                     foreach (Object item in middleCanvas.Children)
                     {
-                        if (item.GetType() == typeof(ClsLib.SleeveComp))
+                        if (item.GetType() == typeof(ClsLib.SleeveComp) && (item as ClsLib.SleeveComp).FatherPipeNumber == pipe.PipeNumber)
                         {
                             sleeveComp = item as ClsLib.SleeveComp;
                             ForSaveDataSetOperate.FillSleeveCompTable(saveDataSet, sleeveComp);
@@ -1983,7 +1983,7 @@ namespace ZALVALIX
                     Y_Strainer y_Strainer;
                     foreach (Object item in middleCanvas.Children)
                     {
-                        if (item.GetType() == typeof(ClsLib.Y_Strainer))
+                        if (item.GetType() == typeof(ClsLib.Y_Strainer) && (item as ClsLib.Y_Strainer).FatherPipeNumber == pipe.PipeNumber)
                         {
                             y_Strainer = item as ClsLib.Y_Strainer;
                             ForSaveDataSetOperate.FillY_StrainerTable(saveDataSet, y_Strainer);
@@ -2753,7 +2753,11 @@ namespace ZALVALIX
                                 lstDiffPressureValve[i].InLoopsMaxResistance = DiffPressureValveSelect.GetDiffPressureValveInLoopMaxResistanceExceptDiffPressureValve(tabControl, lstDiffPressureValve[i]);
                             }
                             //初始化压差控制阀
-                            DiffPressureValveSelect.InitDiffPressureValveSelect(tabControl, mediumDensity, mediumViscosity, lstDiffPressureValve, diffPressureValveTable);
+                            if (DiffPressureValveSelect.InitDiffPressureValveSelect(tabControl, mediumDensity, mediumViscosity, lstDiffPressureValve, diffPressureValveTable) == false)
+                            {
+                                this.Cursor = System.Windows.Input.Cursors.Arrow;
+                                return;
+                            }
                             //重新求取平衡阀控制环路的阻力
                             if (lstBalanceValve.Count > 0)
                             {

@@ -16,16 +16,20 @@ namespace ZALVALIX.CalculateOperate
     public static class DiffPressureValveSelect
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void InitDiffPressureValveSelect(TabControl tabControl, double mediumDensity, double mediumViscosity, List<DiffPressureValve> diffPressureValveList, DataTable diffPressureValveParameterTable)
+        public static bool InitDiffPressureValveSelect(TabControl tabControl, double mediumDensity, double mediumViscosity, List<DiffPressureValve> diffPressureValveList, DataTable diffPressureValveParameterTable)
         {
             for (int i = 0; i < diffPressureValveList.Count; i++)
             {
-                SelectOneDiffPressureValveSize(tabControl, mediumDensity, mediumViscosity, diffPressureValveList[i], diffPressureValveParameterTable);
+                if (!SelectOneDiffPressureValveSize(tabControl, mediumDensity, mediumViscosity, diffPressureValveList[i], diffPressureValveParameterTable))
+                {
+                    return false;
+                }
             }
+            return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SelectOneDiffPressureValveSize(TabControl tabControl, double mediumDensity, double mediumViscosity, DiffPressureValve diffPressureValve, DataTable diffPressureValveParameterTable)
+        public static bool SelectOneDiffPressureValveSize(TabControl tabControl, double mediumDensity, double mediumViscosity, DiffPressureValve diffPressureValve, DataTable diffPressureValveParameterTable)
         {
 
             Canvas canvas = CanvasTabHelper.GetSelectedTabInnerCanvas(tabControl);
@@ -38,8 +42,13 @@ namespace ZALVALIX.CalculateOperate
             // table must be ordered by increasing size. Flow is divided by 1000 to compare with
             // the t/h column; e.g. a flow of 2500 needs a row whose rated flow times the reduction
             // factor is at least 2.5. If no row is large enough, or the select style matches no
-            // rows, the index runs past the array and throws.
-            for (; Convert.ToDouble(drs[i]["流量[t/h]"]) * diffPressureValve.MaxFlowReductionFactor < diffPressureValve.Flow / 1000; i++) ;
+            // rows, the valve's pipe is named in a message and selection fails.
+            for (; i < drs.Length && Convert.ToDouble(drs[i]["流量[t/h]"]) * diffPressureValve.MaxFlowReductionFactor < diffPressureValve.Flow / 1000; i++) ;
+            if (i == drs.Length)
+            {
+                MessageBox.Show("管路" + diffPressureValve.FatherPipeNumber + "上压差控制阀的流量超出所选型式最大口径的流量，请重新选择阀门型式或修改配管！");
+                return false;
+            }
             diffPressureValve.SizeIndex = i;
             diffPressureValve.Size = Convert.ToString(drs[i]["尺寸"]);
 
@@ -65,7 +74,7 @@ namespace ZALVALIX.CalculateOperate
 
             diffPressureValve.AdditionalResistance = diffPressureValveAdditionalResistance;
             pipe.AdditionalResistanceByDiffPressureValve = diffPressureValve.AdditionalResistance;
-
+            return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
