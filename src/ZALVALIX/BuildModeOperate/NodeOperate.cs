@@ -418,18 +418,13 @@ namespace ZALVALIX.BuildModeOperate
                 {
                     double distance;
                     Point p = pointList[i];
-                    // A centre is measured only when both its X and its Y differ from the target,
-                    // so a node sharing either coordinate is never tested.
-                    if (p.X != point.X && p.Y != point.Y)
+                    distance = Math.Sqrt(((p.X - point.X) * (pointList[i].X - point.X)) + ((pointList[i].Y - point.Y) * (pointList[i].Y - point.Y)));
+                    // The limit is half the node size, so with size 200 two centres must be at
+                    // least 100 apart.
+                    if (distance < initNodeWidthAndHeight / 2)
                     {
-                        distance = Math.Sqrt(((p.X - point.X) * (pointList[i].X - point.X)) + ((pointList[i].Y - point.Y) * (pointList[i].Y - point.Y)));
-                        // The limit is half the node size, so with size 200 two centres must be at
-                        // least 100 apart.
-                        if (distance < initNodeWidthAndHeight / 2)
-                        {
-                            isAccuratePosition = false;
-                            return isAccuratePosition;
-                        }
+                        isAccuratePosition = false;
+                        return isAccuratePosition;
                     }
                 }
             }
