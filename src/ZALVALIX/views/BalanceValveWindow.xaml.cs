@@ -65,6 +65,8 @@ namespace ZALVALIX.views
             comboBox_Style.ItemsSource = mDS.Tables["balanceValve"].DefaultView;
             // Setting SelectedIndex raises SelectionChanged, which writes SelectStyle back from
             // the matching row. An index of -1 leaves nothing selected.
+            mInitSelectStyleIndex = mBalanceValve.SelectStyleIndex;
+            mInitSelectStyle = mBalanceValve.SelectStyle;
             comboBox_Style.SelectedIndex = mBalanceValve.SelectStyleIndex;
 
             textBox_ValveMinAuthority.Text = mBalanceValve.MinAuthority.ToString();
@@ -74,6 +76,8 @@ namespace ZALVALIX.views
 
         private ClassLibrary.BalanceValve mBalanceValve;
         private DataSet mDS;
+        private int mInitSelectStyleIndex;          //打开窗口时的阀门样式，取消时恢复
+        private string mInitSelectStyle;
 
         #region 选择类型
         /// <summary>
@@ -174,6 +178,8 @@ namespace ZALVALIX.views
         /// <param name="e"></param>
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
+            mBalanceValve.SelectStyleIndex = mInitSelectStyleIndex;
+            mBalanceValve.SelectStyle = mInitSelectStyle;
             Close();
         }
 

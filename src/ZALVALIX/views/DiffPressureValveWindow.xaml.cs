@@ -65,6 +65,8 @@ namespace ZALVALIX.views
             comboBox_Style.ItemsSource = mDS.Tables["diffPressureValve"].DefaultView;
             // Setting SelectedIndex raises SelectionChanged, which updates SelectStyle from the
             // same row.
+            mInitSelectStyleIndex = mDiffPressureValve.SelectStyleIndex;
+            mInitSelectStyle = mDiffPressureValve.SelectStyle;
             comboBox_Style.SelectedIndex = mDiffPressureValve.SelectStyleIndex;
 
             textBox_MaxFlowReductionFactor.Text       = mDiffPressureValve.MaxFlowReductionFactor.ToString();
@@ -161,6 +163,8 @@ namespace ZALVALIX.views
 
         private ClassLibrary.DiffPressureValve mDiffPressureValve;
         private DataSet mDS;
+        private int mInitSelectStyleIndex;          //打开窗口时的阀门样式，取消时恢复
+        private string mInitSelectStyle;
 
 
         private List<string> mPipeNumberList;
@@ -279,8 +283,10 @@ namespace ZALVALIX.views
         /// <param name="e"></param>
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
-            // Cancel restores the link the constructor removed. Changes made through the style
-            // combo stay on the valve.
+            // Cancel restores the link the constructor removed, and the style the valve had when
+            // the window opened.
+            mDiffPressureValve.SelectStyleIndex = mInitSelectStyleIndex;
+            mDiffPressureValve.SelectStyle = mInitSelectStyle;
             if (mHasLastCP == true)//如果原来有取压管，恢复原来的取压管
             {
                 Pipe tempPipe = new Pipe();

@@ -15,6 +15,9 @@ namespace ZALVALIX.views
     {
         FlowControlValve flowControlValve = new FlowControlValve();
         DataSet ds_Style = new DataSet();
+        // The style the valve had when the window opened, which Cancel puts back.
+        int initSelectStyleIndex;
+        string initSelectStyle;
         public FlowControlValveWindow(FlowControlValve flowControlValve)
         {
             InitializeComponent();
@@ -48,6 +51,8 @@ namespace ZALVALIX.views
             this.comboBox_Style.ItemsSource = ds_Style.Tables["Table"].DefaultView;
             // Setting the index here raises SelectionChanged, which writes the index and the style
             // back to the valve. ItemsSource must be set first so the index has rows to select.
+            initSelectStyleIndex = this.flowControlValve.SelectStyleIndex;
+            initSelectStyle = this.flowControlValve.SelectStyle;
             this.comboBox_Style.SelectedIndex = this.flowControlValve.SelectStyleIndex;
             this.textBox_MaxFlowReductionFactor.Text = this.flowControlValve.MaxFlowReductionFactor.ToString();
             this.textBox_MinWorkPressAmplificationFactor.Text = this.flowControlValve.MinWorkPressAmplificationFactor.ToString();
@@ -61,7 +66,7 @@ namespace ZALVALIX.views
             if (this.flowControlValve.SelectStyleIndex >= 0)
             {
                 // The valve stores column 0 of the row, while the list shows the 规格 column. The
-                // choice is written at once, so Cancel does not undo it.
+                // choice is written at once; Cancel puts back the style the valve opened with.
                 this.flowControlValve.SelectStyle = ds_Style.Tables["Table"].Rows[this.flowControlValve.SelectStyleIndex][0].ToString();
             }
         }
@@ -91,6 +96,8 @@ namespace ZALVALIX.views
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
+            this.flowControlValve.SelectStyleIndex = initSelectStyleIndex;
+            this.flowControlValve.SelectStyle = initSelectStyle;
             this.Close();
         }
     }
